@@ -133,7 +133,7 @@ public class UtilExample : MonoBehaviour {
 					if(HSPGUI.Button("Carrier Info"))
 					{
 						textString = HSPExampleUtil.GetDisplayCallbackResult("Carrier name", HSPUtil.GetCarrierName());
-						textString = HSPExampleUtil.GetDisplayCallbackResult("Carrier code", HSPUtil.GetCarrierCode());
+						textString += HSPExampleUtil.GetDisplayCallbackResult("Carrier code", HSPUtil.GetCarrierCode());
 					}
 				}
 				GUILayout.EndVertical();
