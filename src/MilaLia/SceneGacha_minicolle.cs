@@ -593,7 +593,7 @@ namespace MilaLia
                 if (DataBase.Inst().ErrorCode() == 0)
                 {
                     //ユーザー情報のローカル保存
-                    if (m_selectedSaleType == (int)COMMDefine.GACHA_SALE_TYPE.FREE)
+                    if (m_selectedSaleType == (int)COMMDefine.GachaSaleType.Free)
                     {
                         m_isFreeGachaAvailable = false;
                         NARenderer.NAFileSave.Inst().GachaTime(m_freeGachaTime.ToString());
@@ -633,7 +633,7 @@ namespace MilaLia
         {
             CommonDialog.Inst().Proc();
             DialogBase.emResult res = CommonDialog.Inst().Result;
-            if (res != global::NARenderer.DialogBase.emResult.Non)
+            if (res != global::NARenderer.DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -951,7 +951,7 @@ namespace MilaLia
             setPageText();
             // The banner material is the first banner type offset by the page index, so each page
             // needs its own banner material.
-            m_bannerButton.ChangeTexture(CommonBanner.Ins().GetMaterial((int)CommonBanner.BANNER_TYPE.BANNER_1 + m_currentPage));
+            m_bannerButton.ChangeTexture(CommonBanner.Ins().GetMaterial((int)COMMDefine.BannerType.Gacha01 + m_currentPage));
             CommonBGM.Inst().Play(CommonBGM.BGM_TYPE.BGM015);
             m_mainFunc = new CommonFunc(FadeIn);
         }
@@ -1079,17 +1079,17 @@ namespace MilaLia
         {
             switch (list.saletype)
             {
-                case (int)COMMDefine.GACHA_SALE_TYPE.ALLCARD:
+                case (int)COMMDefine.GachaSaleType.OneTime:
                     button.ButtonON(BUTTON_M_ON_RECT);
                     button.ButtonOFF(BUTTON_M_OFF_RECT);
                     button.ButtonNG(BUTTON_M_NG_RECT);
                     break;
-                case (int)COMMDefine.GACHA_SALE_TYPE.NEW_ONLY:
+                case (int)COMMDefine.GachaSaleType.TenTime:
                     button.ButtonON(BUTTON_M_ON_RECT_NEW);
                     button.ButtonOFF(BUTTON_M_OFF_RECT_NEW);
                     button.ButtonNG(BUTTON_M_NG_RECT_NEW);
                     break;
-                case (int)COMMDefine.GACHA_SALE_TYPE.ALLSET:
+                case (int)COMMDefine.GachaSaleType.ThirtyFiveTime:
                     button.ButtonON(BUTTON_M_ON_RECT_ALL);
                     button.ButtonOFF(BUTTON_M_OFF_RECT_ALL);
                     button.ButtonNG(BUTTON_M_NG_RECT_ALL);
@@ -1121,7 +1121,7 @@ namespace MilaLia
         {
             m_purchaseDialog.Proc();
             DialogBase.emResult res = m_purchaseDialog.Result;
-            if (res != global::NARenderer.DialogBase.emResult.Non)
+            if (res != global::NARenderer.DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -1172,7 +1172,7 @@ namespace MilaLia
                     }
                 }
             }
-            m_bannerButton.ChangeTexture(CommonBanner.Ins().GetMaterial((int)CommonBanner.BANNER_TYPE.BANNER_1 + m_currentPage));
+            m_bannerButton.ChangeTexture(CommonBanner.Ins().GetMaterial((int)COMMDefine.BannerType.Gacha01 + m_currentPage));
         }
 
         private void waitBanner()
@@ -1211,7 +1211,7 @@ namespace MilaLia
             int have = 0;
             
             m_selectedSaleType = m_gachaInfo.list[index].saletype;
-            if (m_selectedSaleType == (int)COMMDefine.GACHA_SALE_TYPE.FREE)
+            if (m_selectedSaleType == (int)COMMDefine.GachaSaleType.Free)
             {
                 if (!m_isFreeGachaAvailable)
                 {
@@ -1225,17 +1225,17 @@ namespace MilaLia
                 // This is the value that is later saved as the last free draw.
                 m_freeGachaTime = System.DateTime.Now;
             }
-            else if (m_selectedSaleType == (int)COMMDefine.GACHA_SALE_TYPE.PROVISION)
+            else if (m_selectedSaleType == (int)COMMDefine.GachaSaleType.Ticket)
             {
                 price = m_gachaInfo.list[index].price;
                 have = userInfo.ticket;
             }
-            else if (m_selectedSaleType == (int)COMMDefine.GACHA_SALE_TYPE.POINT_CARD)
+            else if (m_selectedSaleType == (int)COMMDefine.GachaSaleType.PointOneTime)
             {
                 price = m_gachaInfo.list[index].price;
                 have = userInfo.point;
             }
-            else if (m_selectedSaleType == (int)COMMDefine.GACHA_SALE_TYPE.POINT_SET)
+            else if (m_selectedSaleType == (int)COMMDefine.GachaSaleType.PointTenTime)
             {
                 price = m_gachaInfo.list[index].price;
                 have = userInfo.point;
@@ -1260,7 +1260,7 @@ namespace MilaLia
             {
                 // Point-based types only show a "not enough points" message. Every other type,
                 // including tickets, opens the game-money purchase dialog in shortage mode.
-                if(m_selectedSaleType != (int)COMMDefine.GACHA_SALE_TYPE.POINT_CARD && m_selectedSaleType != (int)COMMDefine.GACHA_SALE_TYPE.POINT_SET)
+                if(m_selectedSaleType != (int)COMMDefine.GachaSaleType.PointOneTime && m_selectedSaleType != (int)COMMDefine.GachaSaleType.PointTenTime)
                 {
                     m_purchaseDialog.Open(PurchaseGameMoneyDialog.emType.Shortage);
                     m_mainFunc = new CommonFunc(purchaseDialogWait);
@@ -1278,7 +1278,7 @@ namespace MilaLia
         {
             CommonDialog.Inst().Proc();
             DialogBase.emResult res = CommonDialog.Inst().Result;
-            if (res != global::NARenderer.DialogBase.emResult.Non)
+            if (res != global::NARenderer.DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -1292,7 +1292,7 @@ namespace MilaLia
         {
             CommonDialog.Inst().Proc();
             DialogBase.emResult res = CommonDialog.Inst().Result;
-            if (res != global::NARenderer.DialogBase.emResult.Non)
+            if (res != global::NARenderer.DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -1306,7 +1306,7 @@ namespace MilaLia
         {
             CommonDialog.Inst().Proc();
             DialogBase.emResult res = CommonDialog.Inst().Result;
-            if (res != global::NARenderer.DialogBase.emResult.Non)
+            if (res != global::NARenderer.DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -1339,10 +1339,10 @@ namespace MilaLia
             string text = string.Empty;
             switch (saleType)
             {
-                case (int)COMMDefine.GACHA_SALE_TYPE.FREE:
+                case (int)COMMDefine.GachaSaleType.Free:
                     text = "1日1回無料";
                     break;
-                case (int)COMMDefine.GACHA_SALE_TYPE.PROVISION:
+                case (int)COMMDefine.GachaSaleType.Ticket:
                     text = "無料券1枚";
                     break;
                 // Cases 2 to 4 read the price of list entries 0 to 2 directly, so the list must
@@ -1356,10 +1356,10 @@ namespace MilaLia
                 case 4:
                     text = string.Format("{0}Ｇ", m_gachaInfo.list[2].price.ToString());
                     break;
-                case (int)COMMDefine.GACHA_SALE_TYPE.POINT_CARD:
+                case (int)COMMDefine.GachaSaleType.PointOneTime:
                     text = string.Format("{0}ポイント", m_gachaInfo.list[0].price.ToString());
                     break;
-                case (int)COMMDefine.GACHA_SALE_TYPE.POINT_SET:
+                case (int)COMMDefine.GachaSaleType.PointTenTime:
                     text = string.Format("{0}ポイント", m_gachaInfo.list[1].price.ToString());
                     break;
             }
@@ -1372,33 +1372,33 @@ namespace MilaLia
             string num = string.Empty;
             switch (saleType)
             {
-                case (int)COMMDefine.GACHA_SALE_TYPE.FREE:
+                case (int)COMMDefine.GachaSaleType.Free:
                     {
                         // The title from the title mesh is inserted with a line break after it, so
                         // the dialog shows the title on its own line.
                         text = string.Format("無料で\n{0}を1回購入します", m_titleTextMesh.text + System.Environment.NewLine);
                         break;
                     }
-                case (int)COMMDefine.GACHA_SALE_TYPE.PROVISION:
+                case (int)COMMDefine.GachaSaleType.Ticket:
                     {
                         text = string.Format("ボイコレ無料券を1枚消費して\n{0}を1回購入します", m_titleTextMesh.text + System.Environment.NewLine);
                         break;
                     }
 
-                case (int)COMMDefine.GACHA_SALE_TYPE.ALLCARD:
+                case (int)COMMDefine.GachaSaleType.OneTime:
                     {
                         
                         num = m_gachaInfo.list[0].cnt.ToString();
                         text = string.Format("{0}Gを消費して\n{1}を{2}回購入します", m_gachaInfo.list[0].price.ToString(),m_titleTextMesh.text + System.Environment.NewLine,num);
                         break;
                     }
-                case (int)COMMDefine.GACHA_SALE_TYPE.NEW_ONLY:
+                case (int)COMMDefine.GachaSaleType.TenTime:
                     {
                         num = m_gachaInfo.list[1].cnt.ToString();
                         text = string.Format("{0}Gを消費して\n{1}を{2}回購入します", m_gachaInfo.list[1].price.ToString(), m_titleTextMesh.text + System.Environment.NewLine,num);
                         break;
                     }
-                case (int)COMMDefine.GACHA_SALE_TYPE.ALLSET:
+                case (int)COMMDefine.GachaSaleType.ThirtyFiveTime:
                     {
                         num = m_gachaInfo.list[2].cnt.ToString();
                         // For the set type, num is read but the message says "all" instead of a

@@ -690,14 +690,14 @@ namespace MilaLia
                 if (storyInfo != null)
                 {
                     // 所持の種類においてマークを考える
-                    if (storyInfo.possessiontype == (int)COMMDefine.StoryPurchase.NO)
+                    if (storyInfo.possessiontype == (int)COMMDefine.StoryPurchase.None)
                     {
                         // seq % 6 gives back the slot index, because setButton is only called with
                         // seq = slot + page*6.
                         m_buyIcons[seq % BUTTON_COUNT].Visible(true);
                         m_noVoiceIcons[seq % BUTTON_COUNT].Visible(false);
                     }
-                    else if (storyInfo.possessiontype == (int)COMMDefine.StoryPurchase.BUY_SPECIAL)
+                    else if (storyInfo.possessiontype == (int)COMMDefine.StoryPurchase.VoiceOff)
                     {
                         m_buyIcons[seq % BUTTON_COUNT].Visible(false);
                         m_noVoiceIcons[seq % BUTTON_COUNT].Visible(true);
