@@ -1,0 +1,202 @@
+// Stands in for the engine's assets and what shows them: textures, materials, meshes, renderers,
+// text meshes, audio, and Resources.Load over the resources folder (PLAYER_RESOURCES).
+using System;
+using System.IO;
+using System.Text;
+
+namespace UnityEngine
+{
+    public class Texture : Object
+    {
+        public virtual int width { get; set; }
+        public virtual int height { get; set; }
+    }
+
+    public class Texture2D : Texture
+    {
+        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+
+        /// <summary>Takes the size from a PNG or JPEG header; false when the data is neither.</summary>
+        public bool LoadImage(byte[] data)
+        {
+            if (data == null) return false;
+            if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
+            {
+                width = BigEndian(data, 16, 4); height = BigEndian(data, 20, 4);
+                return true;
+            }
+            for (int i = 2; data.Length > 1 && data[0] == 0xFF && data[1] == 0xD8 && i + 9 < data.Length; i += 2 + BigEndian(data, i + 2, 2))
+            {
+                int marker = data[i + 1];
+                if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
+                {
+                    height = BigEndian(data, i + 5, 2); width = BigEndian(data, i + 7, 2);
+                    return true;
+                }
+            }
+            return false;
+        }
+
+        public void Apply() { }
+
+        private static int BigEndian(byte[] d, int at, int n)
+        {
+            int v = 0;
+            for (int i = 0; i < n; i++) v = (v << 8) | d[at + i];
+            return v;
+        }
+    }
+
+    public class Shader : Object
+    {
+        public static Shader Find(string name) { return new Shader { name = name }; }
+    }
+
+    public class Material : Object
+    {
+        public Shader shader;
+        public Texture mainTexture;
+        public Color color = Color.white;
+        public Vector2 mainTextureOffset = Vector2.zero, mainTextureScale = Vector2.one;
+
+        public Material(Shader shader) { this.shader = shader; }
+        public Material(Material source)
+        {
+            name = source.name; shader = source.shader; mainTexture = source.mainTexture; color = source.color;
+            mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale;
+        }
+    }
+
+    public class Mesh : Object
+    {
+        public Vector3[] vertices = new Vector3[0];
+        public Vector2[] uv = new Vector2[0];
+        public int[] triangles = new int[0];
+        public Color[] colors = new Color[0];
+        public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
+        public void RecalculateNormals() { }
+        public void RecalculateBounds() { }
+    }
+
+    public class MeshFilter : Component
+    {
+        public Mesh mesh, sharedMesh;
+    }
+
+    /// <summary>An object with an enabled renderer, active in the hierarchy, is listed on the screen.</summary>
+    public class Renderer : Component
+    {
+        public bool enabled = true;
+        public Material material, sharedMaterial;
+    }
+
+    public class MeshRenderer : Renderer { }
+
+    public enum TextAlignment { Left, Center, Right }
+
+    /// <summary>Its text is printed beside its object's name (or its parent's) on the screen.</summary>
+    public class TextMesh : Component
+    {
+        public string text = "";
+        public int fontSize;
+        public float characterSize = 1f, lineSpacing = 1f;
+        public Color color = Color.white;
+        public TextAnchor anchor;
+        public TextAlignment alignment;
+        public FontStyle fontStyle;
+    }
+
+    public class TextAsset : Object
+    {
+        private byte[] m_bytes;
+        internal TextAsset(byte[] bytes) { m_bytes = bytes; }
+        public byte[] bytes { get { return m_bytes; } }
+        public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
+    }
+
+    public class AudioClip : Object
+    {
+        /// <summary>Seconds, from a WAV header (0 for other formats).</summary>
+        public float length { get; internal set; }
+
+        internal static AudioClip FromBytes(string name, byte[] d)
+        {
+            AudioClip clip = new AudioClip { name = name };
+            if (d.Length < 12 || Encoding.ASCII.GetString(d, 0, 4) != "RIFF") return clip;
+            int byteRate = 0;
+            for (int i = 12; i + 8 <= d.Length; i += 8 + BitConverter.ToInt32(d, i + 4))
+            {
+                string id = Encoding.ASCII.GetString(d, i, 4);
+                if (id == "fmt " && i + 16 <= d.Length) byteRate = BitConverter.ToInt32(d, i + 16);
+                if (id == "data" && byteRate > 0) { clip.length = (float)BitConverter.ToInt32(d, i + 4) / byteRate; break; }
+            }
+            return clip;
+        }
+    }
+
+    /// <summary>Plays silently; isPlaying holds for the clip's length (or until Stop when looping).</summary>
+    public class AudioSource : Behaviour
+    {
+        private bool m_playing;
+        private double m_start;
+        public AudioClip clip;
+        public bool loop, mute, playOnAwake = true;
+        public float volume = 1f, pitch = 1f;
+
+        public bool isPlaying
+        {
+            get { return m_playing && (loop || clip == null || Time.s_time - m_start < clip.length); }
+        }
+
+        public void Play() { m_playing = true; m_start = Time.s_time; }
+        public void Stop() { m_playing = false; }
+        public void Pause() { m_playing = false; }
+        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
+    }
+
+    /// <summary>Loads files of the resources folder by path without extension.</summary>
+    public static class Resources
+    {
+        internal static string s_folder;
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
+
+        /// <summary>Texture2D from .png/.jpg, AudioClip from .wav/.ogg/.mp3, TextAsset from any other file; null when missing.</summary>
+        public static Object Load(string path, Type type)
+        {
+            string full = Path.Combine(s_folder, path);
+            string dir = Path.GetDirectoryName(full);
+            if (!Directory.Exists(dir)) return null;
+            string[] files = Directory.GetFiles(dir, Path.GetFileName(full) + ".*");
+            Array.Sort(files, StringComparer.Ordinal);
+            foreach (string file in files)
+            {
+                if (Path.GetFileNameWithoutExtension(file) != Path.GetFileName(full)) continue;
+                Object obj = FromFile(file);
+                if (type.IsInstanceOfType(obj)) return obj;
+            }
+            return null;
+        }
+
+        private static Object FromFile(string file)
+        {
+            byte[] data = File.ReadAllBytes(file);
+            string name = Path.GetFileNameWithoutExtension(file);
+            switch (Path.GetExtension(file).ToLowerInvariant())
+            {
+                case ".png": case ".jpg": case ".jpeg":
+                    Texture2D tex = new Texture2D(0, 0) { name = name };
+                    tex.LoadImage(data);
+                    return tex;
+                case ".wav": case ".ogg": case ".mp3":
+                    return AudioClip.FromBytes(name, data);
+                default:
+                    return new TextAsset(data) { name = name };
+            }
+        }
+
+        public static void UnloadUnusedAssets() { }
+    }
+}
