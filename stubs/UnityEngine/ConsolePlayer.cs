@@ -223,7 +223,10 @@ namespace UnityEngine
             Settle();
         }
 
-        /// <summary>Runs frames until the screen has not changed for a while and nothing is pending (capped).</summary>
+        /// <summary>
+        /// Runs frames until the screen has not changed for a while and nothing is pending: posted
+        /// actions, downloads, input or a running coroutine. Capped at Cap frames.
+        /// </summary>
         private static void Settle()
         {
             int quiet = 0;
@@ -235,7 +238,7 @@ namespace UnityEngine
                 prev = s_screen;
                 bool pending;
                 lock (s_lock) pending = s_posted.Count > 0;
-                pending |= s_downloads.Count > 0 || s_tapStage != 0 || s_key != KeyCode.None || s_pause.HasValue || GUI.s_actKind != null;
+                pending |= s_coroutines.Count > 0 || s_downloads.Count > 0 || s_tapStage != 0 || s_key != KeyCode.None || s_pause.HasValue || GUI.s_actKind != null;
                 if (quiet >= Quiet && !pending) break;
             }
         }
