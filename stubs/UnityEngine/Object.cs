@@ -26,6 +26,7 @@ namespace UnityEngine
         /// <summary>There is one scene that is never unloaded, so this keeps nothing extra.</summary>
         public static void DontDestroyOnLoad(Object obj) { }
 
+        /// <summary>The first component of that type on an active object (disabled components count).</summary>
         public static T FindObjectOfType<T>() where T : Object { return (T)FindObjectOfType(typeof(T)); }
 
         public static Object FindObjectOfType(Type type)
@@ -35,7 +36,7 @@ namespace UnityEngine
                 if (!go.activeInHierarchy) continue;
                 if (type.IsInstanceOfType(go)) return go;
                 foreach (Component c in go.m_components)
-                    if (type.IsInstanceOfType(c) && (!(c is Behaviour) || ((Behaviour)c).enabled)) return c;
+                    if (type.IsInstanceOfType(c)) return c;
             }
             return null;
         }
