@@ -96,6 +96,7 @@ namespace UnityEngine
                 Print(ref printed, always);
             }
             output.Flush();
+            s_out = null;
         }
 
         private static void Print(ref string printed, bool always)
@@ -245,7 +246,8 @@ namespace UnityEngine
 
         /// <summary>
         /// One frame: downloads end, posted actions, input, Start, Update, coroutines, LateUpdate,
-        /// OnApplicationPause, OnGUI; then the screen text is built.
+        /// OnApplicationPause (to enabled and disabled behaviours, as the engine does), OnGUI; then
+        /// the screen text is built.
         /// </summary>
         private static void Frame()
         {
@@ -277,7 +279,7 @@ namespace UnityEngine
             {
                 bool paused = s_pause.Value;
                 s_pause = null;
-                foreach (MonoBehaviour b in Live()) if (b.enabled && IsLive(b)) Send(b, "OnApplicationPause", paused);
+                foreach (MonoBehaviour b in Live()) if (IsLive(b)) Send(b, "OnApplicationPause", paused);
             }
             GUI.s_controls.Clear();
             Call("OnGUI");
