@@ -6,8 +6,6 @@ using UnityEngine;
 /// </summary>
 public class AmigoExample : MonoBehaviour {
 
-	private static string textString = string.Empty;
-
 	private Vector2 scrollPosition = Vector2.zero;
 
 	void Awake() {
@@ -40,11 +38,6 @@ public class AmigoExample : MonoBehaviour {
 		}
 
 		GUILayout.EndScrollView();
-		GUILayout.EndVertical();
-
-		GUILayout.BeginVertical();
-		Rect rect = GUILayoutUtility.GetRect(Screen.width / 2, Screen.height);
-		GUI.TextArea(rect, textString);
 		GUILayout.EndVertical();
 
 		GUILayout.EndHorizontal();

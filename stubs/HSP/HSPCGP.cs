@@ -51,7 +51,7 @@ public class HSPCGP {
 			}
 			states[(int)shape] = (int)state;
 		}
-		HSPPlatform.Answer(() => cb.OnCheckPromotion(states, HSPResult.Ok(string.Format("{0} promotions open.", states.Values.Count(s => s != 0)))));
+		HSPPlatform.Answer(() => cb.OnCheckPromotion(states, HSPResult.Ok(string.Format("{0} shapes have open promotions.", states.Values.Count(s => s != 0)))));
 	}
 
 	public static List<HSPPromotionItem> GetPromotionInfo(HSPShapeType shape) {

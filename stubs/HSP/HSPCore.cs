@@ -2,7 +2,6 @@
 // properties), its result type and the client configuration, answered by the in-process platform.
 using System;
 using System.Collections.Generic;
-using System.Linq;
 
 /// <summary>
 /// Outcome of an SDK call: success, or a specific error code with its message.
@@ -112,7 +111,7 @@ public class HSPCore {
 		HSPMember member = HSPPlatform.FindByAccount(account);
 		if (member == null) {
 			member = new HSPMember();
-			member.No = HSPPlatform.Members.Keys.DefaultIfEmpty(0).Max() + 1;
+			member.No = HSPPlatform.NextMemberNo++;
 			member.Accounts.Add(account);
 			HSPPlatform.Members[member.No] = member;
 		}

@@ -90,6 +90,7 @@ internal static class HSPPlatform {
 	public static List<HSPCoinEntry> Ledger;
 	public static bool Paid;
 	public static long Sequence;
+	public static long NextMemberNo;
 
 	static HSPPlatform() {
 		Seed();
@@ -104,6 +105,7 @@ internal static class HSPPlatform {
 		options.Converters.Add(new JsonStringEnumConverter());
 		S = JsonSerializer.Deserialize<HSPSettings>(File.ReadAllText(path), options);
 		Members = S.Members.ToDictionary(m => m.No);
+		NextMemberNo = Members.Keys.DefaultIfEmpty(0).Max() + 1;
 		Current = 0;
 		LoggedIn = false;
 		LoginType = HSPCore.HSPLoginType.kHSPLoginType_None;

@@ -65,8 +65,8 @@ public class HSPRanking : IDisposable {
 		}
 		HSPRankingData data = Find(factor);
 		HSPResult result = GameResult(gameNo);
-		if (result.IsSuccess() && data == null) {
-			result = NoFactor(factor);
+		if (result.IsSuccess()) {
+			result = data == null ? NoFactor(factor) : HSPResult.Ok(string.Format("Ranking {0} of game {1} loaded.", factor, gameNo));
 		}
 		HSPRanking ranking = result.IsSuccess() ? new HSPRanking(data) : null;
 		HSPPlatform.Answer(() => cb.OnRankingLoad(ranking, result));

@@ -39,7 +39,7 @@ public class HSPUiLauncher {
 			}
 			string title;
 			uri.m_parameters.TryGetValue("_title", out title);
-			ConsolePlayer.ShowNative(string.Format("Web view \"{0}\": {1}", title, url));
+			ConsolePlayer.ShowNative(string.Format("Web view ({0}): {1}", title, url));
 			return true;
 		}
 		if (!uri.m_name.StartsWith("supports.") || !HSPPlatform.S.WebUrls.TryGetValue(uri.m_name, out url)) {
