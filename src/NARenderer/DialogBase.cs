@@ -53,8 +53,8 @@ namespace NARenderer
 	}
 
 	/// <summary>
-	/// The message dialog (layout ui/dialog/dialog_common): OK and CLOSE answer Yes and No,
-	/// YesNo either; Small and Large pick the frame.
+	/// The message dialog (layout ui/dialog/dialog_common): OK (btn_dialog_ok) answers Yes, CLOSE
+	/// (btn_dialog_end) No, YesNo (btn_dialog_yes / btn_dialog_no) either; Small and Large pick the frame.
 	/// </summary>
 	public class CommonDialog : DialogBase
 	{
