@@ -46,13 +46,14 @@ namespace MilaLia
         }
 
         /// <summary>
-        /// A story's title; other items by their id.
+        /// The drawn story's title; a story already owned turns into points.
         /// </summary>
         private static string itemName(GachaItem item)
         {
             COMMDefine.StoryType type;
-            StoryList story = item.itemtype == 0 ? FindStory(item.itemid, out type) : null;
-            return story != null ? story.title : item.itemid;
+            StoryList story = FindStory(item.itemid, out type);
+            string name = story != null ? story.title : item.itemid;
+            return item.itemtype == (int)COMMDefine.ItemType.Story ? name : name + "（ポイント）";
         }
 
         protected override void OnButton(NAButton button)

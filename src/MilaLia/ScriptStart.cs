@@ -8,7 +8,7 @@ namespace MilaLia
     /// <summary>
     /// The story reader at its plainest: shows the script that GameState names a line per tap,
     /// keeps each line in the save's log, goes on through the parts and chapters whose files are
-    /// there, and marks the story finished at the end. Menu: save, log, end.
+    /// there (a gacha chapter is one chapter), and marks the story finished at the end. Menu: save, log, end.
     /// </summary>
     public class ScriptStart : SceneLayout
     {
@@ -63,6 +63,13 @@ namespace MilaLia
             return true;
         }
 
+        private bool openChapter()
+        {
+            m_no++;
+            m_part = 1;
+            return openPart();
+        }
+
         /// <summary>
         /// Shows the next line; past the last part of the last chapter the story is finished.
         /// </summary>
@@ -72,15 +79,11 @@ namespace MilaLia
             if (m_line >= m_lines.Length)
             {
                 m_part++;
-                if (!openPart())
+                // ガチャのチャプターは一話だけ
+                if (!openPart() && (m_gachaInfo != null || !openChapter()))
                 {
-                    m_no++;
-                    m_part = 1;
-                    if (!openPart())
-                    {
-                        finish();
-                        return;
-                    }
+                    finish();
+                    return;
                 }
                 next();
                 return;
