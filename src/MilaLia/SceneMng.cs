@@ -38,9 +38,6 @@ namespace MilaLia
 
 		public Fade Fade { get { return m_fade; } }
 
-		/// <summary>The scene that runs (or loads) now.</summary>
-		public Scene NowScene() { return m_now; }
-
 		/// <summary>From the next Proc on: the current scene is released and next loads.</summary>
 		public void ChangeScene(Scene next) { m_next = next; }
 
@@ -87,14 +84,6 @@ namespace MilaLia
 					m_now.Init();
 				}
 			}
-		}
-
-		/// <summary>Releases the current scene (the game ends).</summary>
-		public void Release()
-		{
-			if (m_now != null) m_now.Release();
-			m_now = null;
-			m_next = null;
 		}
 	}
 

@@ -39,8 +39,6 @@ namespace NARenderer
 		/// <summary>Hides the dialog; its result stays.</summary>
 		public virtual void Close() { m_parent.SetActive(false); }
 
-		public bool IsOpen() { return m_parent != null && m_parent.activeSelf; }
-
 		public virtual void Release()
 		{
 			if (m_layout != null) m_layout.Release();

@@ -31,11 +31,8 @@ namespace NARenderer
 		/// <summary>The part's number in its layout.</summary>
 		public int GetVarInt() { return m_var; }
 
-		public NAMesh Mesh() { return m_mesh; }
-
 		/// <summary>true makes the button invalid (it ignores taps); false makes it valid again.</summary>
 		public void SetValid(bool invalid) { m_invalid = invalid; }
-		public bool IsValid() { return !m_invalid; }
 
 		public bool Visible() { return m_mesh.Visible(); }
 		public void Visible(bool visible) { m_mesh.Visible(visible); }
@@ -45,7 +42,6 @@ namespace NARenderer
 
 		public void TextDraw(string str) { m_text.text = str == null ? string.Empty : str; }
 		public void TextClear() { m_text.text = string.Empty; }
-		public string Text() { return m_text.text; }
 		public void TextColor(int no) { m_text.color = NATextMesh.COLOR[no]; }
 		public void setTextColor(Color color) { m_text.color = color; }
 		public void TextAlign(int align) { m_text.alignment = (TextAlignment)align; }
@@ -55,7 +51,6 @@ namespace NARenderer
 
 		/// <summary>emButtonType or UIUtil.ButtonType value: how the button looks.</summary>
 		public void ButtonType(int type) { m_type = type; }
-		public int ButtonType() { return m_type; }
 
 		/// <summary>UV rects of the pressed, normal and greyed looks.</summary>
 		public void ButtonON(Rect uv) { m_on = uv; }

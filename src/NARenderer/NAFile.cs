@@ -24,7 +24,6 @@ namespace NARenderer
 		public bool ConectState() { return m_www != null && m_www.isDone; }
 
 		public Texture2D GetImageData() { return m_www.texture; }
-		public byte[] GetData() { return m_www.bytes; }
 
 		/// <summary>Empty when the download went well, else the message.</summary>
 		public string Error()

@@ -43,7 +43,6 @@ namespace NARenderer
 
 		/// <summary>Top-left corner in screen pixels.</summary>
 		public void Pos(Vector2 pos) { m_pos = pos; Place(); }
-		public Vector2 Pos() { return m_pos; }
 		public Vector2 Size() { return new Vector2(m_size.x * m_scale.x, m_size.y * m_scale.y); }
 
 		public void PosZ(float z) { m_z = z; Place(); }
@@ -59,7 +58,6 @@ namespace NARenderer
 		public void Parent(GameObject parent) { m_obj.transform.parent = parent == null ? null : parent.transform; }
 
 		public void ChangeMaterial(Material mat) { m_renderer.material = mat; }
-		public Material GetMaterial() { return m_renderer.material; }
 
 		/// <summary>The rect on screen, bottom-left based, around the transform's centre.</summary>
 		public Rect ScreenRect()

@@ -90,10 +90,5 @@ namespace NARenderer
 			m_sound.SetAudioClip(Resources.Load<AudioClip>("sound/bgm/" + type));
 			m_sound.Play();
 		}
-
-		public void Stop()
-		{
-			if (m_sound != null && m_sound.Alive()) m_sound.Stop();
-		}
 	}
 }

@@ -21,11 +21,11 @@ namespace Store
 		/// </summary>
 		private static readonly Dictionary<string, int> CATALOG = new Dictionary<string, int>
 		{
-			{ "jp.example.game.g200", 200 },
-			{ "jp.example.game.g500", 500 },
-			{ "jp.example.game.g1000", 1000 },
-			{ "jp.example.game.g1700", 1700 },
-			{ "jp.example.game.g5400", 5400 },
+			{ "jp.example.game.g120", 120 },
+			{ "jp.example.game.g360", 360 },
+			{ "jp.example.game.g980", 980 },
+			{ "jp.example.game.g1960", 1960 },
+			{ "jp.example.game.g4900", 4900 },
 		};
 
 		private static bool s_paid = false;
