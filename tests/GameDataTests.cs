@@ -146,6 +146,7 @@ public class GameDataTests
 			new[] { 3, 0, 0, 0 },
 			new[] { 3, 0, 0, -1 },
 			new[] { 1, 3, 0, 250 },
+			new[] { 1, 2, 0, -1 },
 		};
 		foreach (int[] c in cases)
 		{

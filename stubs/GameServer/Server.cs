@@ -256,8 +256,8 @@ namespace GameServer
 			JsonArray list = new JsonArray();
 			foreach (GachaSale s in g.list)
 			{
-				bool enabled = (s.saletype != 3 && s.saletype != 4) || owned < g.collectlist.Count;
-				list.Add(new JsonObject { ["saletype"] = s.saletype, ["price"] = s.price, ["cnt"] = s.cnt, ["enabled"] = enabled ? 1 : 0, ["onsale"] = s.onsale });
+				// a complete collection is sold out
+				list.Add(new JsonObject { ["saletype"] = s.saletype, ["price"] = s.price, ["cnt"] = s.cnt, ["enabled"] = owned < g.collectlist.Count ? 1 : 0, ["onsale"] = s.onsale });
 			}
 			JsonArray collect = new JsonArray();
 			foreach (Chapter c in g.collectlist)
