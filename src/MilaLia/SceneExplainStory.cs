@@ -890,7 +890,7 @@ namespace MilaLia
 
 		/// <summary>
 		/// Sets m_isUseTicket on Yes, although only the ticket flow reads it. A CLOSE-type dialog
-		/// has no Yes or No result, so this loop keeps running until one of them is returned.
+		/// answers No, which goes back to the screen.
 		/// </summary>
 		void waitFinishDialogBegin()
 		{
