@@ -151,7 +151,7 @@ namespace GameServer
 
 		private static JsonObject SaleEntry(int saletype, int price, int listprice, string label)
 		{
-			return new JsonObject { ["saletype"] = saletype, ["price"] = price, ["listprice"] = listprice, ["label"] = label };
+			return new JsonObject { ["saletype"] = saletype, ["price"] = price, ["listprice"] = listprice, ["label"] = price < listprice ? label : string.Empty };
 		}
 
 		private static JsonNode StoryPrice()
