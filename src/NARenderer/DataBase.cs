@@ -239,9 +239,16 @@ namespace NARenderer
 
 		public void Release() { m_param = null; }
 
+		/// <summary>
+		/// Keeps the answer; the cached user takes the new ticket and point balances (the caller
+		/// takes silver from Param).
+		/// </summary>
 		public override void Receive(JsonNode data)
 		{
 			m_param = Read<StoryBuyReturnValue>(data);
+			UserInfo user = DataBase.Inst().User().User();
+			user.tryalcnt = (int)data["tryalcnt"];
+			user.point = (int)data["point"];
 		}
 	}
 

@@ -188,15 +188,18 @@ namespace GameServer
 				u.bought++;
 			}
 			JsonObject next = SaleList(storyId).FirstOrDefault();
+			List<int> missions = CompleteMissions();
 			return new JsonObject
 			{
 				["silver"] = u.silver,
+				["point"] = u.point,
+				["tryalcnt"] = u.tryalcnt,
 				["possessiontype"] = u.own[storyId],
 				["selltype"] = next == null ? -1 : (int)next["saletype"],
 				["price"] = next == null ? -1 : (int)next["price"],
 				["listprice"] = next == null ? -1 : (int)next["listprice"],
 				["label"] = next == null ? string.Empty : (string)next["label"],
-				["missionIDList"] = new JsonArray(CompleteMissions().Select(m => (JsonNode)m).ToArray()),
+				["missionIDList"] = new JsonArray(missions.Select(m => (JsonNode)m).ToArray()),
 			};
 		}
 
