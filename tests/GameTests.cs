@@ -1,0 +1,179 @@
+using System;
+using System.IO;
+using MilaLia;
+using NARenderer;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The game from its start as the program joins it (Host.BuildGame), driven through the player:
+/// the start, story select, story explanation and reader, the mini collection gacha.
+/// </summary>
+public class GameTests
+{
+	/// <summary>Commands that call onLine with each line as the player reads it.</summary>
+	private class Commands : StringReader
+	{
+		private Action<string> m_onLine;
+		public Commands(string text, Action<string> onLine) : base(text) { m_onLine = onLine; }
+		public override string ReadLine()
+		{
+			string line = base.ReadLine();
+			m_onLine(line);
+			return line;
+		}
+	}
+
+	/// <summary>Starts the game on fresh data and server state, plays the commands (one a line), returns the output.</summary>
+	private static string Play(params string[] commands)
+	{
+		return Play(new StringReader(string.Join("\n", commands)));
+	}
+
+	private static string Play(TextReader commands)
+	{
+		Environment.SetEnvironmentVariable("PLAYER_DATA", Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N")));
+		ConsolePlayer.Reset();
+		GameServer.Server.Reset();
+		Store.Billing.Reset();
+		Host.BuildGame();
+		StringWriter output = new StringWriter();
+		ConsolePlayer.Run(commands, output);
+		return output.ToString();
+	}
+
+	/// <summary>What command index (from 0) printed: the command line, then its screen when it changed.</summary>
+	private static string Screen(string output, int index)
+	{
+		return output.Split("\n> ")[index + 1];
+	}
+
+	[Fact]
+	public void StartSignsInLoadsTheDataAndBannersAndShowsTheMenu()
+	{
+		string output = Play("screen");
+		Assert.Contains("* btn_silver \"500\"", Screen(output, 0));
+		Assert.True(CommonBanner.Ins().EndFlg());
+		Assert.False(CommonBanner.Ins().ErrorFlg());
+		int banners = DataBase.Inst().Master().Banner().Count;
+		Assert.True(banners > 3);
+		Assert.True(CommonBanner.Ins().GetMaterial(banners - 1).mainTexture.width > 0);
+		Assert.Equal(NAHsp.GetMemberNo(), GameState.GetBeforeSno());
+	}
+
+	[Fact]
+	public void StartShowsTheBannerErrorAndItsOkRetries()
+	{
+		string banner = GameServer.BannerServer.Start();
+		Environment.SetEnvironmentVariable("http_proxy", "http://127.0.0.1:1");
+		try
+		{
+			string output = Play(new Commands("screen\ntap btn_dialog_ok\nscreen\n", line =>
+			{
+				if (line == "tap btn_dialog_ok") Environment.SetEnvironmentVariable("http_proxy", banner);
+			}));
+			string error = HKADefine.GetErrorWindowMessage(HKADefine.emErrorType.NetTexture, HKADefine.emErrorProcType.Loading, SceneMng.emSceneNo.AppInit);
+			Assert.Contains(error.Replace("\n", "\\n"), Screen(output, 0));
+			Assert.DoesNotContain("btn_main", Screen(output, 0));
+			Assert.Contains("* btn_main", Screen(output, 2));
+			Assert.DoesNotContain("Error Code", Screen(output, 2));
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("http_proxy", banner);
+		}
+	}
+
+	[Fact]
+	public void StorySelectPagesRightAndLeftAndANewMarkClearsOnceTheStoryIsOpened()
+	{
+		string output = Play("tap btn_main", "tap arr_right", "tap btn_chara_00", "tap btn_back", "tap arr_left");
+		Assert.Contains("* txtbox_pagea \"1/2\"", Screen(output, 0));
+		Assert.Contains("* ui_new_right", Screen(output, 0));
+		string page2 = Screen(output, 1);
+		Assert.Contains("* txtbox_pagea \"2/2\"", page2);
+		Assert.Contains("* ui_new_00", page2);
+		Assert.Contains("* ui_new_01", page2);
+		Assert.Contains("* txtbox_title \"三人 本編前編\"", Screen(output, 2));
+		string back = Screen(output, 3);
+		Assert.Contains("* txtbox_pagea \"2/2\"", back);
+		Assert.DoesNotContain("* ui_new_00", back);
+		Assert.Contains("* ui_new_01", back);
+		Assert.Contains("* txtbox_pagea \"1/2\"", Screen(output, 4));
+	}
+
+	[Fact]
+	public void ExplanationBuysWithGAndShowsTheMissionRewardThenWhenShortTheGDialogAnswersUnpaid()
+	{
+		string output = Play("tap btn_main", "tap btn_chara_02", "tap btn_common_03_l", "tap btn_dialog_yes",
+			"tap btn_dialog_01", "tap btn_back", "tap btn_chara_04", "tap btn_common_03_l", "answer yes",
+			"tap btn_silver_waku_01", "answer yes");
+		string bought = Screen(output, 3);
+		Assert.Contains("* btn_silver \"200\"", bought);
+		Assert.Contains("* txt_area \"ミッション達成\\nはじめてのストーリー購入\\n報酬：ポイント10\"", bought);
+		Assert.Contains("* btn_start_01", Screen(output, 4));
+		Assert.DoesNotContain("* btn_dialog_01", Screen(output, 4));
+		Assert.Contains("Ｇが不足しています。", Screen(output, 8));
+		Assert.Contains("* txtarea_txt \"通信に失敗しました。\"", Screen(output, 10));
+		Assert.Equal(200, DataBase.Inst().User().User().silver);
+	}
+
+	[Fact]
+	public void ExplanationReadsAStoryWithATicket()
+	{
+		string output = Play("tap btn_main", "tap btn_chara_04", "tap btn_ticket_01", "tap btn_ok");
+		Assert.Contains("物語券：1枚", Screen(output, 1));
+		Assert.Contains("* btn_ok", Screen(output, 2));
+		Assert.Contains("* msg \"YUFKNGHON 第1話 パート1 その1\"", Screen(output, 3));
+		Assert.Equal(0, DataBase.Inst().User().User().tryalcnt);
+		Assert.Equal((int)COMMDefine.StoryPurchase.TicketOn, DataBase.Inst().StoryInfo().StoryInfo("1030").possessiontype);
+	}
+
+	[Fact]
+	public void ExplanationStartDownloadsReadsLogsAndFinishesTheStory()
+	{
+		string output = Play("tap btn_main", "tap btn_chara_00", "tap btn_start_01", "tap btn_ok", "tap btn_record",
+			"tap btn_dialog_m0", "tap btn_save", "tap btn_end", "tap btn_next_01",
+			"tap ui_bg", "tap ui_bg", "tap ui_bg", "tap ui_bg", "tap ui_bg", "tap ui_bg", "tap ui_bg", "tap ui_bg");
+		Assert.Contains("* msg \"YMTHON 第1話 パート1 その1\"", Screen(output, 3));
+		Assert.Contains("* text \"YMTHON 第1話 パート1 その1\"", Screen(output, 4));
+		Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "sound/voice/YMT/HON01/vo_YMT_01.wav")));
+		// 続きから: 保存した第1話パート1の頭から
+		Assert.Contains("* msg \"YMTHON 第1話 パート1 その1\"", Screen(output, 8));
+		Assert.Contains("* msg \"YMTHON 第2話 パート2 その2\"", Screen(output, 15));
+		string finished = Screen(output, 16);
+		Assert.Contains("* txtbox_title \"大和 本編前編\"", finished);
+		Assert.Contains("* btn_end_01", finished);
+		Assert.True(NAFileSave.Inst().isStoryFinish("1010"));
+	}
+
+	[Fact]
+	public void GachaFreeDrawOnceADayAndTicketDrawThenTheirShortages()
+	{
+		string output = Play("tap btn_shop1", "tap btn_banner_03", "tap btn_01", "tap btn_dialog_yes", "tap btn_back",
+			"tap btn_01", "tap btn_dialog_ok", "tap btn_02", "tap btn_dialog_yes", "tap btn_back", "tap btn_02");
+		Assert.Contains("無料で\\nミニコレ 夕風と木枯", Screen(output, 2));
+		Assert.Contains("* btn_g_01_01 \"ミニコレ 夕風と木枯", Screen(output, 3));
+		Assert.Contains("1日1回しか購入できません。", Screen(output, 5));
+		Assert.Contains("ボイコレ無料券を1枚消費して", Screen(output, 7));
+		Assert.Contains("* btn_g_01_01", Screen(output, 8));
+		Assert.Contains("Alert \"Age requirement\"", Screen(output, 10));
+		Assert.Equal(0, DataBase.Inst().User().User().ticket);
+		Assert.False(string.IsNullOrEmpty(NAFileSave.Inst().GachaTime()));
+	}
+
+	[Fact]
+	public void GachaGAndPointDrawsShowTheirResultsUntilThePointsRunShort()
+	{
+		string output = Play("tap btn_shop1", "tap btn_banner_01", "tap btn_01", "tap btn_dialog_yes", "tap btn_back",
+			"tap arr_right", "tap btn_01", "tap btn_dialog_yes", "tap btn_back", "tap btn_01");
+		string result = Screen(output, 3);
+		Assert.Contains("* txtbox_title \"ミニコレ 大和\"", result);
+		Assert.Contains("* btn_silver \"400\"", result);
+		Assert.Contains("* btn_g_01_01 \"ミニコレ 大和", result);
+		Assert.Contains("* txtarea_title \"ミニコレ 大和\"", Screen(output, 4));
+		Assert.Contains("* txtarea_title \"ミニコレ 成鏡と蔵王\"", Screen(output, 5));
+		Assert.Contains("* btn_g_01_01 \"ミニコレ 成鏡と蔵王", Screen(output, 7));
+		Assert.Contains("ポイントが足りません", Screen(output, 9));
+	}
+}
