@@ -49,7 +49,6 @@ namespace MilaLia
 
         public override void Init()
         {
-            if (m_scene.GetLoadCount() < m_dialogs.Length) return;
             Show();
             m_fade.FadeIn(0, true);
             m_mainFunc = FadeInWait;
