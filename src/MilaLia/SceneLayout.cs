@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 using NARenderer;
 
 namespace MilaLia
@@ -138,7 +137,7 @@ namespace MilaLia
             m_texts.Add(mesh);
             return mesh;
         }
-   
+
         /// <summary>
         /// Shows the arrows to the pages before and after this one, and "page / pages" on a part.
         /// </summary>

@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
 using NARenderer;
@@ -127,8 +126,8 @@ namespace MilaLia
                     break;
                 case layOut_story_menu.btn_save:
                     CommonSE.Inst().Play(CommonSE.SE_TYPE.SE001);
-                    NAFileSave.Inst().ScriptSave().scriptData.No = (byte)m_no;
-                    NAFileSave.Inst().ScriptSave().scriptData.Part = (byte)m_part;
+                    NAFileSave.Inst().ScriptSave().scriptData.No = m_no;
+                    NAFileSave.Inst().ScriptSave().scriptData.Part = m_part;
                     NAFileSave.Inst().FileSave(NAFileSave.Type.SCRIPT);
                     break;
                 case layOut_story_menu.btn_record:
