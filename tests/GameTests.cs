@@ -30,12 +30,13 @@ public class GameTests
 		return Play(new StringReader(string.Join("\n", commands)));
 	}
 
-	private static string Play(TextReader commands)
+	private static string Play(TextReader commands, Action before = null)
 	{
 		Environment.SetEnvironmentVariable("PLAYER_DATA", Path.Combine(Path.GetTempPath(), "game-" + Guid.NewGuid().ToString("N")));
 		ConsolePlayer.Reset();
 		GameServer.Server.Reset();
 		Store.Billing.Reset();
+		if (before != null) before();
 		Host.BuildGame();
 		StringWriter output = new StringWriter();
 		ConsolePlayer.Run(commands, output);
@@ -82,6 +83,20 @@ public class GameTests
 		{
 			Environment.SetEnvironmentVariable("http_proxy", banner);
 		}
+	}
+
+	[Fact]
+	public void StartClearsTheSaveDataWhenTheAccountChanged()
+	{
+		string output = Play(new StringReader("screen"), () =>
+		{
+			NAFileSave.Inst().Menu().mainStory.Add(0, false);
+			NAFileSave.Inst().FileSave(NAFileSave.Type.MainStory);
+			GameState.SetAllDeleteFlag(true);
+		});
+		Assert.Contains("* btn_main", Screen(output, 0));
+		Assert.Empty(NAFileSave.Inst().Menu().mainStory);
+		Assert.False(GameState.GetAllDeleteFlag());
 	}
 
 	[Fact]
