@@ -191,4 +191,20 @@ public class GameTests
 		Assert.Contains("* btn_g_01_01 \"ミニコレ 成鏡と蔵王", Screen(output, 7));
 		Assert.Contains("ポイントが足りません", Screen(output, 9));
 	}
+
+	[Fact]
+	public void AGachaBannerThatIsNotAPageSwitchOpensTheGachaItNamesFetchingItWhenMissing()
+	{
+		int taps = 0;
+		string output = Play(new Commands("tap btn_shop1\ntap btn_banner_01\ntap banner\ntap banner\n", line =>
+		{
+			if (line != "tap banner") return;
+			BannerMst banner = DataBase.Inst().Master().Banner().Find(b => b.id == (taps == 0 ? "g01" : "g02"));
+			banner.transitionno = 2;
+			if (taps++ == 1) DataBase.Inst().GachaInfo().GachaInfo().Remove(banner.extraprm);
+		}));
+		Assert.Contains("* txtarea_title \"ミニコレ 成鏡と蔵王\"", Screen(output, 2));
+		Assert.Contains("* txtarea_title \"ミニコレ 夕風と木枯\"", Screen(output, 3));
+		Assert.True(DataBase.Inst().GachaInfo().GachaInfo().ContainsKey("g03"));
+	}
 }
