@@ -56,7 +56,7 @@ namespace MilaLia
             if (DataBase.Inst().ErrorCode() != 0)
             {
                 CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Large);
-                CommonDialog.Inst().SetText(HKADefine.ERROR_TITLE_ERROR, HKADefine.ERROR_COMENT_CONECT);
+                CommonDialog.Inst().SetText(HKADefine.ERROR_TITLE_ERROR, DataBase.Inst().ErrorCode() == -1 ? HKADefine.ERROR_COMENT_CONECT : DataBase.Inst().ErrorMsg());
                 m_layout.GetButton((int)layOut_download.btn_ok).SetValid(false);
                 WaitDialog(CommonDialog.Inst(), null);
                 return;
