@@ -11,6 +11,8 @@ public class HspExampleTests
 {
 	private const string Login = "click Core\nclick Login\nclick Back to main\n";
 	private const string LoginGree = "click Core\nselect 5 1\nclick 6\nclick Back to main\n";
+	// The main menu's tenth control, the coin screen's button.
+	private const string CoinScreen = "click 10\n";
 
 	/// <summary>
 	/// Builds the example on a fresh player, plays the commands, returns the output.
@@ -204,10 +206,10 @@ public class HspExampleTests
 	[Fact]
 	public void UiViewsOpenAndTheTermsAlertIsAnswered()
 	{
-		string output = Play("click UI/Web view\nselect 2 1\nclick Launch UI view\nclick Launch web view\ntype 5 \nclick Launch web view\n"
+		string output = Play("click UI/Web view\nselect 2 1\nclick Launch UI view\ntype 5 http://localhost/page\nclick Launch web view\ntype 5 \nclick Launch web view\n"
 			+ "click Launch alert view\\n with Toast terms\nanswer yes\nclick Launch\\n Joga web view\n");
 		Assert.Contains("Opened: supports.faq: http://localhost/support/faq", output);
-		Assert.Contains("Opened: Web view (HSP web view): http://www.naver.com", output);
+		Assert.Contains("Opened: Web view (HSP web view): http://localhost/page", output);
 		Assert.Contains("Failed to launch web view.", output);
 		Assert.Contains("Alert \"Terms of use\"", output);
 		Assert.Contains("[Is agree?] : True", output);
@@ -217,7 +219,7 @@ public class HspExampleTests
 	[Fact]
 	public void CoinChargeIsUnpaidAndUsePastTheBalanceIsRefused()
 	{
-		string output = Play(Login + "click Coin\\n(Hangame JP)\nclick Charge coin\nclick Use coin\nclick Query\\n coin balances\n");
+		string output = Play(Login + CoinScreen + "click Charge coin\nclick Use coin\nclick Query\\n coin balances\n");
 		Assert.Contains("The charge of 100 was not paid.", output);
 		Assert.Contains("[Code] : 2002", output);
 		Assert.Contains("Balance 0 is short of 200.", output);
@@ -227,7 +229,7 @@ public class HspExampleTests
 	[Fact]
 	public void CoinUseDrawsTheLedgerAndHistoriesFilterIt()
 	{
-		string output = Play(LoginGree + "click Coin\\n(Hangame JP)\nclick Query history of\\n charged coin\nclick Query history of\\n used coin\nclick Use coin\n");
+		string output = Play(LoginGree + CoinScreen + "click Query history of\\n charged coin\nclick Query history of\\n used coin\nclick Use coin\n");
 		string charged = After(output, "> click Query history of\\n charged coin");
 		Assert.Contains("[Title] : Coin 300", charged);
 		Assert.DoesNotContain("[Pg ID] : 40001", charged);
