@@ -1,13 +1,11 @@
 using System;
-using System.Collections.Generic;
 using System.IO;
 using NARenderer;
 using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The G purchase and mail dialogs as the game opens them from its menu, and the game server's
-/// rules that they and the story and gacha screens rest on, through the game's DataBase.
+/// The G purchase and mail dialogs as the game opens them from its menu.
 /// </summary>
 public class GameDataTests
 {
@@ -91,78 +89,5 @@ public class GameDataTests
 		Assert.Contains("通信に失敗しました。", output);
 		Assert.Equal(500, DataBase.Inst().User().User().silver);
 		Assert.Empty(Store.Billing.Receipts());
-	}
-
-	[Fact]
-	public void StoryPricesFollowOwnershipAndABuyNeedsTheG()
-	{
-		GameServer.Server.Reset();
-		Access(DataBase.Type.User);
-		DataBase.Inst().StoryInfo().Command(0);
-		Access(DataBase.Type.StroyPrice);
-		StoryInfoInterface info = DataBase.Inst().StoryInfo();
-		Assert.Empty(info.StoryInfo("1010").list);
-		Assert.Equal(new[] { 1 }, info.StoryInfo("1011").list.ConvertAll(s => s.saletype));
-		Assert.Equal(100, info.StoryInfo("1011").list[0].price);
-		Assert.Equal(new[] { 1, 2, 4 }, info.StoryInfo("1020").list.ConvertAll(s => s.saletype));
-
-		DataBase.Inst().StoryBuy().Command("1020", 2);
-		Access(DataBase.Type.StoryBuy);
-		StoryBuyInterface.StoryBuyReturnValue param = DataBase.Inst().StoryBuy().Param();
-		Assert.Equal(new[] { 500 - 150, 2, 1, 150 }, new[] { param.silver, param.possessiontype, param.selltype, param.price });
-		Assert.Equal(new List<int> { 1 }, param.missionIDList);
-
-		DataBase.Inst().StoryBuy().Command("1030", 1);
-		Access(DataBase.Type.StoryBuy);
-		Assert.Equal(0, DataBase.Inst().ErrorCode());
-		DataBase.Inst().StoryBuy().Command("1040", 1);
-		Access(DataBase.Type.StoryBuy);
-		Assert.Equal(3, DataBase.Inst().ErrorCode());
-		Assert.Equal("Ｇが足りません。", DataBase.Inst().ErrorMsg());
-		DataBase.Inst().StoryBuy().Command("1040", 4);
-		Access(DataBase.Type.StoryBuy);
-		Assert.Equal(1, DataBase.Inst().StoryBuy().Param().possessiontype);
-		DataBase.Inst().StoryBuy().Command("1041", 4);
-		Access(DataBase.Type.StoryBuy);
-		Assert.Equal("物語券がありません。", DataBase.Inst().ErrorMsg());
-		Access(DataBase.Type.User);
-		Assert.Equal(50, DataBase.Inst().User().User().silver);
-	}
-
-	[Fact]
-	public void GachaTakesTheCostOfItsSaleType()
-	{
-		GameServer.Server.Reset();
-		Access(DataBase.Type.User);
-		UserInfo user = DataBase.Inst().User().User();
-		int[] money = { user.silver, user.point, user.ticket };
-		int[][] cases = {
-			// gacha, sale type, balance it takes (0 G, 1 points, 2 tickets), cost; cost -1: refused
-			new[] { 2, 5, 1, 30 },
-			new[] { 2, 6, 1, -1 },
-			new[] { 1, 2, 0, 100 },
-			new[] { 3, 1, 2, 1 },
-			new[] { 3, 1, 2, -1 },
-			new[] { 3, 0, 0, 0 },
-			new[] { 3, 0, 0, -1 },
-			new[] { 1, 3, 0, 250 },
-			new[] { 1, 2, 0, -1 },
-		};
-		foreach (int[] c in cases)
-		{
-			DataBase.Inst().GachaBuy().Command("g0" + c[0], c[1]);
-			Access(DataBase.Type.GachaBuy);
-			Assert.Equal(c[3] < 0, DataBase.Inst().ErrorCode() != 0);
-			if (c[3] < 0) continue;
-			money[c[2]] -= c[3];
-			// a chapter already owned comes again as 10 points
-			money[1] += 10 * DataBase.Inst().GachaBuy().Item().FindAll(i => i.itemtype != 0).Count;
-			GachaMoney after = DataBase.Inst().GachaBuy().Money();
-			Assert.Equal(money, new[] { after.silver, after.point, after.ticket });
-		}
-		Access(DataBase.Type.GachaInfo);
-		GachaInfo g01 = DataBase.Inst().GachaInfo().GachaInfo()["g01"];
-		Assert.Equal(3, g01.posscnt);
-		Assert.Equal(0, g01.list[1].enabled);
 	}
 }

@@ -193,18 +193,20 @@ public class GameTests
 	}
 
 	[Fact]
-	public void AGachaBannerThatIsNotAPageSwitchOpensTheGachaItNamesFetchingItWhenMissing()
+	public void GachaTopPagesAndABannerThatIsNotAPageSwitchOpensTheGachaItNamesFetchingItWhenMissing()
 	{
 		int taps = 0;
-		string output = Play(new Commands("tap btn_shop1\ntap btn_banner_01\ntap banner\ntap banner\n", line =>
+		string output = Play(new Commands("tap btn_shop1\ntap arr_right\ntap btn_banner_01\ntap banner\ntap banner\n", line =>
 		{
-			if (line != "tap banner") return;
-			BannerMst banner = DataBase.Inst().Master().Banner().Find(b => b.id == (taps == 0 ? "g01" : "g02"));
+			if (line != "tap banner" || taps++ == 0) return;
+			BannerMst banner = DataBase.Inst().Master().Banner().Find(b => b.id == "g02");
 			banner.transitionno = 2;
-			if (taps++ == 1) DataBase.Inst().GachaInfo().GachaInfo().Remove(banner.extraprm);
+			DataBase.Inst().GachaInfo().GachaInfo().Remove(banner.extraprm);
 		}));
-		Assert.Contains("* txtarea_title \"ミニコレ 成鏡と蔵王\"", Screen(output, 2));
-		Assert.Contains("* txtarea_title \"ミニコレ 夕風と木枯\"", Screen(output, 3));
+		Assert.Contains("* txtbox_pagea \"2/2\"", Screen(output, 1));
+		Assert.Contains("* btn_banner_01 \"ミニコレ あやかし\"", Screen(output, 1));
+		Assert.Contains("* txtarea_title \"ミニコレ 成鏡と蔵王\"", Screen(output, 3));
+		Assert.Contains("* txtarea_title \"ミニコレ 夕風と木枯\"", Screen(output, 4));
 		Assert.True(DataBase.Inst().GachaInfo().GachaInfo().ContainsKey("g03"));
 	}
 }
