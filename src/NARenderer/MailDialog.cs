@@ -341,7 +341,7 @@ namespace NARenderer
 						m_is_entry = false;
 					}else
 					{
-						str = "確認メールをお送りしました\n。メールの案内にしたがい、\n登録を完了させてください。";
+						str = "確認メールをお送りしました。\nメールの案内にしたがい、\n登録を完了させてください。";
 						m_is_entry = true;
 					}
 					// Updates the local cache so other screens see the change without fetching
