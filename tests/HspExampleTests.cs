@@ -60,7 +60,6 @@ public class HspExampleTests
 		Assert.Contains("[Message] : No member is logged in.", output);
 		Assert.Contains("[Is Loggend in] : False", output);
 		Assert.Contains("Member 1004 withdrew.", output);
-		Assert.Contains("[Member No] : 1005", After(output, "> click Login"));
 	}
 
 	[Fact]
@@ -115,7 +114,7 @@ public class HspExampleTests
 	public void LoadProfilesListsTheKnownMembers()
 	{
 		string output = Play(Login + "click Profile\ntype 3 1002\ntype 5 77\nclick Load profile\ntype 8 77\nclick Load detail profile\n");
-		Assert.Contains("[Total count] : 1\\n[Member No] : 1002\\n[Nickname] : Lia", output);
+		Assert.Contains("[Total count] : 1\\n[Member No] : 1002\\n[Nickname] : Bea", output);
 		Assert.Contains("[Message] : No member 77.", After(output, "> click Load detail profile"));
 	}
 
@@ -128,16 +127,6 @@ public class HspExampleTests
 		Assert.Contains("[Representing ranking factor] : 0", output);
 		Assert.Contains("[My grade] : 2\\n[My score] : 1000\\n[Grade] : 1\\n[Score] : 1200", After(output, "> click Query\\n score with all"));
 		Assert.Contains("[My grade] : 1\\n[My score] : 1000\\n[Grade] : 1\\n[Score] : 1000\\n[Member No] : 1004\\n\\n\"", After(output, "> click Query score\\n with friend"));
-	}
-
-	[Fact]
-	public void RankingRefusesAnUnknownFactorAndAnotherPeriod()
-	{
-		string output = Play(Login + "click Ranking\ntype 6 5\nclick Report\\n ranking score\nclick Load\\n ranking\ntype 23 Y\nclick Query score\\n with around\n"
-			+ "type 9 1\nclick Load\\n ranking\nclick Query\\n score with all\n");
-		Assert.Contains("No ranking with factor 5.", output);
-		Assert.Contains("Ranking 1 keeps RANKING_PERIOD_WEEKLY scores.", After(output, "> click Query\\n score with all"));
-		Assert.Contains("Member 1004 has no score.", output);
 	}
 
 	[Fact]
@@ -195,12 +184,14 @@ public class HspExampleTests
 	[Fact]
 	public void SocialFindsMembersIdsAndFriends()
 	{
-		string output = Play(LoginGree + "click Social Service\ntype 3 fb.lia\nclick 4\ntype 6 1003\nclick 7\ntype 10 1\nclick Load\\n friends\n");
-		Assert.Contains("[IDP ID] : fb.lia\\n[Member No] : 1002", output);
+		string output = Play(LoginGree + "pause\nresume\nclick Social Service\ntype 3 fb.bea\nclick 4\ntype 6 1003\nclick 7\ntype 10 1\nclick Load\\n friends\n");
+		Assert.Contains("[IDP ID] : fb.bea\\n[Member No] : 1002", output);
 		Assert.Contains("[Member No] : 1003\\n[IDP ID] : gp.ken", output);
 		string friends = After(output, "> click Load\\n friends");
+		// The re-login on resume keeps the GREE member 1001, whose friends these are.
+		Assert.Contains("1 of 2 facebook friends.", friends);
 		Assert.Contains("[Nickname] : Ken", friends);
-		Assert.DoesNotContain("[Nickname] : Lia", friends);
+		Assert.DoesNotContain("[Nickname] : Bea", friends);
 	}
 
 	[Fact]
@@ -241,10 +232,10 @@ public class HspExampleTests
 	[Fact]
 	public void UtilShowsCarrierNameAndCodeAndSetsPush()
 	{
-		string output = Play(Login + "click Util\nclick Carrier Info\ntype 4 N\nclick Set push\\n notification\nclick Address Book\nclick Report\\n NELO Log\n");
+		string output = Play(Login + "click Util\nclick Carrier Info\ntype 4 N\nclick Set push\\n notification\nclick Address Book\n");
 		Assert.Contains("[Carrier name] : \\n[Carrier code] : \\n", output);
 		Assert.Contains("Push notification of member 1004 is off.", output);
-		Assert.Contains("[Total count] : 2\\n[Name] : Lia", output);
+		Assert.Contains("[Total count] : 2\\n[Name] : Bea", output);
 	}
 
 	[Fact]

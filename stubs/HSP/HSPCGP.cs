@@ -54,8 +54,9 @@ public class HSPCGP {
 		HSPPlatform.Answer(() => cb.OnCheckPromotion(states, HSPResult.Ok(string.Format("{0} shapes have open promotions.", states.Values.Count(s => s != 0)))));
 	}
 
+	/// <summary>The open promotions of the shape; NONE filters no shape (every open promotion).</summary>
 	public static List<HSPPromotionItem> GetPromotionInfo(HSPShapeType shape) {
-		return Open(shape).Select(p => new HSPPromotionItem(p)).ToList();
+		return Open(shape == HSPShapeType.NONE ? (HSPShapeType?)null : shape).Select(p => new HSPPromotionItem(p)).ToList();
 	}
 
 	public static void LaunchPromotion(HSPPromotionItem item) {
@@ -93,8 +94,8 @@ public class HSPCGP {
 		}
 	}
 
-	private static List<HSPPromotionData> Open(HSPShapeType shape) {
-		return HSPPlatform.S.Promotions.Where(p => p.Shape == shape
+	private static List<HSPPromotionData> Open(HSPShapeType? shape) {
+		return HSPPlatform.S.Promotions.Where(p => (shape == null || p.Shape == shape)
 			&& !HSPPlatform.Completed.Contains(string.Format("{0} completed {1}", HSPPlatform.Current, p.Id))).ToList();
 	}
 }

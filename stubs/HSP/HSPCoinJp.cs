@@ -80,7 +80,7 @@ public class HSPChargeCoinHistory : HSPCoinHistory {
 
 	public long GetPkgSeq() { return m_entry.PaySeq; }
 	public string GetChargeItemId() { return m_entry.ItemId; }
-	public string GetCurrency() { return "JPY"; }
+	public string GetCurrency() { return HSPPlatform.S.CoinCurrency; }
 	public string GetLocation() { return m_entry.Location; }
 	/// <summary>No carrier billing here: no carrier authorisation.</summary>
 	public string GetAuthNo() { return string.Empty; }

@@ -96,9 +96,9 @@ public class HSPCore {
 
 	public static bool IsLoggendIn { get { return HSPPlatform.LoggedIn; } }
 
-	/// <summary>Signs in with this device's guest account: a new member the first time, the same one after.</summary>
+	/// <summary>Signs in with the account of the last sign-in (the guest account at first): a new member the first time, the same one after.</summary>
 	public void Login(bool manual, HSPLoginCB cb) {
-		SignIn(HSPMappingType.kHSPMappingType_Guest.ToString(), HSPLoginType.kHSPLoginType_Guest, cb);
+		SignIn(HSPPlatform.LastAccountType, HSPPlatform.LastLoginType, cb);
 	}
 
 	/// <summary>Signs in with this device's account at the provider.</summary>
@@ -119,7 +119,8 @@ public class HSPCore {
 		member.LastLogin = DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss");
 		HSPPlatform.Current = member.No;
 		HSPPlatform.LoggedIn = true;
-		HSPPlatform.LoginType = loginType;
+		HSPPlatform.LoginType = HSPPlatform.LastLoginType = loginType;
+		HSPPlatform.LastAccountType = accountType;
 		bool playable = !HSPPlatform.S.Maintenance;
 		string detail = string.Format("Member {0} logged in with {1}.{2}", member.No, account, playable ? "" : " The service is under maintenance.");
 		if (cb != null) {
@@ -169,6 +170,7 @@ public class HSPCore {
 		HSPPlatform.Members.Remove(memberNo);
 		foreach (HSPRankingData ranking in HSPPlatform.S.Rankings) {
 			ranking.Scores.Remove(memberNo);
+			ranking.Previous.Remove(memberNo);
 		}
 		HSPPlatform.Deliveries.RemoveAll(d => d.m_memberNo == memberNo);
 		HSPPlatform.LoggedIn = false;

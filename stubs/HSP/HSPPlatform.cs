@@ -17,7 +17,7 @@ internal class HSPSettings {
 	public int GameNo;
 	public string LogLevel, LaunchingZone, LaunchingAddress, MarketCode;
 	public bool Maintenance;
-	public string TermsText, AgeText;
+	public string TermsText, AgeText, CoinCurrency;
 	/// <summary>Web pages by name: the service property pages, the support views, Joga, promotion list.</summary>
 	public Dictionary<string, string> WebUrls = new Dictionary<string, string>();
 	/// <summary>This device's account id for each login or mapping type (enum names as keys).</summary>
@@ -85,6 +85,9 @@ internal static class HSPPlatform {
 	public static long Current;
 	public static bool LoggedIn;
 	public static HSPCore.HSPLoginType LoginType;
+	/// <summary>The account type and login type of the last sign-in, which a plain login signs in with again.</summary>
+	public static string LastAccountType;
+	public static HSPCore.HSPLoginType LastLoginType;
 	public static List<HSPItemDelivery.HSPItemInfo> Deliveries;
 	public static HashSet<string> Completed;
 	public static List<HSPCoinEntry> Ledger;
@@ -109,6 +112,8 @@ internal static class HSPPlatform {
 		Current = 0;
 		LoggedIn = false;
 		LoginType = HSPCore.HSPLoginType.kHSPLoginType_None;
+		LastAccountType = HSPCore.HSPMappingType.kHSPMappingType_Guest.ToString();
+		LastLoginType = HSPCore.HSPLoginType.kHSPLoginType_Guest;
 		Deliveries = new List<HSPItemDelivery.HSPItemInfo>();
 		Completed = new HashSet<string>();
 		Ledger = new List<HSPCoinEntry>();
