@@ -127,8 +127,9 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// What the user can still buy: not owned, the voiced and unvoiced editions and the ticket;
-		/// owned without voice, the voice for the difference; owned with voice, nothing.
+		/// What the user can still buy: not owned or read with a ticket, the voiced and unvoiced
+		/// editions and the ticket; owned without voice, the voice for the difference; owned with
+		/// voice, nothing.
 		/// </summary>
 		private static List<JsonObject> SaleList(string storyId)
 		{
@@ -144,7 +145,7 @@ namespace GameServer
 			{
 				if (sale.voice > 0) list.Add(SaleEntry(1, sale.voice, sale.listvoice, sale.label));
 				list.Add(SaleEntry(2, sale.novoice, sale.listnovoice, sale.label));
-				if (sale.ticket && own == 0) list.Add(SaleEntry(4, 0, 0, string.Empty));
+				if (sale.ticket) list.Add(SaleEntry(4, 0, 0, string.Empty));
 			}
 			return list;
 		}
@@ -165,7 +166,8 @@ namespace GameServer
 		}
 
 		/// <summary>
-		/// Buys a sale of the story's current list: G for the editions, a story ticket for 4.
+		/// Buys a sale of the story's current list: G for the editions, a story ticket for 4 (a story
+		/// already read with a ticket goes on without a new one).
 		/// </summary>
 		private static JsonNode StoryBuy(string storyId, int saletype)
 		{
@@ -176,8 +178,11 @@ namespace GameServer
 			int price = (int)entry["price"];
 			if (saletype == 4)
 			{
-				if (u.tryalcnt <= 0) throw new Refused(3, "残高不足", "物語券がありません。");
-				u.tryalcnt--;
+				if (Possession(storyId) == 0)
+				{
+					if (u.tryalcnt <= 0) throw new Refused(3, "残高不足", "物語券がありません。");
+					u.tryalcnt--;
+				}
 				u.own[storyId] = 1;
 			}
 			else
