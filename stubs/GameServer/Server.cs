@@ -296,7 +296,8 @@ namespace GameServer
 			if ((int)sale["enabled"] == 0 || (int)sale["onsale"] == 0) throw new Refused(2, "販売終了", "売り切れです。");
 			User u = s_data.user;
 			int price = (int)sale["price"];
-			string today = DateTime.Now.ToString("yyyyMMdd");
+			// the day turns at 04:00, as the game counts it
+			string today = DateTime.Now.AddHours(-4).ToString("yyyyMMdd");
 			switch (saletype)
 			{
 				case 0:
