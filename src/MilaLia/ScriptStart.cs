@@ -29,7 +29,7 @@ namespace MilaLia
             m_no = GameState.GetScriptPlayData().No;
             m_part = GameState.GetScriptPlayData().Part;
             COMMDefine.StoryType type;
-            TextOn((int)layOut_story_menu.txtarea_title, COMMDefine.SCENE_TITLE).Draw(FindStory(GameState.GetScriptPlayData().label, out type).title);
+            TextOn((int)layOut_story_menu.txtarea_title, COMMDefine.SCENE_TITLE).Draw(playStory(out type).title);
             m_msg = new NAMsgTag();
             m_msg.Size(COMMDefine.STORY_EXP_MAIN);
             m_msg.Spacing(30);
@@ -46,6 +46,19 @@ namespace MilaLia
                 m_msg = null;
             }
             base.Release();
+        }
+
+        /// <summary>
+        /// The story read: the entry of the play data's id whose script file is its chara and kind
+        /// (one id can stand in two story types).
+        /// </summary>
+        private static StoryList playStory(out COMMDefine.StoryType type)
+        {
+            GameState.ScriptPlayData data = GameState.GetScriptPlayData();
+            string file = NAUtil.GetScriptCharaName(data.chara) + COMMDefine.ScriptKind[data.kind];
+            StoryMst mst = DataBase.Inst().Master().Story().Find(m => m.storyList.ContainsKey(data.label) && m.storyList[data.label].scriptfile.StartsWith(file));
+            type = (COMMDefine.StoryType)mst.storytype;
+            return mst.storyList[data.label];
         }
 
         /// <summary>
@@ -111,7 +124,7 @@ namespace MilaLia
             }
             string id = GameState.GetScriptPlayData().label;
             COMMDefine.StoryType type;
-            FindStory(id, out type);
+            playStory(out type);
             StoryInfo info = DataBase.Inst().StoryInfo().StoryInfo(id);
             ChangeTo(() => new SceneExplainStory(m_scene, type, (COMMDefine.StoryPurchase)info.possessiontype, id));
         }
