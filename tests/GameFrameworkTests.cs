@@ -84,6 +84,25 @@ public class GameFrameworkTests
 	}
 
 	[Fact]
+	public void HiddenButtonTakesNoTapOnItsRect()
+	{
+		NewData();
+		List<int> pressed = new List<int>();
+		NALayOut layout = new NALayOut();
+		layout.FileLoad("ui/dialog/dialog_mail", button => pressed.Add(button.GetVarInt()), false);
+		layout.GetButton(8).Visible(false);
+		GameObject probe = new GameObject("probe");
+		probe.AddComponent<MeshRenderer>();
+		probe.transform.position = layout.GetMesh(8).gameObject.transform.position;
+		new GameObject("driver").AddComponent<Driver>().step = layout.Proc;
+		ConsolePlayer.Run(new StringReader("tap probe\n"), new StringWriter());
+		Assert.Empty(pressed);
+		layout.GetButton(8).Visible(true);
+		ConsolePlayer.Run(new StringReader("tap probe\n"), new StringWriter());
+		Assert.Equal(new[] { 8 }, pressed);
+	}
+
+	[Fact]
 	public void SceneMngLoadsStepByStepThenInitsAndReleasesOnChange()
 	{
 		SceneMng mng = new SceneMng();
