@@ -10,15 +10,17 @@ using Xunit;
 public class GameDataTests
 {
 	/// <summary>
-	/// Starts the game on fresh data and server state, plays the commands, returns the output.
+	/// Starts the game on fresh data and server state (the store paid when paid), plays the
+	/// commands, returns the output.
 	/// </summary>
-	private static string Play(string commands)
+	private static string Play(string commands, bool paid = false)
 	{
 		Environment.SetEnvironmentVariable("PLAYER_DATA", Path.Combine(Path.GetTempPath(), "gamedata-" + Guid.NewGuid().ToString("N")));
 		Environment.SetEnvironmentVariable("http_proxy", GameServer.BannerServer.Start());
 		ConsolePlayer.Reset();
 		GameServer.Server.Reset();
 		Store.Billing.Reset();
+		Store.Billing.SetPaid(paid);
 		Host.BuildGame();
 		StringWriter output = new StringWriter();
 		ConsolePlayer.Run(new StringReader(commands), output);
@@ -89,5 +91,21 @@ public class GameDataTests
 		Assert.Contains("通信に失敗しました。", output);
 		Assert.Equal(500, DataBase.Inst().User().User().silver);
 		Assert.Empty(Store.Billing.Receipts());
+	}
+
+	[Fact]
+	public void GDialogPaidPurchaseRaisesTheGOnTheMenu()
+	{
+		try
+		{
+			string output = Play(string.Join("\n", "tap btn_silver", "answer yes", "tap btn_silver_waku_02", "answer yes"), true);
+			Assert.Contains("* btn_silver \"860\"", After(output, "> answer yes"));
+			Assert.DoesNotContain("Ｇ購入", After(output, "> answer yes"));
+			Assert.Single(Store.Billing.Receipts());
+		}
+		finally
+		{
+			Store.Billing.SetPaid(false);
+		}
 	}
 }
