@@ -1,5 +1,5 @@
-// Stands in for the engine's assets and what shows them: textures, materials, meshes, renderers,
-// text meshes, audio, and Resources.Load over the resources folder (PLAYER_RESOURCES).
+// Stands in for the engine's assets and what shows them: textures, materials, renderers, text
+// meshes, audio, and Resources.Load over the resources folder (PLAYER_RESOURCES).
 using System;
 using System.IO;
 using System.Text;
@@ -14,10 +14,10 @@ namespace UnityEngine
 
     public class Texture2D : Texture
     {
-        public Texture2D(int width, int height) { this.width = width; this.height = height; }
+        internal Texture2D(int width, int height) { this.width = width; this.height = height; }
 
         /// <summary>Takes the size from a PNG or JPEG header; false when the data is neither.</summary>
-        public bool LoadImage(byte[] data)
+        internal bool LoadImage(byte[] data)
         {
             if (data == null) return false;
             if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
@@ -37,8 +37,6 @@ namespace UnityEngine
             return false;
         }
 
-        public void Apply() { }
-
         private static int BigEndian(byte[] d, int at, int n)
         {
             int v = 0;
@@ -54,40 +52,16 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Shader shader;
         public Texture mainTexture;
-        public Color color = Color.white;
-        public Vector2 mainTextureOffset = Vector2.zero, mainTextureScale = Vector2.one;
 
-        public Material(Shader shader) { this.shader = shader; }
-        public Material(Material source)
-        {
-            name = source.name; shader = source.shader; mainTexture = source.mainTexture; color = source.color;
-            mainTextureOffset = source.mainTextureOffset; mainTextureScale = source.mainTextureScale;
-        }
-    }
-
-    public class Mesh : Object
-    {
-        public Vector3[] vertices = new Vector3[0];
-        public Vector2[] uv = new Vector2[0];
-        public int[] triangles = new int[0];
-        public Color[] colors = new Color[0];
-        public void Clear() { vertices = new Vector3[0]; uv = new Vector2[0]; triangles = new int[0]; colors = new Color[0]; }
-        public void RecalculateNormals() { }
-        public void RecalculateBounds() { }
-    }
-
-    public class MeshFilter : Component
-    {
-        public Mesh mesh, sharedMesh;
+        public Material(Shader shader) { }
     }
 
     /// <summary>An object with an enabled renderer, active in the hierarchy, is listed on the screen.</summary>
     public class Renderer : Component
     {
         public bool enabled = true;
-        public Material material, sharedMaterial;
+        public Material material;
     }
 
     public class MeshRenderer : Renderer { }
@@ -98,26 +72,23 @@ namespace UnityEngine
     public class TextMesh : Component
     {
         public string text = "";
-        public int fontSize;
-        public float characterSize = 1f, lineSpacing = 1f;
+        public float characterSize = 1f;
         public Color color = Color.white;
         public TextAnchor anchor;
         public TextAlignment alignment;
-        public FontStyle fontStyle;
     }
 
     public class TextAsset : Object
     {
         private byte[] m_bytes;
         internal TextAsset(byte[] bytes) { m_bytes = bytes; }
-        public byte[] bytes { get { return m_bytes; } }
         public string text { get { return Encoding.UTF8.GetString(m_bytes); } }
     }
 
     public class AudioClip : Object
     {
         /// <summary>Seconds, from a WAV header (0 for other formats).</summary>
-        public float length { get; internal set; }
+        internal float length;
 
         internal static AudioClip FromBytes(string name, byte[] d)
         {
@@ -140,8 +111,7 @@ namespace UnityEngine
         private bool m_playing;
         private double m_start;
         public AudioClip clip;
-        public bool loop, mute, playOnAwake = true;
-        public float volume = 1f, pitch = 1f;
+        public bool loop, playOnAwake = true;
 
         public bool isPlaying
         {
@@ -150,8 +120,6 @@ namespace UnityEngine
 
         public void Play() { m_playing = true; m_start = Time.s_time; }
         public void Stop() { m_playing = false; }
-        public void Pause() { m_playing = false; }
-        public void PlayOneShot(AudioClip oneShot, float volumeScale = 1f) { }
     }
 
     /// <summary>Loads files of the resources folder by path without extension.</summary>
@@ -164,7 +132,7 @@ namespace UnityEngine
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
         /// <summary>Texture2D from .png/.jpg, AudioClip from .wav/.ogg/.mp3, TextAsset from any other file; null when missing.</summary>
-        public static Object Load(string path, Type type)
+        private static Object Load(string path, Type type)
         {
             string full = Path.Combine(s_folder, path);
             string dir = Path.GetDirectoryName(full);
@@ -196,7 +164,5 @@ namespace UnityEngine
                     return new TextAsset(data) { name = name };
             }
         }
-
-        public static void UnloadUnusedAssets() { }
     }
 }

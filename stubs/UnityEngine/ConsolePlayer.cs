@@ -44,12 +44,11 @@ namespace UnityEngine
             lock (s_lock) s_posted.Clear();
             s_alerts.Clear(); s_natives.Clear();
             s_quit = false; s_pause = null; s_tapStage = 0; s_key = KeyCode.None; s_screen = "";
-            Time.s_time = 0; Time.s_frame = 0; Time.timeScale = 1f;
-            Random.s_rand = new System.Random(0);
+            Time.s_time = 0; Time.s_frame = 0;
             GUI.s_skin = new GUISkin(); GUI.s_controls.Clear(); GUI.s_actKind = null;
             TouchScreenKeyboard.s_open.Clear();
             Input.s_touches = new Touch[0]; Input.s_keyDown = KeyCode.None;
-            Input.s_mouse = Input.s_mouseDown = Input.s_mouseUp = false; Input.s_mousePosition = Vector3.zero;
+            Input.s_mouseDown = false; Input.s_mousePosition = Vector3.zero;
             ReadSettings();
         }
 
@@ -245,7 +244,7 @@ namespace UnityEngine
         }
 
         /// <summary>
-        /// One frame: downloads end, posted actions, input, Start, Update, coroutines, LateUpdate,
+        /// One frame: downloads end, posted actions, input, Start, Update, coroutines,
         /// OnApplicationPause (to enabled and disabled behaviours, as the engine does), OnGUI; then
         /// the screen text is built.
         /// </summary>
@@ -265,8 +264,7 @@ namespace UnityEngine
                 if (b.enabled && !b.m_started && IsLive(b))
                 {
                     b.m_started = true;
-                    IEnumerator routine = Send(b, "Start") as IEnumerator;
-                    if (routine != null) b.StartCoroutine(routine);
+                    Send(b, "Start");
                 }
             Call("Update");
             foreach (Coroutine co in s_coroutines.ToArray())
@@ -274,7 +272,6 @@ namespace UnityEngine
                 if (!co.m_done && IsLive(co.m_owner) && co.Ready()) Guard(co.Step);
                 if (co.m_done || !IsLive(co.m_owner)) { co.m_done = true; s_coroutines.Remove(co); }
             }
-            Call("LateUpdate");
             if (s_pause.HasValue)
             {
                 bool paused = s_pause.Value;
@@ -284,7 +281,6 @@ namespace UnityEngine
             GUI.s_controls.Clear();
             Call("OnGUI");
             GUI.s_actKind = null;
-            if (s_quit) foreach (MonoBehaviour b in Live()) Send(b, "OnApplicationQuit");
             s_screen = BuildScreen();
         }
 
@@ -293,11 +289,9 @@ namespace UnityEngine
             Input.s_keyDown = s_key;
             s_key = KeyCode.None;
             Input.s_mouseDown = s_tapStage == 1;
-            Input.s_mouse = s_tapStage == 1;
-            Input.s_mouseUp = s_tapStage == 2;
             if (s_tapStage == 0) { Input.s_touches = new Touch[0]; return; }
             Input.s_mousePosition = new Vector3(s_tapPos.x, s_tapPos.y, 0);
-            Touch t = new Touch { position = s_tapPos, tapCount = 1, deltaTime = Time.Step };
+            Touch t = new Touch { position = s_tapPos };
             t.phase = s_tapStage == 1 ? TouchPhase.Began : TouchPhase.Ended;
             Input.s_touches = new Touch[] { t };
             s_tapStage = s_tapStage == 1 ? 2 : 0;
@@ -320,13 +314,12 @@ namespace UnityEngine
 
         private static bool IsLive(Behaviour b) { return !b.m_destroyed && b.gameObject.activeInHierarchy; }
 
-        /// <summary>Awake once, when the behaviour's object is active; then OnEnable if enabled.</summary>
+        /// <summary>Awake once, when the behaviour's object is active.</summary>
         internal static void Wake(Behaviour b)
         {
             if (b.m_awoken || !IsLive(b)) return;
             b.m_awoken = true;
             Send(b, "Awake");
-            b.m_live = true;
         }
 
         /// <summary>Calls the named message method (any access level) if the type has one; exceptions are printed.</summary>

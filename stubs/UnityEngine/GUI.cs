@@ -8,42 +8,28 @@ namespace UnityEngine
 {
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
 
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
     public class RectOffset
     {
-        public int left, right, top, bottom;
-        public RectOffset() { }
-        public RectOffset(int left, int right, int top, int bottom) { this.left = left; this.right = right; this.top = top; this.bottom = bottom; }
+        public RectOffset(int left, int right, int top, int bottom) { }
     }
 
     public class GUIStyleState
     {
         public Color textColor = Color.black;
-        public Texture2D background;
     }
 
     public class GUIStyle
     {
         public int fontSize;
-        public FontStyle fontStyle;
         public TextAnchor alignment;
-        public bool wordWrap, stretchHeight, stretchWidth, richText;
-        public RectOffset padding = new RectOffset(), margin = new RectOffset();
+        public bool wordWrap, stretchHeight, stretchWidth;
+        public RectOffset padding;
         public GUIStyleState normal = new GUIStyleState();
-        public string name = "";
-        public GUIStyle() { }
-        public GUIStyle(GUIStyle other)
-        {
-            fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap;
-            stretchHeight = other.stretchHeight; stretchWidth = other.stretchWidth; richText = other.richText;
-            padding = other.padding; margin = other.margin; normal = other.normal; name = other.name;
-        }
     }
 
     public class GUISkin
     {
-        public GUIStyle box = new GUIStyle(), label = new GUIStyle(), button = new GUIStyle(), textField = new GUIStyle(), textArea = new GUIStyle();
+        public GUIStyle box = new GUIStyle(), label = new GUIStyle(), button = new GUIStyle(), textArea = new GUIStyle();
     }
 
     public static class GUI
@@ -55,9 +41,7 @@ namespace UnityEngine
         internal static int s_actNo;
         internal static string s_actValue;
 
-        public static GUISkin skin { get { return s_skin; } set { s_skin = value ?? new GUISkin(); } }
-        public static Color color = Color.white;
-        public static bool enabled = true;
+        public static GUISkin skin { get { return s_skin; } }
 
         internal static string Escape(string s)
         {
@@ -91,10 +75,6 @@ namespace UnityEngine
         }
 
         public static string TextArea(Rect position, string text) { return Text("TextArea", text); }
-        public static string TextField(Rect position, string text) { return Text("TextField", text); }
-        public static void Label(Rect position, string text) { Control("Label", Quote(text), null); }
-        public static void Box(Rect position, string text) { Control("Box", Quote(text), null); }
-        public static bool Button(Rect position, string text) { return Button(text); }
 
         /// <summary>Printed as Texture "name" WxH.</summary>
         public static void DrawTexture(Rect position, Texture texture)
@@ -105,47 +85,32 @@ namespace UnityEngine
 
     public sealed class GUILayoutOption
     {
-        internal string m_kind;
-        internal float m_value;
-        internal GUILayoutOption(string kind, float value) { m_kind = kind; m_value = value; }
+        internal GUILayoutOption() { }
     }
 
     /// <summary>No real layout: groups and scroll views only pass through; controls are listed in draw order.</summary>
     public static class GUILayout
     {
-        public static GUILayoutOption Width(float w) { return new GUILayoutOption("Width", w); }
-        public static GUILayoutOption Height(float h) { return new GUILayoutOption("Height", h); }
-        public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption("MinWidth", w); }
-        public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption("MaxWidth", w); }
-        public static GUILayoutOption MinHeight(float h) { return new GUILayoutOption("MinHeight", h); }
-        public static GUILayoutOption MaxHeight(float h) { return new GUILayoutOption("MaxHeight", h); }
-        public static GUILayoutOption ExpandWidth(bool expand) { return new GUILayoutOption("ExpandWidth", expand ? 1 : 0); }
-        public static GUILayoutOption ExpandHeight(bool expand) { return new GUILayoutOption("ExpandHeight", expand ? 1 : 0); }
+        public static GUILayoutOption Width(float w) { return new GUILayoutOption(); }
+        public static GUILayoutOption Height(float h) { return new GUILayoutOption(); }
+        public static GUILayoutOption MinWidth(float w) { return new GUILayoutOption(); }
+        public static GUILayoutOption MaxWidth(float w) { return new GUILayoutOption(); }
+        public static GUILayoutOption MinHeight(float h) { return new GUILayoutOption(); }
 
         public static void Space(float pixels) { }
-        public static void FlexibleSpace() { }
         public static void BeginHorizontal(params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(string style, params GUILayoutOption[] options) { }
-        public static void BeginHorizontal(GUIStyle style, params GUILayoutOption[] options) { }
         public static void EndHorizontal() { }
         public static void BeginVertical(params GUILayoutOption[] options) { }
         public static void BeginVertical(string style, params GUILayoutOption[] options) { }
-        public static void BeginVertical(GUIStyle style, params GUILayoutOption[] options) { }
         public static void EndVertical() { }
         public static Vector2 BeginScrollView(Vector2 scrollPosition, params GUILayoutOption[] options) { return scrollPosition; }
         public static void EndScrollView() { }
 
         public static bool Button(string text, params GUILayoutOption[] options) { return GUI.Button(text); }
-        public static bool Button(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Button(text); }
         public static void Label(string text, params GUILayoutOption[] options) { GUI.Control("Label", GUI.Quote(text), null); }
-        public static void Label(string text, GUIStyle style, params GUILayoutOption[] options) { Label(text); }
         public static void Box(string text, params GUILayoutOption[] options) { GUI.Control("Box", GUI.Quote(text), null); }
-        public static void Box(string text, GUIStyle style, params GUILayoutOption[] options) { Box(text); }
         public static string TextField(string text, params GUILayoutOption[] options) { return GUI.Text("TextField", text); }
-        public static string TextField(string text, GUIStyle style, params GUILayoutOption[] options) { return GUI.Text("TextField", text); }
-        public static string TextArea(string text, params GUILayoutOption[] options) { return GUI.Text("TextArea", text); }
         public static int SelectionGrid(int selected, string[] texts, int xCount, params GUILayoutOption[] options) { return GUI.Grid(selected, texts); }
-        public static int SelectionGrid(int selected, string[] texts, int xCount, GUIStyle style, params GUILayoutOption[] options) { return GUI.Grid(selected, texts); }
     }
 
     public static class GUILayoutUtility
