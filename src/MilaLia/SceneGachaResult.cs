@@ -61,7 +61,9 @@ namespace MilaLia
             {
                 case layOut_gacha_result.btn_back:
                     CommonSE.Inst().Play(CommonSE.SE_TYPE.SE003);
-                    ChangeTo(() => new SceneGacha_minicolle(m_scene, m_gachaInfo));
+                    // the draw changed the collection: the gacha shows it as the server counts it now
+                    DataBase.Inst().Access(DataBase.Type.GachaInfo, true);
+                    ChangeTo(() => new SceneGacha_minicolle(m_scene, DataBase.Inst().GachaInfo().GachaInfo()[m_gachaInfo.id]));
                     break;
                 case layOut_gacha_result.btn_menu:
                     CommonSE.Inst().Play(CommonSE.SE_TYPE.SE003);

@@ -560,10 +560,12 @@ namespace MilaLia
             List<GachaItem> itemList = DataBase.Inst().GachaBuy().Item();
             for (int i = 0; i < itemList.Count; i++)
             {
-                // A story item is marked owned in the cached story and gacha info; any other item
-                // changes only the balances that UserUpdate takes.
-                UIUtil.UpdateUserItemCache(itemList[i].itemtype, itemList[i].itemid);
-                if (itemList[i].itemtype == 0)
+                // Any non-story item only refreshes the cached user item count.
+                if (itemList[i].itemtype != 0)
+                {
+                    UIUtil.UpdateUserItemCache(itemList[i].itemtype, itemList[i].itemid);
+                }
+                else
                 {
                     Dictionary<string, GachaInfo> gachaInfos = DataBase.Inst().GachaInfo().GachaInfo();
                     List<Collectlist> collection = gachaInfos[m_buttonDatas[m_currentPage]].collectlist;

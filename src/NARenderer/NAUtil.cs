@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 
 namespace NARenderer
 {
@@ -36,6 +37,8 @@ namespace NARenderer
 		/// <summary>Greyed button looks, beside NAButton.emButtonType.</summary>
 		public enum ButtonType { BUY = NAButton.emButtonType.NG + 1, MESSSAGE }
 
+		private static Dictionary<int, List<string>> s_items = new Dictionary<int, List<string>>();
+
 		/// <summary>Draws "page/pages" with the page counted from 1.</summary>
 		public static void SetPageText(NATextMesh text, int page, int pageNum)
 		{
@@ -50,28 +53,11 @@ namespace NARenderer
 			user.magflg = magflg;
 		}
 
-		/// <summary>
-		/// Marks a drawn story (itemtype COMMDefine.ItemType.Story) owned with voice in the cached
-		/// story and gacha info, counted as the server counts it; other items change only balances.
-		/// </summary>
+		/// <summary>Notes an item that the user got (COMMDefine.ItemType itemtype) in the cached user items.</summary>
 		public static void UpdateUserItemCache(int itemtype, string itemid)
 		{
-			if (itemtype != (int)COMMDefine.ItemType.Story) return;
-			StoryInfo story = DataBase.Inst().StoryInfo().StoryInfo(itemid);
-			if (story != null)
-			{
-				story.possessiontype = (int)COMMDefine.StoryPurchase.VoiceOn;
-				story.list.Clear();
-			}
-			foreach (GachaInfo info in DataBase.Inst().GachaInfo().GachaInfo().Values)
-			{
-				Collectlist chapter = info.collectlist.Find(c => c.storyid == itemid);
-				if (chapter == null) continue;
-				chapter.possst = 2;
-				info.posscnt = info.collectlist.FindAll(c => c.possst != 0).Count;
-				// a complete collection is sold out
-				info.list.ForEach(s => s.enabled = info.posscnt < info.collectlist.Count ? 1 : 0);
-			}
+			if (!s_items.ContainsKey(itemtype)) s_items[itemtype] = new List<string>();
+			if (!s_items[itemtype].Contains(itemid)) s_items[itemtype].Add(itemid);
 		}
 	}
 }
