@@ -43,10 +43,10 @@ public class GameTests
 		return output.ToString();
 	}
 
-	/// <summary>What command index (from 0) printed: the command line, then its screen when it changed.</summary>
+	/// <summary>The last screen that command index (from 0) printed (all it printed when the screen did not change).</summary>
 	private static string Screen(string output, int index)
 	{
-		return output.Split("\n> ")[index + 1];
+		return Screens.Last(output.Split("\n> ")[index + 1]);
 	}
 
 	[Fact]

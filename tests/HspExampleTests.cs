@@ -244,6 +244,6 @@ public class HspExampleTests
 		string output = Play("click Friend(Amigo)\nclick Back to main\nclick Friend(Amigo)\nkey Escape\n");
 		Assert.Contains("Button \"Core\"", After(output, "> click Back to main"));
 		Assert.Contains("Button \"Core\"", After(output, "> key Escape"));
-		Assert.DoesNotContain("Button \"Core\"", After(output, "> click Friend(Amigo)").Split("> key Escape")[0]);
+		Assert.DoesNotContain("Button \"Core\"", Screens.Last(After(output, "> click Friend(Amigo)").Split("> key Escape")[0]));
 	}
 }

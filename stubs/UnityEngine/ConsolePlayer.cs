@@ -32,7 +32,7 @@ namespace UnityEngine
         private static Vector2 s_tapPos;
         private static KeyCode s_key;
         private static TextWriter s_out;
-        private static string s_screen = "";
+        private static string s_screen = "", s_printed;
 
         static ConsolePlayer() { ReadSettings(); }
 
@@ -81,9 +81,8 @@ namespace UnityEngine
         {
             s_out = output;
             s_quit = false;
-            string printed = null;
+            s_printed = null;
             Settle();
-            Print(ref printed, false);
             string line;
             while (!s_quit && (line = input.ReadLine()) != null)
             {
@@ -91,23 +90,21 @@ namespace UnityEngine
                 if (line.Length == 0) continue;
                 output.WriteLine("> " + line);
                 s_natives.Clear();
-                bool always = Command(line);
-                Print(ref printed, always);
+                if (Command(line)) Print();
             }
             output.Flush();
             s_out = null;
         }
 
-        private static void Print(ref string printed, bool always)
+        private static void Print()
         {
-            if (!always && s_screen == printed) return;
-            printed = s_screen;
+            s_printed = s_screen;
             s_out.WriteLine("--- screen ---");
             s_out.Write(s_screen);
             s_out.Flush();
         }
 
-        /// <summary>Does one command; true when the screen is to be printed even if unchanged.</summary>
+        /// <summary>Does one command; true when the screen is to be printed again though unchanged.</summary>
         private static bool Command(string line)
         {
             int space = line.IndexOf(' ');
@@ -246,7 +243,7 @@ namespace UnityEngine
         /// <summary>
         /// One frame: downloads end, posted actions, input, Start, Update, coroutines,
         /// OnApplicationPause (to enabled and disabled behaviours, as the engine does), OnGUI; then
-        /// the screen text is built.
+        /// the screen text is built and printed if it changed.
         /// </summary>
         private static void Frame()
         {
@@ -282,6 +279,7 @@ namespace UnityEngine
             Call("OnGUI");
             GUI.s_actKind = null;
             s_screen = BuildScreen();
+            if (s_out != null && s_screen != s_printed) Print();
         }
 
         private static void FeedInput()
