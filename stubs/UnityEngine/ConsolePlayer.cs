@@ -203,13 +203,14 @@ namespace UnityEngine
             return n >= 1 && n <= GUI.s_controls.Count && GUI.s_controls[n - 1][0] == kind;
         }
 
-        /// <summary>The first button whose label is the text (newlines may be written \n).</summary>
+        /// <summary>The first button whose label, less any spaces around it, is the text (newlines may be written \n).</summary>
         private static int FindButton(string label)
         {
             for (int i = 0; i < GUI.s_controls.Count; i++)
             {
                 string[] c = GUI.s_controls[i];
-                if (c[0] == "Button" && (c[1] == GUI.Quote(label) || c[1] == "\"" + label + "\"")) return i + 1;
+                string shown = c[1].Substring(1, c[1].Length - 2).Trim();
+                if (c[0] == "Button" && (shown == GUI.Escape(label) || shown == label)) return i + 1;
             }
             return 0;
         }
