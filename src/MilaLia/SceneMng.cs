@@ -26,7 +26,7 @@ namespace MilaLia
 	public class SceneMng
 	{
 		/// <summary>Scene numbers of the error codes (HKADefine.GetErrorWindowMessage).</summary>
-		public enum emSceneNo { AppInit, MenuTop, SelectStory, ExplainStory, StoryDownLoad, ScriptStart, GachaTop, Gacha, GachaResult, CollectionTop, Num }
+		public enum emSceneNo { AppInit, MenuTop, SelectStory, ExplainStory }
 
 		private Scene m_now;
 		private Scene m_next;

@@ -16,10 +16,6 @@ namespace NARenderer
 		private TextMesh m_text;
 		private int m_var;
 		private bool m_invalid;
-		private int m_type;
-		private Rect m_on, m_off, m_ng;
-		private Material m_change;
-		private Vector2 m_textOffset;
 
 		public NAButton(NAMesh mesh, int var)
 		{
@@ -46,20 +42,20 @@ namespace NARenderer
 		public void setTextColor(Color color) { m_text.color = color; }
 		public void TextAlign(int align) { m_text.alignment = (TextAlignment)align; }
 		public void TextFontSize(float size) { m_text.characterSize = size; }
-		public void SetTextOffset(Vector2 offset) { m_textOffset = offset; }
+		public void SetTextOffset(Vector2 offset) { }
 		public void setAnchor(NATextMesh.AnchorType anchor) { m_text.anchor = (TextAnchor)anchor; }
 
-		/// <summary>emButtonType or UIUtil.ButtonType value: how the button looks.</summary>
-		public void ButtonType(int type) { m_type = type; }
+		/// <summary>emButtonType or UIUtil.ButtonType value: how the button looks (the text screen draws no looks).</summary>
+		public void ButtonType(int type) { }
 
-		/// <summary>UV rects of the pressed, normal and greyed looks.</summary>
-		public void ButtonON(Rect uv) { m_on = uv; }
-		public void ButtonOFF(Rect uv) { m_off = uv; m_mesh.UV(uv); }
-		public void ButtonNG(Rect uv) { m_ng = uv; }
+		/// <summary>UV rects of the pressed, normal and greyed looks; the normal one is drawn.</summary>
+		public void ButtonON(Rect uv) { }
+		public void ButtonOFF(Rect uv) { m_mesh.UV(uv); }
+		public void ButtonNG(Rect uv) { }
 
 		public void ChangeMaterial(Material mat) { m_mesh.ChangeMaterial(mat); }
-		/// <summary>Material shown while pressed.</summary>
-		public void SetChangeMesh(Material mat) { m_change = mat; }
+		/// <summary>Material of the pressed look (the text screen shows no press).</summary>
+		public void SetChangeMesh(Material mat) { }
 
 		public void Parent(GameObject parent) { m_mesh.Parent(parent); }
 	}

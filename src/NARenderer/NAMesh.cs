@@ -9,7 +9,7 @@ namespace NARenderer
 	/// </summary>
 	public class NAMesh
 	{
-		public enum TextAlign { LEFT, CENTER, RIGHT }
+		public enum TextAlign { LEFT, CENTER }
 
 		private GameObject m_obj;
 		private MeshRenderer m_renderer;

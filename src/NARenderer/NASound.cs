@@ -35,7 +35,7 @@ namespace NARenderer
 	/// <summary>Sound effects, from Resources sound/se/&lt;SE_TYPE&gt;.</summary>
 	public class CommonSE
 	{
-		public enum SE_TYPE { SE001, SE002, SE003, SE004, SE005 }
+		public enum SE_TYPE { SE001, SE003, SE004, SE005 }
 
 		private static CommonSE s_inst;
 		private Dictionary<SE_TYPE, NASound> m_sound = new Dictionary<SE_TYPE, NASound>();

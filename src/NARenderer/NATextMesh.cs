@@ -9,8 +9,8 @@ namespace NARenderer
 	public class NATextMesh
 	{
 		/// <summary>Same order as the engine's TextAnchor.</summary>
-		public enum AnchorType { LEFT_UP, CENTER_UP, RIGHT_UP, LEFT_MID, CENTER_MID, RIGHT_MID, LEFT_DOWN, CENTER_DOWN, RIGHT_DOWN }
-		public enum AlignType { LEFT, CENTER, RIGHT }
+		public enum AnchorType { LEFT_UP, CENTER_UP, RIGHT_UP, LEFT_MID, CENTER_MID }
+		public enum AlignType { LEFT, CENTER }
 
 		/// <summary>Colours picked by ColorNo / NAButton.TextColor: 0 black, 1 white.</summary>
 		public static readonly Color[] COLOR = { Color.black, Color.white, Color.red, Color.blue };
@@ -71,13 +71,12 @@ namespace NARenderer
 	public class NAMsgTag
 	{
 		private NATextMesh m_text = new NATextMesh();
-		private int m_spacing;
 
 		public NAMsgTag() { m_text.gameObject.name = "msg"; }
 
 		public void Size(float size) { m_text.FontSize(size); }
-		/// <summary>Line pitch in pixels.</summary>
-		public void Spacing(int spacing) { m_spacing = spacing; }
+		/// <summary>Line pitch in pixels (the text screen prints the lines as they are).</summary>
+		public void Spacing(int spacing) { }
 		public void SetMessage(string message) { m_text.Draw(message); }
 		public void Pos(Vector3 pos) { m_text.Pos(pos); }
 		public void Release() { m_text.Release(); }
