@@ -19,10 +19,10 @@ namespace GameServer
 		/// <summary>
 		/// Forgets the user's changes and seeds the draws, so a test can repeat one.
 		/// </summary>
-		public static void Reset(int seed = 1)
+		public static void Reset()
 		{
 			s_data = null;
-			s_random = new Random(seed);
+			s_random = new Random(1);
 		}
 
 		/// <summary>

@@ -9,7 +9,7 @@ public class HSPPayment {
 	public interface HSPPurchaseCB { void OnPurchase(HSPResult result); }
 	public interface HSPProductInfosCB { void onProductInfos(List<HSPPaymentProductInfo> productInfos, HSPResult result); }
 	public interface HSPGoogleProductInfoCB { void onProductInfos(List<GoogleProductInfo> googleProductInfoList); }
-	public interface HSPStoreProductInfoCB { void onProductInfos(List<StoreProductInfo> storeProductInfoList); }
+	public interface HSPStoreProductInfoCB { }
 
 	/// <summary>For tests only: purchases and coin charges are paid (true) or unpaid (false, the default).</summary>
 	public static void SetPaidForTest(bool paid) {

@@ -42,7 +42,6 @@ internal class HSPMember {
 	public List<string> Accounts = new List<string>();
 	/// <summary>Friend member numbers by social service ("facebook", "googleplus").</summary>
 	public Dictionary<string, List<long>> Friends = new Dictionary<string, List<long>>();
-	public bool Push = true;
 	public Dictionary<string, long> CustomData = new Dictionary<string, long>();
 }
 

@@ -6,7 +6,7 @@ using System.Linq;
 
 public class HSPRanking : IDisposable {
 	public enum HSPRankingScope { RANKING_SCOPE_ALL, RANKING_SCOPE_FRIENDS }
-	public enum HSPRankingPeriod { RANKING_PERIOD_DAILY, RANKING_PERIOD_WEEKLY, RANKING_PERIOD_MONTHLY, RANKING_PERIOD_ALLTIME }
+	public enum HSPRankingPeriod { RANKING_PERIOD_WEEKLY, RANKING_PERIOD_ALLTIME }
 
 	public interface HSPLoadRankingsCB { void OnRankingsLoad(List<HSPRanking> rankings, int repFactor, HSPRankingPeriod repPeriod, HSPResult result); }
 	public interface HSPReportRankingCB { void OnRankingReport(HSPResult result); }

@@ -70,17 +70,16 @@ public class HSPAddressBookPersonalInfo {
 public static class HSPMessage {
 	public interface HSPSetPushNotificationCB { void OnPushNotificationSet(HSPResult result); }
 
-	/// <summary>Turns the signed-in member's push notification on or off.</summary>
+	/// <summary>Answers the signed-in member's push notification setting; nothing here sends pushes, so it is not kept.</summary>
 	public static void SetPushNotification(bool isOn, HSPSetPushNotificationCB cb) {
 		if (HSPPlatform.SignedIn(cb.OnPushNotificationSet)) {
-			HSPPlatform.Me.Push = isOn;
 			HSPPlatform.Answer(() => cb.OnPushNotificationSet(HSPResult.Ok(string.Format("Push notification of member {0} is {1}.", HSPPlatform.Current, isOn ? "on" : "off"))));
 		}
 	}
 }
 
 public static class HSPBip {
-	public enum HSPNeloLogLevel { HSPNeloLogLevelDebug, HSPNeloLogLevelInfo, HSPNeloLogLevelWarn, HSPNeloLogLevelError, HSPNeloLogLevelFatal }
+	public enum HSPNeloLogLevel { HSPNeloLogLevelDebug }
 
 	/// <summary>Writes the report as a log line.</summary>
 	public static void ReportNeloLog(HSPNeloLogLevel level, string message) {
