@@ -20,6 +20,9 @@ namespace MilaLia
         protected override void Show()
         {
             m_items = DataBase.Inst().GachaBuy().Item();
+            // the draw changed the collection: the gacha screens show it as the server counts it now
+            DataBase.Inst().Access(DataBase.Type.GachaInfo, true);
+            m_gachaInfo = DataBase.Inst().GachaInfo().GachaInfo()[m_gachaInfo.id];
             m_pageNum = (m_items.Count + BUTTON_COUNT - 1) / BUTTON_COUNT;
             UserInfo user = DataBase.Inst().User().User();
             TextOn((int)layOut_gacha_result.txtbox_title, COMMDefine.SCENE_TITLE).Draw(DataBase.Inst().Master().Gacha()[m_gachaInfo.id].name);
@@ -61,9 +64,7 @@ namespace MilaLia
             {
                 case layOut_gacha_result.btn_back:
                     CommonSE.Inst().Play(CommonSE.SE_TYPE.SE003);
-                    // the draw changed the collection: the gacha shows it as the server counts it now
-                    DataBase.Inst().Access(DataBase.Type.GachaInfo, true);
-                    ChangeTo(() => new SceneGacha_minicolle(m_scene, DataBase.Inst().GachaInfo().GachaInfo()[m_gachaInfo.id]));
+                    ChangeTo(() => new SceneGacha_minicolle(m_scene, m_gachaInfo));
                     break;
                 case layOut_gacha_result.btn_menu:
                     CommonSE.Inst().Play(CommonSE.SE_TYPE.SE003);

@@ -747,6 +747,7 @@ namespace MilaLia
                     Dictionary<string, GachaMst> gachaMstData = DataBase.Inst().Master().Gacha();
 
                     string key = m_bannerButton.BannerData.extraprm;
+                    m_gachaInfo = DataBase.Inst().GachaInfo().GachaInfo()[key];
                     m_currentPage = gachaMstData[key].seq;
                     // Everything under m_parent is hidden during a page switch, and moveButtons
                     // shows it again a few frames later.
