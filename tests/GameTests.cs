@@ -169,6 +169,7 @@ public class GameTests
 			"tap btn_01", "tap btn_dialog_ok", "tap btn_02", "tap btn_dialog_yes", "tap btn_back", "tap btn_02");
 		Assert.Contains("無料で\\nミニコレ 夕風と木枯", Screen(output, 2));
 		Assert.Contains("* btn_g_01_01 \"ミニコレ 夕風と木枯", Screen(output, 3));
+		Assert.Contains("* txtarea_get \"1 / 3\"", Screen(output, 4));
 		Assert.Contains("1日1回しか購入できません。", Screen(output, 5));
 		Assert.Contains("ボイコレ無料券を1枚消費して", Screen(output, 7));
 		Assert.Contains("* btn_g_01_01", Screen(output, 8));
@@ -208,5 +209,13 @@ public class GameTests
 		Assert.Contains("* txtarea_title \"ミニコレ 成鏡と蔵王\"", Screen(output, 3));
 		Assert.Contains("* txtarea_title \"ミニコレ 夕風と木枯\"", Screen(output, 4));
 		Assert.True(DataBase.Inst().GachaInfo().GachaInfo().ContainsKey("g03"));
+	}
+
+	[Fact]
+	public void AGachaBannerThatSwitchesThePageSellsTheGachaOfThatPage()
+	{
+		string output = Play("tap btn_shop1", "tap btn_banner_04", "tap banner", "tap btn_01", "tap btn_dialog_yes");
+		Assert.Contains("* txtarea_title \"ミニコレ あやかし\"", Screen(output, 2));
+		Assert.Contains("* btn_g_01_01 \"ミニコレ あやかし", Screen(output, 4));
 	}
 }
