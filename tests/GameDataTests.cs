@@ -33,16 +33,6 @@ public class GameDataTests
 		Assert.True(DataBase.Inst().IsDone());
 	}
 
-	/// <summary>
-	/// The text printed after the last occurrence of marker.
-	/// </summary>
-	private static string After(string output, string marker)
-	{
-		int at = output.LastIndexOf(marker, StringComparison.Ordinal);
-		Assert.True(at >= 0, "missing: " + marker);
-		return output.Substring(at);
-	}
-
 	[Fact]
 	public void MailDialogRefusesEmptyLongUnprintableWideAndServerRefusedAddresses()
 	{
@@ -58,7 +48,7 @@ public class GameDataTests
 		Assert.Contains("入力されたメールアドレスは", output);
 		Assert.Equal(3, output.Split("無効な文字列が含まれています。").Length - 1);
 		Assert.Contains("メールアドレスの形式が正しくありません。", output);
-		Assert.DoesNotContain("ab@x", After(output, "--- screen ---"));
+		Assert.DoesNotContain("ab@x", Screens.After(output, "--- screen ---"));
 		Access(DataBase.Type.GetAddress);
 		Assert.Equal(string.Empty, DataBase.Inst().GetAddress().GetAddress());
 	}
@@ -71,9 +61,9 @@ public class GameDataTests
 			"tap txtbox_btn_m", "keyboard me@example.jp", "tap txtbox_btn_c", "tap btn_dialog_m3", "tap btn_dialog_ok",
 			"tap btn_s_news", "tap btn_dialog_m3", "tap btn_dialog_ok"));
 		Assert.Contains("確認メールをお送りしました", output);
-		Assert.Contains("me@example.jp", After(output, "登録解除"));
-		Assert.Contains("* icon_check", After(output, "登録解除"));
-		Assert.Contains("メールアドレスの登録を解除しました。", After(output, "登録解除"));
+		Assert.Contains("me@example.jp", Screens.After(output, "登録解除"));
+		Assert.Contains("* icon_check", Screens.After(output, "登録解除"));
+		Assert.Contains("メールアドレスの登録を解除しました。", Screens.After(output, "登録解除"));
 		Access(DataBase.Type.GetAddress);
 		Assert.Equal(string.Empty, DataBase.Inst().GetAddress().GetAddress());
 		Assert.Equal(0, DataBase.Inst().GetAddress().GetMagFlg());
@@ -99,8 +89,8 @@ public class GameDataTests
 		try
 		{
 			string output = Play(string.Join("\n", "tap btn_silver", "answer yes", "tap btn_silver_waku_02", "answer yes"), true);
-			Assert.Contains("* btn_silver \"860\"", After(output, "> answer yes"));
-			Assert.DoesNotContain("Ｇ購入", After(output, "> answer yes"));
+			Assert.Contains("* btn_silver \"860\"", Screens.After(output, "> answer yes"));
+			Assert.DoesNotContain("Ｇ購入", Screens.After(output, "> answer yes"));
 			Assert.Single(Store.Billing.Receipts());
 		}
 		finally

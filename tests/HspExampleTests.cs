@@ -31,23 +31,13 @@ public class HspExampleTests
 		return output.ToString();
 	}
 
-	/// <summary>
-	/// The text printed after the last occurrence of marker.
-	/// </summary>
-	private static string After(string output, string marker)
-	{
-		int at = output.LastIndexOf(marker, StringComparison.Ordinal);
-		Assert.True(at >= 0, "missing: " + marker);
-		return output.Substring(at);
-	}
-
 	[Fact]
 	public void LoginShowsTheMemberAndTheMenuPaneTheSdkInfo()
 	{
 		string output = Play(Login);
 		Assert.Contains("[Is Loggend in] : True", output);
 		Assert.Matches(@"\[Member No\] : 100\d", output);
-		string menu = After(output, "> click Back to main");
+		string menu = Screens.After(output, "> click Back to main");
 		Assert.Contains("[Launching address] : http://localhost/launching", menu);
 		Assert.Contains("[HSP Unity SDK version] : 1.5.0", menu);
 		Assert.Contains("[Game No] : 10289", menu);
@@ -69,7 +59,7 @@ public class HspExampleTests
 		Assert.Contains("layer7.device is mapped to member 1001.", output);
 		Assert.Contains("[Code] : 1004", output);
 		Assert.Contains("layer7.device is mapped to member 1004.", output);
-		Assert.Contains("[Member No] : 1004", After(output, "> click 6"));
+		Assert.Contains("[Member No] : 1004", Screens.After(output, "> click 6"));
 	}
 
 	[Fact]
@@ -85,8 +75,8 @@ public class HspExampleTests
 	{
 		string output = Play(Login + "click Profile\nclick Load MyProfile\ntype 12 Neo\nclick Report nickname\ntype 15 f\nclick Report gender\n"
 			+ "type 18 sunny\nclick Report today\\n word\nclick Load MyProfile\ntype 8 1004\nclick Load detail profile\n");
-		Assert.Contains("[Nickname] : Neo", After(output, "> click Load MyProfile"));
-		string detail = After(output, "> click Load detail profile");
+		Assert.Contains("[Nickname] : Neo", Screens.After(output, "> click Load MyProfile"));
+		string detail = Screens.After(output, "> click Load detail profile");
 		Assert.Contains("[Gender] : FEMALE", detail);
 		Assert.Contains("[Today word] : sunny", detail);
 	}
@@ -105,7 +95,7 @@ public class HspExampleTests
 	public void UploadedProfileImageIsLoadedFromItsFileUrl()
 	{
 		string output = Play(Login + "click Profile\nclick Load MyProfile\nclick Upload profile\\n image\nclick Load MyProfile\n");
-		string loaded = After(output, "> click Load MyProfile");
+		string loaded = Screens.After(output, "> click Load MyProfile");
 		Assert.Matches(@"\[Thumbnail URL\] : file:///\S+/1004_thumb.png", loaded);
 		Assert.Contains("32x32", loaded);
 	}
@@ -115,7 +105,7 @@ public class HspExampleTests
 	{
 		string output = Play(Login + "click Profile\ntype 3 1002\ntype 5 77\nclick Load profile\ntype 8 77\nclick Load detail profile\n");
 		Assert.Contains("[Total count] : 1\\n[Member No] : 1002\\n[Nickname] : Bea", output);
-		Assert.Contains("[Message] : No member 77.", After(output, "> click Load detail profile"));
+		Assert.Contains("[Message] : No member 77.", Screens.After(output, "> click Load detail profile"));
 	}
 
 	[Fact]
@@ -125,8 +115,8 @@ public class HspExampleTests
 			+ "click Load\\n ranking\nclick Query\\n score with all\nclick Query score\\n with friend\n");
 		Assert.Contains("LoadRanking must be called.", output);
 		Assert.Contains("[Representing ranking factor] : 0", output);
-		Assert.Contains("[My grade] : 2\\n[My score] : 1000\\n[Grade] : 1\\n[Score] : 1200", After(output, "> click Query\\n score with all"));
-		Assert.Contains("[My grade] : 1\\n[My score] : 1000\\n[Grade] : 1\\n[Score] : 1000\\n[Member No] : 1004\\n\\n\"", After(output, "> click Query score\\n with friend"));
+		Assert.Contains("[My grade] : 2\\n[My score] : 1000\\n[Grade] : 1\\n[Score] : 1200", Screens.After(output, "> click Query\\n score with all"));
+		Assert.Contains("[My grade] : 1\\n[My score] : 1000\\n[Grade] : 1\\n[Score] : 1000\\n[Member No] : 1004\\n\\n\"", Screens.After(output, "> click Query score\\n with friend"));
 	}
 
 	[Fact]
@@ -136,7 +126,7 @@ public class HspExampleTests
 		Assert.Contains("[Code] : 2001", output);
 		Assert.Contains("hsp.banana.10 was not paid; nothing is delivered.", output);
 		Assert.Contains("[Total count] : 0", output);
-		string products = After(output, "> click Request\\n product info");
+		string products = Screens.After(output, "> click Request\\n product info");
 		Assert.Contains("[Total count] : 2", products);
 		Assert.DoesNotContain("hsp.spring.2014", products);
 	}
@@ -148,7 +138,7 @@ public class HspExampleTests
 		try
 		{
 			string output = Play(Login + "click Purchase\ntype 3 hsp.set.1\nclick 4\nclick Request\\n item delivery\n");
-			string delivery = After(output, "> click Request\\n item delivery");
+			string delivery = Screens.After(output, "> click Request\\n item delivery");
 			Assert.Contains("[Total count] : 2", delivery);
 			Assert.Contains("[Item ID] : banana", delivery);
 			Assert.Contains("[Item ID] : ticket", delivery);
@@ -177,7 +167,7 @@ public class HspExampleTests
 		Assert.Contains("[Promotion ID] : 501", output);
 		Assert.Contains("Opened: Promotion 501: http://localhost/cgp/501/event", output);
 		Assert.Contains("Opened: Promotion list: http://localhost/promotion/list", output);
-		Assert.Contains("[Shape type] : NONE\\n[Promotion state] : NONE", After(output, "> click Check promotion"));
+		Assert.Contains("[Shape type] : NONE\\n[Promotion state] : NONE", Screens.After(output, "> click Check promotion"));
 		Assert.Contains("LEVEL of member 1004 is 5.", output);
 	}
 
@@ -187,7 +177,7 @@ public class HspExampleTests
 		string output = Play(LoginGree + "pause\nresume\nclick Social Service\ntype 3 fb.bea\nclick 4\ntype 6 1003\nclick 7\ntype 10 1\nclick Load\\n friends\n");
 		Assert.Contains("[IDP ID] : fb.bea\\n[Member No] : 1002", output);
 		Assert.Contains("[Member No] : 1003\\n[IDP ID] : gp.ken", output);
-		string friends = After(output, "> click Load\\n friends");
+		string friends = Screens.After(output, "> click Load\\n friends");
 		// The re-login on resume keeps the GREE member 1001, whose friends these are.
 		Assert.Contains("1 of 2 facebook friends.", friends);
 		Assert.Contains("[Nickname] : Ken", friends);
@@ -214,19 +204,19 @@ public class HspExampleTests
 		Assert.Contains("The charge of 100 was not paid.", output);
 		Assert.Contains("[Code] : 2002", output);
 		Assert.Contains("Balance 0 is short of 200.", output);
-		Assert.Contains("[Total charge balance] : 0", After(output, "> click Query\\n coin balances"));
+		Assert.Contains("[Total charge balance] : 0", Screens.After(output, "> click Query\\n coin balances"));
 	}
 
 	[Fact]
 	public void CoinUseDrawsTheLedgerAndHistoriesFilterIt()
 	{
 		string output = Play(LoginGree + CoinScreen + "click Query history of\\n charged coin\nclick Query history of\\n used coin\nclick Use coin\n");
-		string charged = After(output, "> click Query history of\\n charged coin");
+		string charged = Screens.After(output, "> click Query history of\\n charged coin");
 		Assert.Contains("[Title] : Coin 300", charged);
 		Assert.DoesNotContain("[Pg ID] : 40001", charged);
-		Assert.Contains("[Payment amount] : 120", After(output, "> click Query history of\\n used coin"));
-		Assert.Contains("[Charge 1 amount] : 180\\n[Charge 2 amount] : 20", After(output, "> click Use coin"));
-		Assert.Contains("[Total charge balance] : 30", After(output, "> click Use coin"));
+		Assert.Contains("[Payment amount] : 120", Screens.After(output, "> click Query history of\\n used coin"));
+		Assert.Contains("[Charge 1 amount] : 180\\n[Charge 2 amount] : 20", Screens.After(output, "> click Use coin"));
+		Assert.Contains("[Total charge balance] : 30", Screens.After(output, "> click Use coin"));
 	}
 
 	[Fact]
@@ -242,8 +232,8 @@ public class HspExampleTests
 	public void AmigoScreenReturnsToTheMenuByButtonAndEscape()
 	{
 		string output = Play("click Friend(Amigo)\nclick Back to main\nclick Friend(Amigo)\nkey Escape\n");
-		Assert.Contains("Button \"Core\"", After(output, "> click Back to main"));
-		Assert.Contains("Button \"Core\"", After(output, "> key Escape"));
-		Assert.DoesNotContain("Button \"Core\"", Screens.Last(After(output, "> click Friend(Amigo)").Split("> key Escape")[0]));
+		Assert.Contains("Button \"Core\"", Screens.After(output, "> click Back to main"));
+		Assert.Contains("Button \"Core\"", Screens.After(output, "> key Escape"));
+		Assert.DoesNotContain("Button \"Core\"", Screens.Last(Screens.After(output, "> click Friend(Amigo)").Split("> key Escape")[0]));
 	}
 }
