@@ -80,7 +80,6 @@ namespace NARenderer
 		{
 			Vector2 point;
 			if (!TapBegan(out point)) return;
-			if (Time.frameCount < s_tapFrame) s_tapFrame = -1;
 			if (s_tapFrame == Time.frameCount) return;
 			s_layouts.RemoveAll(l => !l.Alive());
 			foreach (NALayOut other in s_layouts)

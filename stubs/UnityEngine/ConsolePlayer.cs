@@ -36,7 +36,7 @@ namespace UnityEngine
 
         static ConsolePlayer() { ReadSettings(); }
 
-        /// <summary>Destroys every object and clears all engine state; settings are read again.</summary>
+        /// <summary>Destroys every object and clears all engine state but the frame count, which never goes back; settings are read again.</summary>
         public static void Reset()
         {
             foreach (GameObject go in s_objects.ToArray()) go.DestroyTree();
@@ -44,7 +44,7 @@ namespace UnityEngine
             lock (s_lock) s_posted.Clear();
             s_alerts.Clear(); s_natives.Clear();
             s_quit = false; s_pause = null; s_tapStage = 0; s_key = KeyCode.None; s_screen = "";
-            Time.s_time = 0; Time.s_frame = 0;
+            Time.s_time = 0;
             GUI.s_skin = new GUISkin(); GUI.s_controls.Clear(); GUI.s_actKind = null;
             TouchScreenKeyboard.s_open.Clear();
             Input.s_touches = new Touch[0]; Input.s_keyDown = KeyCode.None;
