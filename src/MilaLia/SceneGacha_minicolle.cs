@@ -794,11 +794,12 @@ namespace MilaLia
 
                 //リストに存在しない場合は追加する
                 Dictionary<string, GachaMst> gachaMstData = DataBase.Inst().Master().Gacha();
-                // Visiting a page records its seq in the saved shop menu with false, but only if
-                // that seq is not already there.
+                // Visiting a page records its seq in the saved shop menu with false and writes it,
+                // but only if that seq is not already there.
                 if (!NARenderer.NAFileSave.Inst().Menu().shop.ContainsKey(gachaMstData[m_gachaInfo.id].seq))
                 {
                     NARenderer.NAFileSave.Inst().Menu().shop.Add(gachaMstData[m_gachaInfo.id].seq, false);
+                    NARenderer.NAFileSave.Inst().FileSave(NARenderer.NAFileSave.Type.SHOP);
                 }
 
                 m_mainFunc = new CommonFunc(moveButtons);

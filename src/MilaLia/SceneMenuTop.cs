@@ -28,6 +28,15 @@ namespace MilaLia
         protected override void Show()
         {
             m_mailDialog.Init();
+            // タイトル・広告・おすすめの画面はないのでボタンを出さない。新着マークも決めるものがないので出さない
+            foreach (layOut_menu part in new[] { layOut_menu.btn_title, layOut_menu.btn_shop2, layOut_menu.btn_s_play, layOut_menu.btn_s_recomend })
+            {
+                m_layout.GetButton((int)part).Visible(false);
+            }
+            for (int i = (int)layOut_menu.ui_new_main; i <= (int)layOut_menu.ui_new_silver; i++)
+            {
+                m_layout.GetMesh(i).Visible(false);
+            }
             drawSilver();
             // 動くバナーはメニューのバナー
             m_layout.GetMesh((int)layOut_menu.banner_01).ChangeMaterial(CommonBanner.Ins().GetMaterial((int)COMMDefine.BannerType.Menu));

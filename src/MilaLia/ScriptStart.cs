@@ -7,7 +7,7 @@ namespace MilaLia
     /// <summary>
     /// The story reader at its plainest: shows the script that GameState names a line per tap,
     /// keeps each line in the save's log, goes on through the parts and chapters whose files are
-    /// there (a gacha chapter is one chapter), and marks the story finished at the end. Menu: save, log, end.
+    /// there (a gacha chapter is one chapter), and marks the story finished at the end. Menu: save, log, back or end.
     /// </summary>
     public class ScriptStart : SceneLayout
     {
@@ -30,6 +30,8 @@ namespace MilaLia
             m_part = GameState.GetScriptPlayData().Part;
             COMMDefine.StoryType type;
             TextOn((int)layOut_story_menu.txtarea_title, COMMDefine.SCENE_TITLE).Draw(playStory(out type).title);
+            // 設定のダイアログはない
+            m_layout.GetButton((int)layOut_story_menu.btn_setting).Visible(false);
             m_msg = new NAMsgTag();
             m_msg.Size(COMMDefine.STORY_EXP_MAIN);
             m_msg.Spacing(30);
@@ -148,6 +150,7 @@ namespace MilaLia
                     m_logDialog.Load(0);
                     m_mainFunc = waitLogLoad;
                     break;
+                case layOut_story_menu.btn_back:
                 case layOut_story_menu.btn_end:
                     CommonSE.Inst().Play(CommonSE.SE_TYPE.SE003);
                     leave();
