@@ -48,7 +48,6 @@ internal class HSPMember {
 internal class HSPRankingData {
 	public int Factor;
 	public string Name, Unit;
-	public HSPRanking.HSPRankingPeriod Period;
 	public Dictionary<long, double> Scores = new Dictionary<long, double>();
 	public Dictionary<long, double> Previous = new Dictionary<long, double>();
 }

@@ -3,7 +3,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.IO.Compression;
 using UnityEngine;
 
 /// <summary>
@@ -121,8 +120,8 @@ public class HSPMyProfile : HSPProfile {
 	/// </summary>
 	public void UploadProfileImage(HSPUploadProfileImageCB cb) {
 		Report(cb.OnUpload, "Profile image", "placeholder", m => {
-			m.ImageUrl = StoreBlankPng(m.No + ".png", 128);
-			m.ThumbnailUrl = StoreBlankPng(m.No + "_thumb.png", 32);
+			m.ImageUrl = StoreBlankPng(m.No + ".png");
+			m.ThumbnailUrl = StoreBlankPng(m.No + "_thumb.png");
 		});
 	}
 
@@ -141,54 +140,12 @@ public class HSPMyProfile : HSPProfile {
 		HSPPlatform.Answer(() => answer(result));
 	}
 
-	private static string StoreBlankPng(string name, int size) {
+	/// <summary>Copies the blank placeholder image shipped beside the stand-in (blank-profile.png) to the file name.</summary>
+	private static string StoreBlankPng(string name) {
 		string folder = Path.Combine(Application.persistentDataPath, "hsp-profile");
 		Directory.CreateDirectory(folder);
 		string path = Path.Combine(folder, name);
-		byte[] pixels = new byte[size * (size * 3 + 1)];
-		for (int i = 0; i < pixels.Length; i++) {
-			pixels[i] = (byte)(i % (size * 3 + 1) == 0 ? 0 : 255);
-		}
-		MemoryStream packed = new MemoryStream();
-		using (ZLibStream zlib = new ZLibStream(packed, CompressionLevel.Optimal, true)) {
-			zlib.Write(pixels, 0, pixels.Length);
-		}
-		byte[] header = new byte[13];
-		WriteInt(header, 0, size);
-		WriteInt(header, 4, size);
-		header[8] = 8;
-		header[9] = 2;
-		using (FileStream png = File.Create(path)) {
-			png.Write(new byte[] { 137, 80, 78, 71, 13, 10, 26, 10 }, 0, 8);
-			WriteChunk(png, "IHDR", header);
-			WriteChunk(png, "IDAT", packed.ToArray());
-			WriteChunk(png, "IEND", new byte[0]);
-		}
+		File.Copy(Path.Combine(AppContext.BaseDirectory, "blank-profile.png"), path, true);
 		return new Uri(path).AbsoluteUri;
-	}
-
-	private static void WriteChunk(Stream png, string type, byte[] data) {
-		byte[] chunk = new byte[data.Length + 12];
-		WriteInt(chunk, 0, data.Length);
-		for (int i = 0; i < 4; i++) {
-			chunk[4 + i] = (byte)type[i];
-		}
-		Array.Copy(data, 0, chunk, 8, data.Length);
-		uint crc = 0xFFFFFFFF;
-		for (int i = 4; i < data.Length + 8; i++) {
-			crc ^= chunk[i];
-			for (int k = 0; k < 8; k++) {
-				crc = (crc & 1) != 0 ? 0xEDB88320 ^ (crc >> 1) : crc >> 1;
-			}
-		}
-		WriteInt(chunk, data.Length + 8, (int)~crc);
-		png.Write(chunk, 0, chunk.Length);
-	}
-
-	private static void WriteInt(byte[] buffer, int offset, int value) {
-		buffer[offset] = (byte)(value >> 24);
-		buffer[offset + 1] = (byte)(value >> 16);
-		buffer[offset + 2] = (byte)(value >> 8);
-		buffer[offset + 3] = (byte)value;
 	}
 }

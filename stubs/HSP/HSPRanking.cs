@@ -6,7 +6,7 @@ using System.Linq;
 
 public class HSPRanking : IDisposable {
 	public enum HSPRankingScope { RANKING_SCOPE_ALL, RANKING_SCOPE_FRIENDS }
-	public enum HSPRankingPeriod { RANKING_PERIOD_WEEKLY, RANKING_PERIOD_ALLTIME }
+	public enum HSPRankingPeriod { RANKING_PERIOD_ALLTIME }
 
 	public interface HSPLoadRankingsCB { void OnRankingsLoad(List<HSPRanking> rankings, int repFactor, HSPRankingPeriod repPeriod, HSPResult result); }
 	public interface HSPReportRankingCB { void OnRankingReport(HSPResult result); }
@@ -26,10 +26,10 @@ public class HSPRanking : IDisposable {
 	public void Dispose() { }
 
 	public override string ToString() {
-		return string.Format("HSPRanking(factor {0}, {1} [{2}], {3}, {4} scores)", m_data.Factor, m_data.Name, m_data.Unit, m_data.Period, m_data.Scores.Count);
+		return string.Format("HSPRanking(factor {0}, {1} [{2}], {3} scores)", m_data.Factor, m_data.Name, m_data.Unit, m_data.Scores.Count);
 	}
 
-	/// <summary>Lists the game's rankings with the representing factor and its period.</summary>
+	/// <summary>Lists the game's rankings with the representing factor; every ranking is all-time.</summary>
 	public static void LoadRankings(int gameNo, HSPLoadRankingsCB cb) {
 		if (!HSPPlatform.SignedIn(r => cb.OnRankingsLoad(null, 0, HSPRankingPeriod.RANKING_PERIOD_ALLTIME, r))) {
 			return;
@@ -37,7 +37,7 @@ public class HSPRanking : IDisposable {
 		HSPResult result = GameResult(gameNo);
 		List<HSPRanking> rankings = HSPPlatform.S.Rankings.Where(r => result.IsSuccess()).Select(r => new HSPRanking(r)).ToList();
 		HSPRankingData representing = Find(HSPPlatform.S.RepresentingFactor);
-		HSPPlatform.Answer(() => cb.OnRankingsLoad(rankings, representing.Factor, representing.Period, result));
+		HSPPlatform.Answer(() => cb.OnRankingsLoad(rankings, representing.Factor, HSPRankingPeriod.RANKING_PERIOD_ALLTIME, result));
 	}
 
 	/// <summary>Records the signed-in member's best score for the factor; an unknown factor fails.</summary>
@@ -73,31 +73,31 @@ public class HSPRanking : IDisposable {
 	}
 
 	public void QueryScoresByScope(HSPRankingScope scope, HSPRankingPeriod period, int index, int count, HSPQueryScoresByScopeCB cb) {
-		QueryByScope(m_data.Scores, scope, period, index, count, cb);
+		QueryByScope(m_data.Scores, scope, index, count, cb);
 	}
 
 	/// <summary>The same over the scores of the previous period.</summary>
 	public void QueryPreviousScoresByScope(HSPRankingScope scope, HSPRankingPeriod period, int index, int count, HSPQueryScoresByScopeCB cb) {
-		QueryByScope(m_data.Previous, scope, period, index, count, cb);
+		QueryByScope(m_data.Previous, scope, index, count, cb);
 	}
 
 	/// <summary>
 	/// The count scores centred on the member's grade (index 1), or moved down by index - 1 places.
 	/// </summary>
 	public void QueryScoresAroundMemberNo(long memberNo, HSPRankingPeriod period, int index, int count, HSPQueryScoresAroundMemberNoCB cb) {
-		QueryAround(m_data.Scores, memberNo, period, index, count, cb);
+		QueryAround(m_data.Scores, memberNo, index, count, cb);
 	}
 
 	public void QueryPreviousScoresAroundMemberNo(long memberNo, HSPRankingPeriod period, int index, int count, HSPQueryScoresAroundMemberNoCB cb) {
-		QueryAround(m_data.Previous, memberNo, period, index, count, cb);
+		QueryAround(m_data.Previous, memberNo, index, count, cb);
 	}
 
-	private void QueryByScope(Dictionary<long, double> table, HSPRankingScope scope, HSPRankingPeriod period, int index, int count, HSPQueryScoresByScopeCB cb) {
+	private void QueryByScope(Dictionary<long, double> table, HSPRankingScope scope, int index, int count, HSPQueryScoresByScopeCB cb) {
 		HSPScore none = new HSPScore(HSPPlatform.Current, 0, 0);
 		if (!HSPPlatform.SignedIn(r => cb.OnScoresReceive(none, null, r))) {
 			return;
 		}
-		HSPResult result = QueryResult(period, index, count);
+		HSPResult result = QueryResult(index, count);
 		List<HSPScore> graded = Graded(table, scope);
 		HSPScore mine = graded.FirstOrDefault(s => s.GetMemberNo() == HSPPlatform.Current) ?? none;
 		List<HSPScore> page = graded.Skip(index - 1).Take(count).ToList();
@@ -107,11 +107,11 @@ public class HSPRanking : IDisposable {
 		HSPPlatform.Answer(() => cb.OnScoresReceive(mine, page, result));
 	}
 
-	private void QueryAround(Dictionary<long, double> table, long memberNo, HSPRankingPeriod period, int index, int count, HSPQueryScoresAroundMemberNoCB cb) {
+	private void QueryAround(Dictionary<long, double> table, long memberNo, int index, int count, HSPQueryScoresAroundMemberNoCB cb) {
 		if (!HSPPlatform.SignedIn(r => cb.OnScoresReceive(null, r))) {
 			return;
 		}
-		HSPResult result = QueryResult(period, index, count);
+		HSPResult result = QueryResult(index, count);
 		List<HSPScore> graded = Graded(table, HSPRankingScope.RANKING_SCOPE_ALL);
 		int position = graded.FindIndex(s => s.GetMemberNo() == memberNo);
 		if (result.IsSuccess() && position < 0) {
@@ -139,10 +139,7 @@ public class HSPRanking : IDisposable {
 		return graded;
 	}
 
-	private HSPResult QueryResult(HSPRankingPeriod period, int index, int count) {
-		if (period != m_data.Period) {
-			return HSPResult.Fail(HSPResult.INVALID_PARAMETER, string.Format("Ranking {0} keeps {1} scores.", m_data.Factor, m_data.Period));
-		}
+	private HSPResult QueryResult(int index, int count) {
 		if (index < 1 || count < 1) {
 			return HSPResult.Fail(HSPResult.INVALID_PARAMETER, string.Format("Index {0} and count {1} must be 1 or more.", index, count));
 		}

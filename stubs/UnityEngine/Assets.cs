@@ -16,32 +16,18 @@ namespace UnityEngine
     {
         internal Texture2D(int width, int height) { this.width = width; this.height = height; }
 
-        /// <summary>Takes the size from a PNG or JPEG header; false when the data is neither.</summary>
+        /// <summary>Takes the size from a PNG header; false when the data is not a PNG.</summary>
         internal bool LoadImage(byte[] data)
         {
-            if (data == null) return false;
-            if (data.Length >= 24 && data[0] == 0x89 && data[1] == 'P' && data[2] == 'N' && data[3] == 'G')
-            {
-                width = BigEndian(data, 16, 4); height = BigEndian(data, 20, 4);
-                return true;
-            }
-            for (int i = 2; data.Length > 1 && data[0] == 0xFF && data[1] == 0xD8 && i + 9 < data.Length; i += 2 + BigEndian(data, i + 2, 2))
-            {
-                int marker = data[i + 1];
-                if (marker >= 0xC0 && marker <= 0xCF && marker != 0xC4 && marker != 0xC8 && marker != 0xCC)
-                {
-                    height = BigEndian(data, i + 5, 2); width = BigEndian(data, i + 7, 2);
-                    return true;
-                }
-            }
-            return false;
+            if (data == null || data.Length < 24 || data[0] != 0x89 || data[1] != 'P' || data[2] != 'N' || data[3] != 'G') return false;
+            width = BigEndian(data, 16);
+            height = BigEndian(data, 20);
+            return true;
         }
 
-        private static int BigEndian(byte[] d, int at, int n)
+        private static int BigEndian(byte[] d, int at)
         {
-            int v = 0;
-            for (int i = 0; i < n; i++) v = (v << 8) | d[at + i];
-            return v;
+            return (d[at] << 24) | (d[at + 1] << 16) | (d[at + 2] << 8) | d[at + 3];
         }
     }
 
@@ -131,7 +117,7 @@ namespace UnityEngine
 
         public static T Load<T>(string path) where T : Object { return (T)Load(path, typeof(T)); }
 
-        /// <summary>Texture2D from .png/.jpg, AudioClip from .wav/.ogg/.mp3, TextAsset from any other file; null when missing.</summary>
+        /// <summary>Texture2D from .png, AudioClip from .wav/.ogg/.mp3, TextAsset from any other file; null when missing.</summary>
         private static Object Load(string path, Type type)
         {
             string full = Path.Combine(s_folder, path);
@@ -154,7 +140,7 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(file);
             switch (Path.GetExtension(file).ToLowerInvariant())
             {
-                case ".png": case ".jpg": case ".jpeg":
+                case ".png":
                     Texture2D tex = new Texture2D(0, 0) { name = name };
                     tex.LoadImage(data);
                     return tex;

@@ -20,7 +20,7 @@ namespace UnityEngine
         /// <summary>null when the download went fine, otherwise its message (e.g. "404 Not Found").</summary>
         public string error { get { return isDone ? m_error : null; } }
 
-        /// <summary>A texture sized from the data's PNG/JPEG header (8x8 when it is no image).</summary>
+        /// <summary>A texture sized from the data's PNG header (8x8 when it is no image).</summary>
         public Texture2D texture
         {
             get
