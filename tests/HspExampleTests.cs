@@ -208,15 +208,20 @@ public class HspExampleTests
 	}
 
 	[Fact]
-	public void CoinUseDrawsTheLedgerAndHistoriesFilterIt()
+	public void PaidCoinChargesAreUsedAndTheBalanceFalls()
 	{
-		string output = Play(LoginGree + CoinScreen + "click Query history of\\n charged coin\nclick Query history of\\n used coin\nclick Use coin\n");
-		string charged = Screens.After(output, "> click Query history of\\n charged coin");
-		Assert.Contains("[Title] : Coin 300", charged);
-		Assert.DoesNotContain("[Pg ID] : 40001", charged);
-		Assert.Contains("[Payment amount] : 120", Screens.After(output, "> click Query history of\\n used coin"));
-		Assert.Contains("[Charge 1 amount] : 180\\n[Charge 2 amount] : 20", Screens.After(output, "> click Use coin"));
-		Assert.Contains("[Total charge balance] : 30", Screens.After(output, "> click Use coin"));
+		HSPPayment.SetPaidForTest(true);
+		try
+		{
+			string output = Play(Login + CoinScreen + "click Charge coin\nclick Charge coin\nclick Charge coin\nclick Use coin\nclick Query\\n coin balances\n");
+			Assert.Contains("[Charge 1 amount] : 100\\n[Charge 2 amount] : 0", Screens.After(output, "> click Charge coin"));
+			Assert.Contains("[Charge 1 amount] : 200", Screens.After(output, "> click Use coin"));
+			Assert.Contains("[Total charge balance] : 100", Screens.After(output, "> click Query\\n coin balances"));
+		}
+		finally
+		{
+			HSPPayment.SetPaidForTest(false);
+		}
 	}
 
 	[Fact]

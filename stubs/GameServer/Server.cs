@@ -1,6 +1,7 @@
 // Stand-in for the game's server: answers each command of the game's DataBase client (a JSON
 // request with "cmd") from its data file data/server.json and the user's state, kept in memory
-// for the process (Reset starts over from the data file).
+// for the process (Reset starts over from the data file). The G of the app store's paid
+// purchases is credited from the store's receipts.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -41,6 +42,11 @@ namespace GameServer
 			if (s_data == null)
 			{
 				s_data = JsonSerializer.Deserialize<Data>(File.ReadAllText(Path.Combine(DataDir(), "server.json")), OPTIONS);
+			}
+			foreach (string receipt in Store.Billing.TakeReceipts())
+			{
+				string productId = receipt.Substring(receipt.IndexOf(':') + 1);
+				s_data.user.silver += s_data.product.Where(p => p.productid == productId).Sum(p => p.price);
 			}
 			JsonObject res;
 			try

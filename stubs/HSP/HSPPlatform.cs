@@ -28,8 +28,6 @@ internal class HSPSettings {
 	public List<HSPProductData> Products = new List<HSPProductData>();
 	public List<HSPPromotionData> Promotions = new List<HSPPromotionData>();
 	public List<string[]> AddressBook = new List<string[]>();
-	/// <summary>Coin transactions booked at seed time, in order.</summary>
-	public List<HSPCoinEntry> Coins = new List<HSPCoinEntry>();
 }
 
 internal class HSPMember {
@@ -65,10 +63,9 @@ internal class HSPPromotionData {
 	public string BannerLand, BannerPort, TypeCode, ButtonUrl, EventUrl, BubbleText, RewardCode;
 }
 
-/// <summary>One coin ledger transaction: a charge into one of four balances, or a use drawn from them in order.</summary>
+/// <summary>One coin ledger transaction: a charge into balance 1, or a use drawn from the four balances in order.</summary>
 internal class HSPCoinEntry {
 	public long MemberNo, PayAmt, PaySeq, CoinBal;
-	public int Slot = 1;
 	public string TrType = "CHARGE", CoinType, PgId = string.Empty, CpId = string.Empty, ItemId = string.Empty;
 	public string Title = string.Empty, Memo = string.Empty, MgrId = string.Empty, Location = string.Empty, Date;
 	public long[] Amt = new long[4], Bal = new long[4];
@@ -116,9 +113,6 @@ internal static class HSPPlatform {
 		Completed = new HashSet<string>();
 		Ledger = new List<HSPCoinEntry>();
 		Sequence = 1000;
-		foreach (HSPCoinEntry entry in S.Coins) {
-			Book(entry);
-		}
 	}
 
 	/// <summary>The signed-in member, null when nobody is signed in.</summary>
@@ -161,14 +155,14 @@ internal static class HSPPlatform {
 	}
 
 	/// <summary>
-	/// Books a charge into its balance, or a use drawn from balances 1 to 4 in order; a use past
+	/// Books a charge into balance 1, or a use drawn from balances 1 to 4 in order; a use past
 	/// the total balance is refused (false) and nothing is booked.
 	/// </summary>
 	public static bool Book(HSPCoinEntry entry) {
 		long[] balance = Balance(entry.MemberNo, entry.CoinType);
 		if (entry.TrType == "CHARGE") {
-			entry.Amt[entry.Slot - 1] = entry.PayAmt;
-			balance[entry.Slot - 1] += entry.PayAmt;
+			entry.Amt[0] = entry.PayAmt;
+			balance[0] += entry.PayAmt;
 		} else {
 			if (balance.Sum() < entry.PayAmt) {
 				return false;

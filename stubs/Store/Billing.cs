@@ -37,9 +37,15 @@ namespace Store
 		public static void SetPaid(bool paid) { s_paid = paid; }
 
 		/// <summary>
-		/// Receipts of paid purchases, "user:product".
+		/// Hands the game's server the receipts of paid purchases ("user:product") that it has not
+		/// taken yet, as it would verify them with the store.
 		/// </summary>
-		public static List<string> Receipts() { return s_receipts; }
+		public static List<string> TakeReceipts()
+		{
+			List<string> taken = new List<string>(s_receipts);
+			s_receipts.Clear();
+			return taken;
+		}
 
 		public static void Reset()
 		{
