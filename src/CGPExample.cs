@@ -8,8 +8,7 @@ using UnityEngine;
 public class CGPExample : MonoBehaviour
 {
 	/// <summary>
-	/// Static so the check-promotion callback can fill it. It stays null until a check succeeds, so
-	/// reading it before then throws.
+	/// Static so the check-promotion callback can fill it. It stays null until a check succeeds.
 	/// </summary>
 	private static Dictionary<int, int> currentPromotionStateDic;
 	private HSPCGP.HSPPromotionItem testPromotionItem;
@@ -83,10 +82,10 @@ public class CGPExample : MonoBehaviour
 		if (HSPGUI.Button ("Get promotion ")) {
 			// The grid index is used as the enum value, so index 1 maps to BANNER.
 			HSPCGP.HSPShapeType hspShapeType = (HSPCGP.HSPShapeType)selectedShapeType;
-			// Throws if Check promotion has not succeeded yet. It also throws if the returned map
-			// has no entry for the chosen shape.
-			HSPCGP.HSPPromotionState hspPromotionState = (HSPCGP.HSPPromotionState)currentPromotionStateDic [(int)hspShapeType];		
-			textString = string.Empty;
+			// Before Check promotion has succeeded there is no state: the message stays and the switch
+			// shows nothing. It throws if the returned map has no entry for the chosen shape.
+			HSPCGP.HSPPromotionState hspPromotionState = (HSPCGP.HSPPromotionState)(currentPromotionStateDic != null ? currentPromotionStateDic [(int)hspShapeType] : -1);		
+			textString = currentPromotionStateDic != null ? string.Empty : "CheckPromotion must be called.";
 
 			switch (hspPromotionState) {
 			case HSPCGP.HSPPromotionState.NONE:

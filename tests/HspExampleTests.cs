@@ -160,9 +160,11 @@ public class HspExampleTests
 	[Fact]
 	public void PromotionIsShownLaunchedAndClosedWhenCompleted()
 	{
-		string output = Play(Login + "click CGP(Promotion)\nclick Launch\\n promotion\nclick Check promotion\nclick 4\nclick Launch\\n promotion\n"
+		string output = Play(Login + "click CGP(Promotion)\nclick Launch\\n promotion\nclick 4\nclick Check promotion\nclick 4\nclick Launch\\n promotion\n"
 			+ "click Launch\\n promotion(web)\nclick Complete\\n promotion\nclick Check promotion\nclick Send\\n Custom Data\n");
 		Assert.Contains("Not exist promotion info", output);
+		Assert.Contains("CheckPromotion must be called.", output);
+		Assert.DoesNotContain("Exception", output);
 		Assert.Contains("[Shape type] : NONE\\n[Promotion state] : ONEONONE", output);
 		Assert.Contains("[Promotion ID] : 501", output);
 		Assert.Contains("Opened: Promotion 501: http://localhost/cgp/501/event", output);
