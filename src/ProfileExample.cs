@@ -85,14 +85,15 @@ public class ProfileExample : MonoBehaviour {
 		HSPGUI.LabelAndTextField("Member No[1]", ref profileMemberNo1);
 		HSPGUI.LabelAndTextField("Member No[2]", ref profileMemberNo2);
 		if (HSPGUI.Button("Load profile")) {
-			// Empty fields are skipped, so zero, one or two numbers are sent, and nothing is sent
-			// when both are empty. Convert.ToInt64 throws FormatException on non-numeric text.
+			// Empty and non-numeric fields are skipped, so zero, one or two numbers are sent, and
+			// nothing is sent when neither field holds a number.
 			List<long> memberNoList = new List<long>();
-			if (!string.IsNullOrEmpty(profileMemberNo1)) {
-				memberNoList.Add(Convert.ToInt64(profileMemberNo1));
+			long memberNo;
+			if (long.TryParse(profileMemberNo1, out memberNo)) {
+				memberNoList.Add(memberNo);
 			}
-			if (!string.IsNullOrEmpty(profileMemberNo2)) {
-				memberNoList.Add(Convert.ToInt64(profileMemberNo2));
+			if (long.TryParse(profileMemberNo2, out memberNo)) {
+				memberNoList.Add(memberNo);
 			}
 			if (memberNoList.Count > 0) {
 				HSPProfile.LoadProfiles(memberNoList, new CallbackProfile());
@@ -103,9 +104,10 @@ public class ProfileExample : MonoBehaviour {
 		GUILayout.BeginVertical("Box");
 		HSPGUI.LabelAndTextField ("Member No", ref detailProfileMemberNo);
 		if (HSPGUI.Button("Load detail profile")) {
-			if (!string.IsNullOrEmpty(detailProfileMemberNo)) {
+			long memberNo;
+			if (long.TryParse(detailProfileMemberNo, out memberNo)) {
 				List<long> memberNoList = new List<long>();
-				memberNoList.Add(Convert.ToInt64(detailProfileMemberNo));
+				memberNoList.Add(memberNo);
 				HSPProfile.LoadProfiles(memberNoList, new CallbackProfileForDetail());
 			}
 		}	
@@ -284,14 +286,15 @@ public class ProfileExample : MonoBehaviour {
 					// instance to start the image coroutine, which needs a MonoBehaviour.
 					GameObject.FindObjectOfType<ProfileExample>().LoadProfileImage(myProfile.GetProfileImageURL(true));
 				}
-				// The previously held profile is disposed before being replaced, so only one
+				// The previously held profile is disposed before a loaded one replaces it, so only one
 				// native profile is held at a time.
-				if (_myProfile != null) {
+				if (_myProfile != null && result.IsSuccess()) {
 					_myProfile.Dispose ();
 				}
-				// This is assigned even when loading failed, so a later report button acts on
-				// whatever object the SDK passed back.
-				_myProfile = myProfile;
+				// A failed load keeps the profile loaded before.
+				if (result.IsSuccess()) {
+					_myProfile = myProfile;
+				}
 			}
 		}
 	}
@@ -348,9 +351,13 @@ public class ProfileExample : MonoBehaviour {
 		yield return www;
 		if (www.isDone) {
 			if (string.IsNullOrEmpty(www.error)) {
+				if (currentTexture != null) {
+					Destroy(currentTexture);
+				}
 				currentTexture = www.texture;
 			}
 		}
+		www.Dispose();
 	}
 	
 }

@@ -80,11 +80,11 @@ public class PurchaseExample : MonoBehaviour {
 		HSPGUI.LabelAndTextField ("Product ID", ref purchaseForGiftProductId);
 		HSPGUI.LabelAndTextField ("Member No", ref memberNoForGift);
 		if (HSPGUI.Button("Purchase\n for Gift")) {
-			if (!string.IsNullOrEmpty(purchaseForGiftProductId) && !string.IsNullOrEmpty(memberNoForGift)) {
+			long giftMemberNo;
+			if (!string.IsNullOrEmpty(purchaseForGiftProductId) && long.TryParse(memberNoForGift, out giftMemberNo)) {
 				// The overload with a member number buys the product as a gift for that member.
-				// Both fields must be non-empty, and a non-numeric member number throws
-				// FormatException.
-				HSPPayment.Purchase (purchaseForGiftProductId, Convert.ToInt64(memberNoForGift), new CallbackPurchase ());
+				// The product must be non-empty and the member number a number, else nothing is sent.
+				HSPPayment.Purchase (purchaseForGiftProductId, giftMemberNo, new CallbackPurchase ());
 			}
 		}
 		GUILayout.EndVertical();

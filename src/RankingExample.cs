@@ -83,10 +83,11 @@ public class RankingExample : MonoBehaviour {
         HSPGUI.LabelAndTextField ("Score", ref scoreForReport);
         HSPGUI.LabelAndTextField ("Factor", ref factorForReport);
         if (HSPGUI.Button ("Report\n ranking score")) {
-            if (!string.IsNullOrEmpty (scoreForReport) && !string.IsNullOrEmpty (factorForReport)) {
-                // Convert throws FormatException or OverflowException on non-numeric or
-                // out-of-range text; the empty check only covers blank fields.
-                HSPRanking.ReportRankingScore ((double)Convert.ToDouble (scoreForReport), (int)Convert.ToInt32 (factorForReport), string.Empty, new CallbackReportRanking ());
+            double score;
+            int factor;
+            // Blank, non-numeric or out-of-range text sends nothing.
+            if (double.TryParse (scoreForReport, out score) && int.TryParse (factorForReport, out factor)) {
+                HSPRanking.ReportRankingScore (score, factor, string.Empty, new CallbackReportRanking ());
             }
         }
         GUILayout.EndVertical ();
@@ -95,8 +96,9 @@ public class RankingExample : MonoBehaviour {
         GUILayout.BeginVertical ("Box");
         HSPGUI.LabelAndTextField ("Factor", ref factorForLoadRanking);
         if (HSPGUI.Button ("Load\n ranking")) {
-            if (!string.IsNullOrEmpty (factorForLoadRanking)) {
-                HSPRanking.LoadRanking (HSPCore.GetInstance ().GetGameNo (), Convert.ToInt32 (factorForLoadRanking), new CallbackLoadRanking());
+            int factor;
+            if (int.TryParse (factorForLoadRanking, out factor)) {
+                HSPRanking.LoadRanking (HSPCore.GetInstance ().GetGameNo (), factor, new CallbackLoadRanking());
             }
         }
         GUILayout.EndVertical ();
@@ -110,11 +112,12 @@ public class RankingExample : MonoBehaviour {
             // A ranking reference exists only after a successful Load ranking; without it the
             // query methods have nothing to run on.
             if (loadedRanking != null) {
-                if (!string.IsNullOrEmpty (indexForQueryScore1) && !string.IsNullOrEmpty (countForQueryScore1)) {
+                int index, count;
+                if (int.TryParse (indexForQueryScore1, out index) && int.TryParse (countForQueryScore1, out count)) {
                     if (isPrev1.Equals("N")) {
-                        loadedRanking.QueryScoresByScope (HSPRanking.HSPRankingScope.RANKING_SCOPE_ALL, HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, Convert.ToInt32 (indexForQueryScore1), Convert.ToInt32 (countForQueryScore1), new CallbackQueryScore ());
+                        loadedRanking.QueryScoresByScope (HSPRanking.HSPRankingScope.RANKING_SCOPE_ALL, HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, index, count, new CallbackQueryScore ());
                     } else if (isPrev1.Equals("Y")){
-                        loadedRanking.QueryPreviousScoresByScope (HSPRanking.HSPRankingScope.RANKING_SCOPE_ALL, HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, Convert.ToInt32 (indexForQueryScore1), Convert.ToInt32 (countForQueryScore1), new CallbackQueryScore ());
+                        loadedRanking.QueryPreviousScoresByScope (HSPRanking.HSPRankingScope.RANKING_SCOPE_ALL, HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, index, count, new CallbackQueryScore ());
                     }
                 }
             } else {
@@ -130,11 +133,12 @@ public class RankingExample : MonoBehaviour {
         HSPGUI.LabelAndTextField ("Is previous?(Y/N)", ref isPrev2);
         if (HSPGUI.Button ("Query score\n with friend")) {
             if (loadedRanking != null) {
-                if (!string.IsNullOrEmpty (indexForQueryScore2) && !string.IsNullOrEmpty (countForQueryScore2)) {
+                int index, count;
+                if (int.TryParse (indexForQueryScore2, out index) && int.TryParse (countForQueryScore2, out count)) {
                     if (isPrev2.Equals("N")) {
-                        loadedRanking.QueryScoresByScope (HSPRanking.HSPRankingScope.RANKING_SCOPE_FRIENDS, HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, Convert.ToInt32 (indexForQueryScore2), Convert.ToInt32 (countForQueryScore2), new CallbackQueryScore ());
+                        loadedRanking.QueryScoresByScope (HSPRanking.HSPRankingScope.RANKING_SCOPE_FRIENDS, HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, index, count, new CallbackQueryScore ());
                     } else if (isPrev2.Equals("Y")){
-                        loadedRanking.QueryPreviousScoresByScope (HSPRanking.HSPRankingScope.RANKING_SCOPE_FRIENDS, HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, Convert.ToInt32 (indexForQueryScore2), Convert.ToInt32 (countForQueryScore2), new CallbackQueryScore ());
+                        loadedRanking.QueryPreviousScoresByScope (HSPRanking.HSPRankingScope.RANKING_SCOPE_FRIENDS, HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, index, count, new CallbackQueryScore ());
                     }
                 }
             } else {
@@ -150,13 +154,14 @@ public class RankingExample : MonoBehaviour {
         HSPGUI.LabelAndTextField ("Is previous?(Y/N)", ref isPrev2);
         if (HSPGUI.Button ("Query score\n with around")) {
             if (loadedRanking != null) {
-                if (!string.IsNullOrEmpty (indexForQueryScore2) && !string.IsNullOrEmpty (countForQueryScore2)) {
+                int index, count;
+                if (int.TryParse (indexForQueryScore2, out index) && int.TryParse (countForQueryScore2, out count)) {
                     if (isPrev2.Equals("N")) {
                         // Uses the signed-in member's number, so the window is centred on the
                         // current player rather than on an index typed here.
-                        loadedRanking.QueryScoresAroundMemberNo (HSPCore.GetInstance ().GetMemberNo (), HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, Convert.ToInt32 (indexForQueryScore2), Convert.ToInt32 (countForQueryScore2), new CallbackQueryScoreAround ());
+                        loadedRanking.QueryScoresAroundMemberNo (HSPCore.GetInstance ().GetMemberNo (), HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, index, count, new CallbackQueryScoreAround ());
                     } else if (isPrev2.Equals("Y")){
-                        loadedRanking.QueryPreviousScoresAroundMemberNo (HSPCore.GetInstance ().GetMemberNo (), HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, Convert.ToInt32 (indexForQueryScore2), Convert.ToInt32 (countForQueryScore2), new CallbackQueryScoreAround ());
+                        loadedRanking.QueryPreviousScoresAroundMemberNo (HSPCore.GetInstance ().GetMemberNo (), HSPRanking.HSPRankingPeriod.RANKING_PERIOD_ALLTIME, index, count, new CallbackQueryScoreAround ());
                     }
                 }
             } else {
@@ -242,7 +247,10 @@ public class RankingExample : MonoBehaviour {
                 textString = HSPExampleUtil.GetDisplayHSPResult (result);
                 if (result.IsSuccess ()){
                     // The reference is kept and not disposed here, because the score queries use
-                    // it later; a newer successful load replaces it.
+                    // it later; a newer successful load disposes and replaces it.
+                    if (loadedRanking != null) {
+                        loadedRanking.Dispose ();
+                    }
                     loadedRanking = ranking;
                     
                     textString += HSPExampleUtil.GetDisplayCallbackResult (

@@ -68,10 +68,10 @@ public class SocialServiceExample : MonoBehaviour {
         HSPGUI.LabelAndTextField ("Member No", ref memberNo);
         if (HSPGUI.Button ("Query\n IDP ID")) {
             List<long> memberNoList = new List<long> ();
-            if (!string.IsNullOrEmpty (memberNo)) {
-                // Convert.ToInt64 throws on non-numeric text, and the button only checks that the
-                // field is not empty.
-                memberNoList.Add (Convert.ToInt64 (memberNo));
+            long queryMemberNo;
+            // An empty or non-numeric field sends nothing.
+            if (long.TryParse (memberNo, out queryMemberNo)) {
+                memberNoList.Add (queryMemberNo);
             }
             if (memberNoList.Count > 0) {
                 HSPSocial.QueryIdpIds (memberNoList, new CallbackQueryIdpId());
@@ -97,14 +97,11 @@ public class SocialServiceExample : MonoBehaviour {
                 break;
             } 
             
-            if (!string.IsNullOrEmpty (friendsIndex) && !string.IsNullOrEmpty (friendsCount)) {
-                // int.Parse throws FormatException on non-numeric text; only empty fields are
-                // caught and logged.
-                index   = int.Parse (friendsIndex);
-                count   = int.Parse (friendsCount);
+            // Empty or non-numeric fields are caught and logged.
+            if (int.TryParse (friendsIndex, out index) && int.TryParse (friendsCount, out count)) {
                 HSPSocial.LoadFriends (globalIdp, index, count, new CallbackLoadFriends());
             } else {
-                Debug.LogError ("Index or Count is empty");
+                Debug.LogError ("Index or Count is not a number");
             }
         }
         GUILayout.EndVertical ();
