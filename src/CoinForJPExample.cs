@@ -118,10 +118,9 @@ public class CoinForJPExample : MonoBehaviour
 			chargeCoinHistoryData.chnl = "JB";
 			chargeCoinHistoryData.memberNo = HSPCore.GetInstance ().GetMemberNo ();
 			chargeCoinHistoryData.coinType = "T2";
-			// Dates are yyyyMMdd strings with a fixed test range. The end value "20140631" is
-			// passed through exactly as written.
+			// Dates are yyyyMMdd strings with a fixed test range, May and June 2014.
 			chargeCoinHistoryData.stDt = "20140501";
-			chargeCoinHistoryData.edDt = "20140631";
+			chargeCoinHistoryData.edDt = "20140630";
 			chargeCoinHistoryData.pageNo = 1;
 			// Only the first page is requested, with up to 500 rows, so any rows beyond that are
 			// not shown.
@@ -144,7 +143,7 @@ public class CoinForJPExample : MonoBehaviour
 			useCoinHistoryData.coinType = "T2";
 			// Same fixed date range and paging as the charge history, filtered to the test item.
 			useCoinHistoryData.stDt = "20140501";
-			useCoinHistoryData.edDt = "20140631";
+			useCoinHistoryData.edDt = "20140630";
 			useCoinHistoryData.pageNo = 1;
 			useCoinHistoryData.pageSize = 500;
 			useCoinHistoryData.itemId = "testitem";
