@@ -87,9 +87,10 @@ public class CommonBanner{
 
 	/// <summary>
 	/// Waits on the file at m_cnt; the end flag is cleared again only if more banners are left to
-	/// process.
+	/// process. With no banner at all it ends at once.
 	/// </summary>
 	private void Wait(){
+		if(m_cnt >= m_file.Count){ m_end = true; return; }
 		if(m_file[m_cnt].ConectState()){
 			m_end = true;
 			Texture2D tex = m_file[m_cnt].GetImageData();
@@ -108,7 +109,7 @@ public class CommonBanner{
 				m_cnt++;
 				if(m_cnt < num){
 					m_end = false;
-					m_mainFunc = Load;
+					m_mainFunc = Wait;
 				}
 			}
 		}

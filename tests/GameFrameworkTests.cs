@@ -9,7 +9,7 @@ using Xunit;
 
 /// <summary>
 /// The game framework's rules that the screens rest on: the hit test and dialogs above scenes, the
-/// scene load steps, the save files, the script name lookups, the error texts.
+/// scene load steps, the banner loader, the save files, the script name lookups, the error texts.
 /// </summary>
 public class GameFrameworkTests
 {
@@ -125,6 +125,17 @@ public class GameFrameworkTests
 			mng.Proc();
 		}
 		Assert.False(mng.Fade.EndFlg());
+	}
+
+	[Fact]
+	public void BannerLoaderEndsAtOnceWhenTheMasterHasNoBanner()
+	{
+		DataBase.Inst().Master().Banner().Clear();
+		CommonBanner.Ins().Clear();
+		CommonBanner.Ins().Load();
+		CommonBanner.Ins().Proc();
+		Assert.True(CommonBanner.Ins().EndFlg());
+		Assert.False(CommonBanner.Ins().ErrorFlg());
 	}
 
 	[Fact]

@@ -33,6 +33,7 @@ public class GameTests
 	[Fact]
 	public void StartSignsInLoadsTheDataAndBannersAndShowsTheMenu()
 	{
+		int requests = GameServer.BannerServer.Requests;
 		string output = Screens.PlayGame("screen");
 		Assert.Contains("* btn_silver \"0\"", Screen(output, 0));
 		// 画面のないボタンと決めるもののない新着マークは出ない
@@ -42,6 +43,8 @@ public class GameTests
 		Assert.False(CommonBanner.Ins().ErrorFlg());
 		int banners = DataBase.Inst().Master().Banner().Count;
 		Assert.True(banners > 3);
+		// バナーは一枚につき一度だけ取りに行く
+		Assert.Equal(banners, GameServer.BannerServer.Requests - requests);
 		Assert.True(CommonBanner.Ins().GetMaterial(banners - 1).mainTexture.width > 0);
 		Assert.Equal(NAHsp.GetMemberNo(), GameState.GetBeforeSno());
 	}

@@ -13,6 +13,10 @@ namespace GameServer
 	public static class BannerServer
 	{
 		private static TcpListener s_listener = null;
+		private static int s_requests = 0;
+
+		/// <summary>How many requests the server has taken since the process started.</summary>
+		public static int Requests { get { return s_requests; } }
 
 		/// <summary>
 		/// Starts the server once per process on a free port and returns its address
@@ -45,6 +49,7 @@ namespace GameServer
 		/// </summary>
 		private static void Answer(TcpClient client)
 		{
+			Interlocked.Increment(ref s_requests);
 			using (client)
 			using (NetworkStream stream = client.GetStream())
 			{
