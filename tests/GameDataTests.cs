@@ -1,5 +1,7 @@
 using System;
+using System.Collections;
 using System.IO;
+using System.Reflection;
 using NARenderer;
 using UnityEngine;
 using Xunit;
@@ -61,6 +63,23 @@ public class GameDataTests
 		Assert.Contains("* btn_silver \"0\"", Screens.After(output, "> tap btn_dialog_ok"));
 		Access(DataBase.Type.User);
 		Assert.Equal(0, DataBase.Inst().User().User().silver);
+	}
+
+	[Fact]
+	public void GDialogOffersOnlyTheProductsTheServerSells()
+	{
+		string output = Screens.PlayGame(new StringReader("tap btn_silver\nanswer yes\ntap btn_silver_waku_05\nscreen"), () =>
+		{
+			// サーバーが売る商品は四つ
+			GameServer.Server.Request("{\"cmd\":\"Master\"}");
+			object data = typeof(GameServer.Server).GetField("s_data", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+			((IList)data.GetType().GetField("product").GetValue(data)).RemoveAt(4);
+		});
+		string dialog = Screens.After(output, "> screen");
+		Assert.Contains("* txtarea_price_04 \"¥1960\"", dialog);
+		Assert.DoesNotContain("btn_silver_waku_05", dialog);
+		Assert.DoesNotContain("txtarea_price_05", dialog);
+		Assert.DoesNotContain("Exception", output);
 	}
 
 	[Fact]

@@ -303,6 +303,10 @@ namespace NARenderer
 				m_explanationTextMesh.Align(1);
 				m_explanationTextMesh.Draw("Ｇが不足しています。購入してください。\n（未成年者の方は、購入前に保護者の許可を得てください。）");
 			}
+			else
+			{
+				m_explanationTextMesh.Draw("購入したいＧを選んでください。");
+			}
 
             NAHsp.AlertView();
             m_phaseType = Phase.CheckArertView;
@@ -385,7 +389,9 @@ namespace NARenderer
                 for (int i = 0; i < m_priceList.Length; i++)
                 {
                     // When the server returns fewer prices than there are boxes, the remaining
-                    // entries keep their earlier values.
+                    // entries keep their earlier values, and their buttons and prices are hidden.
+                    m_layout.GetButton(22 + i).Visible(tempPriceList.Count > i);
+                    m_moneyTextMeshs[i].Visible(tempPriceList.Count > i);
                     if (tempPriceList.Count > i)
                     {
                         m_priceList[i] = tempPriceList[i];
