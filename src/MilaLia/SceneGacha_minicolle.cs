@@ -657,9 +657,7 @@ namespace MilaLia
             if (m_explanationTextMesh == null)
             {
                 m_explanationTextMesh = new NATextMesh();
-                // This sets the alignment on the title mesh, so setTitleText must already have
-                // created it.
-                m_titleTextMesh.Align((int)NATextMesh.AlignType.LEFT);
+                m_explanationTextMesh.Align((int)NATextMesh.AlignType.LEFT);
                 m_explanationTextMesh.SetPositionToNAMesh(m_layout.GetMesh(18), NATextMesh.AnchorType.LEFT_UP, true);
             }
             //フォーマット取得
@@ -1066,6 +1064,7 @@ namespace MilaLia
                 }
                 else
                 {
+                    m_chapter[i].Visible(true);
                     var ch = m_chapter[i].UV();
                     // Chapter labels start at u = 807 and step 39 per label. Label 1 gives 807 and
                     // label 3 gives 885. Label 0 hides the mark instead.

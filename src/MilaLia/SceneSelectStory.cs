@@ -388,7 +388,7 @@ namespace MilaLia
             for (int j = 0; j < m_buttons.Count; j++)
             {
                 // ボタンの種類だけループして、まだテクスチャがあるなら変える
-                if (m_charaIconCount / 2 > j)
+                if (m_charaIconCount / 2 > j + startIndex * BUTTON_COUNT)
                 {
                     // 通常
                     m_charaIconsFileMng.SetSelect(j * 2 + startIndex*12);
