@@ -285,14 +285,12 @@ public class ProfileExample : MonoBehaviour {
 					// The callback holds no reference to the screen, so it looks up the live
 					// instance to start the image coroutine, which needs a MonoBehaviour.
 					GameObject.FindObjectOfType<ProfileExample>().LoadProfileImage(myProfile.GetProfileImageURL(true));
-				}
-				// The previously held profile is disposed before a loaded one replaces it, so only one
-				// native profile is held at a time.
-				if (_myProfile != null && result.IsSuccess()) {
-					_myProfile.Dispose ();
-				}
-				// A failed load keeps the profile loaded before.
-				if (result.IsSuccess()) {
+
+					// The previously held profile is disposed before being replaced, so only one
+					// native profile is held at a time. A failed load keeps the profile loaded before.
+					if (_myProfile != null) {
+						_myProfile.Dispose ();
+					}
 					_myProfile = myProfile;
 				}
 			}

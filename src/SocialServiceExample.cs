@@ -97,7 +97,7 @@ public class SocialServiceExample : MonoBehaviour {
                 break;
             } 
             
-            // Empty or non-numeric fields are caught and logged.
+            // Empty or non-numeric fields send nothing and are logged.
             if (int.TryParse (friendsIndex, out index) && int.TryParse (friendsCount, out count)) {
                 HSPSocial.LoadFriends (globalIdp, index, count, new CallbackLoadFriends());
             } else {
