@@ -56,7 +56,7 @@ namespace MilaLia
 		private NARenderer.RewardDialog m_rewardDialog;
 		private int m_rewardCount;
 
-		private NARenderer.NAFileMng m_charaFileFileMng = null;
+		private NARenderer.NAFileMng m_charaFileMng = null;
         private NARenderer.NAFileMng m_bgFileMng = null;
 
 		private bool m_isUseTicket;
@@ -290,17 +290,17 @@ namespace MilaLia
 			// 8 to 10 for three. SetValid(false) is passed to the group that matches m_sample_num
 			// and true to the others. OnButton turns a button id into a voice index (7 and 9 give
 			// 1, 10 gives 2, all others give 0).
-			m_layout.GetButton(5).SetValid(m_sample_num == 1 ? false : true);
+			m_layout.GetButton(5).SetValid(m_sample_num != 1);
 			m_layout.GetButton(6).Visible(false);
-			m_layout.GetButton(6).SetValid(m_sample_num == 2 ? false : true);
+			m_layout.GetButton(6).SetValid(m_sample_num != 2);
 			m_layout.GetButton(7).Visible(false);
-			m_layout.GetButton(7).SetValid(m_sample_num == 2 ? false : true);
+			m_layout.GetButton(7).SetValid(m_sample_num != 2);
 			m_layout.GetButton(8).Visible(false);
-			m_layout.GetButton(8).SetValid(m_sample_num == 3 ? false : true);
+			m_layout.GetButton(8).SetValid(m_sample_num != 3);
 			m_layout.GetButton(9).Visible(false);
-			m_layout.GetButton(9).SetValid(m_sample_num == 3 ? false : true);
+			m_layout.GetButton(9).SetValid(m_sample_num != 3);
 			m_layout.GetButton(10).Visible(false);
-			m_layout.GetButton(10).SetValid(m_sample_num == 3 ? false : true);
+			m_layout.GetButton(10).SetValid(m_sample_num != 3);
 
 			m_layout.GetMesh(26).Visible(false);
 
@@ -313,7 +313,7 @@ namespace MilaLia
 			m_endButton = m_layout.GetButton(16);
 
             //ファイルロード開始
-            m_charaFileFileMng = new NAFileMng();
+            m_charaFileMng = new NAFileMng();
 			// Same first-match master lookup as in the constructor; it fails in the same way if no
 			// entry matches.
 			List<StoryMst> storyList = DataBase.Inst().Master().Story();
@@ -330,8 +330,8 @@ namespace MilaLia
 			m_rewardDialog.Init();
 			m_rewardCount = 0;
 
-			m_charaFileFileMng.Add(filePath);
-            m_charaFileFileMng.LoadStart(false);
+			m_charaFileMng.Add(filePath);
+            m_charaFileMng.LoadStart(false);
 
 
 			m_isUseTicket = false;
@@ -370,9 +370,8 @@ namespace MilaLia
 
 			// Label 3 is the second half. It is locked (m_bOpened false) when there is no save,
 			// the first half is not finished, and the story is not owned with or without voice.
-			// m_isNothingSaveFile is tested twice here; a second test changes nothing.
 			if (m_label == 3 && m_prevstoryID.Length > 0 && m_isNothingSaveFile && !m_bPrevFinished
-			    && m_Type !=  COMMDefine.StoryPurchase.VoiceOff && m_Type !=  COMMDefine.StoryPurchase.VoiceOn && m_isNothingSaveFile)
+			    && m_Type !=  COMMDefine.StoryPurchase.VoiceOff && m_Type !=  COMMDefine.StoryPurchase.VoiceOn)
 			{
 				m_prevTitle = story.storyList[m_prevstoryID].title;
 				m_bOpened = false;
@@ -387,15 +386,15 @@ namespace MilaLia
 			// The character image is loaded after Init returns, so the menu, text and purchase
 			// buttons are built only once the image is ready, and this frame then moves on to
 			// fade-in.
-			m_charaFileFileMng.Proc();
-			if (m_charaFileFileMng.EndFlg())
+			m_charaFileMng.Proc();
+			if (m_charaFileMng.EndFlg())
 			{
 				setMenuButton();
 				setText();
 				setParchaseButton();
 
-                m_charaFileFileMng.SetSelect(0);
-				m_layout.GetMesh(4).ChangeMaterial(m_charaFileFileMng.GetMaterial());
+                m_charaFileMng.SetSelect(0);
+				m_layout.GetMesh(4).ChangeMaterial(m_charaFileMng.GetMaterial());
                 m_mainFunc = FadeIn;
 			}
         }
@@ -464,10 +463,10 @@ namespace MilaLia
 				m_leftLabelTextMesh.Release();
 				m_leftLabelTextMesh = null;
 			}
-            if (m_charaFileFileMng != null)
+            if (m_charaFileMng != null)
             {
-                m_charaFileFileMng.Release();
-                m_charaFileFileMng = null;
+                m_charaFileMng.Release();
+                m_charaFileMng = null;
             }
 			if (m_rewardDialog != null)
 			{
@@ -578,9 +577,9 @@ namespace MilaLia
 			{
 				case 0:
 					{
-						// A story type of 0 has no selection screen of its own, so it is sent back
-						// to the main-volume list.
-						if((int)m_StoryType == 0)
+						// The prologue has no selection screen of its own, so it is sent back to
+						// the main-volume list.
+						if(m_StoryType == COMMDefine.StoryType.Prologue)
 						{
 							m_StoryType = COMMDefine.StoryType.MainVolume;
 						}
@@ -711,7 +710,7 @@ namespace MilaLia
 					if (!m_isNothingSaveFile)
 					{
 						CommonDialog.Inst().Open(CommonDialog.emType.YesNo, CommonDialog.emSize.Large);
-						CommonDialog.Inst().SetText("セーブデータがあります", "ストーリー内でセーブを行うと\n既存のデータに上書きされます\nゲームを始めますか？");
+						CommonDialog.Inst().SetText(TEXTDefine.SAVE_STORY_TITLE, TEXTDefine.SAVE_STORY_TEXT);
 						m_mainFunc = waitOverWriteDialog;
 						return;
 					}
@@ -725,11 +724,11 @@ namespace MilaLia
 							CommonDialog.Inst().Open(CommonDialog.emType.YesNo, CommonDialog.emSize.Large);
 							if (m_bNextFinished)
 							{
-								CommonDialog.Inst().SetText(string.Empty, "後編をはじめから読むためには、\n前編読了のセーブが必要です。\n\n現在のデータで読みこんで、\n最初から始めますか？");
+								CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_NEXT_PREVEND);
 							}
 							else
 							{
-								CommonDialog.Inst().SetText("セーブデータがあります", "ストーリー内でセーブを行うと\n既存のデータに上書きされます\nゲームを始めますか？");
+								CommonDialog.Inst().SetText(TEXTDefine.SAVE_STORY_TITLE, TEXTDefine.SAVE_STORY_TEXT);
 
 							}
 							m_mainFunc = waitOverWriteDialog;
@@ -738,7 +737,7 @@ namespace MilaLia
 						else
 						{
 							CommonDialog.Inst().Open(CommonDialog.emType.CLOSE, CommonDialog.emSize.Large);
-							CommonDialog.Inst().SetText(string.Empty, "後編をはじめから読むためには、\n前編読了のセーブが必要です。\n\n前編を読了まで進めてください。");
+							CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_NEXT);
 							bNeedDialog = true;
 						}
 
@@ -746,14 +745,14 @@ namespace MilaLia
 					else if(m_bPrevFinished)
 					{
 						CommonDialog.Inst().Open(CommonDialog.emType.YesNo, CommonDialog.emSize.Large);
-						CommonDialog.Inst().SetText(string.Empty, "後編をはじめから読むためには、\n前編読了のセーブが必要です。\n\n現在のデータで読みこんで、\n最初から始めますか？");
+						CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_NEXT_PREVEND);
 						bNeedDialog = true;
 
 					}
 					else
 					{
 						CommonDialog.Inst().Open(CommonDialog.emType.CLOSE, CommonDialog.emSize.Large);
-						CommonDialog.Inst().SetText(string.Empty, "後編をはじめから読むためには、\n前編読了のセーブが必要です。\n\n前編を読了まで進めてください。");
+						CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_NEXT);
 						bNeedDialog = true;
 					}
 
@@ -796,14 +795,14 @@ namespace MilaLia
 						if (m_bNextFinished)
 						{
 							CommonDialog.Inst().Open(CommonDialog.emType.YesNo, CommonDialog.emSize.Large);
-							CommonDialog.Inst().SetText(string.Empty, "物語後編を読了しました。\n\n後編を読了すると、\n前編を最初から読み直すことができます。\n\n最初から始めますか？");
+							CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_PREV_NEXTEND);
 							m_isTicketFromBigining = true;
 							bNeedDialog = true;
 						}
 						else
 						{
 							CommonDialog.Inst().Open(CommonDialog.emType.CLOSE, CommonDialog.emSize.Large);
-							CommonDialog.Inst().SetText(string.Empty, "物語前編を読了しました。\n無料で後編に進みましょう！\n\n後編を読了すると、\n前編を最初から読み直すことができます。");
+							CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_PREV_PREVEND);
 							bNeedDialog = true;
 						}
 					}
@@ -815,14 +814,14 @@ namespace MilaLia
 						if (m_bPrevFinished)
 						{
 							CommonDialog.Inst().Open(CommonDialog.emType.YesNo, CommonDialog.emSize.Large);
-							CommonDialog.Inst().SetText(string.Empty, "物語前編を読了しました。\n\n前編を読了すると、\n後編を最初から読み直すことができます。\n\n最初から始めますか？");
+							CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_NEXTEND_PREVEND);
 							m_isTicketFromBigining = true;
 							bNeedDialog = true;
 						}
 						else
 						{
 							CommonDialog.Inst().Open(CommonDialog.emType.CLOSE, CommonDialog.emSize.Large);
-							CommonDialog.Inst().SetText(string.Empty, "物語後編を読了しました。\n\n後編を読了すると、\n前編を最初から読み直すことができます。");
+							CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_NEXTEND);
 							bNeedDialog = true;
 						}
 					}
@@ -831,14 +830,14 @@ namespace MilaLia
 						if (m_bPrevFinished)
 						{
 							CommonDialog.Inst().Open(CommonDialog.emType.YesNo, CommonDialog.emSize.Large);
-							CommonDialog.Inst().SetText(string.Empty, "後編をはじめから読むためには、\n前編読了のセーブが必要です。\n\n現在のデータで読みこんで、\n最初から始めますか？");
+							CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_NEXT_PREVEND);
 							m_isTicketFromBigining = true;
 							bNeedDialog = true;
 						}
 						else
 						{
 							CommonDialog.Inst().Open(CommonDialog.emType.CLOSE, CommonDialog.emSize.Large);
-							CommonDialog.Inst().SetText(string.Empty, "後編をはじめから読むためには、\n前編読了のセーブが必要です。\n\n前編を読了まで進めてください。");
+							CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_NEXT);
 							bNeedDialog = true;
 						}
 					}
@@ -864,11 +863,11 @@ namespace MilaLia
 				CommonDialog.Inst().Open(CommonDialog.emType.CLOSE, CommonDialog.emSize.Large);
 				if (m_label == 1)
 				{
-					CommonDialog.Inst().SetText(string.Empty, "物語前編を読了しました。\n後編に進みましょう！\n「はじめから」を押すと、\n前編を最初から読み直すこともできます。\n※選択肢の結果は、「前編読了」時に\n「後編はじめから」を押すと反映されます。");
+					CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_PREV_FINISH);
 				}
 				else if(m_label == 3)
 				{
-					CommonDialog.Inst().SetText(string.Empty, "物語後編を読了しました。\n\n前編「はじめから」を押すと、\n最初から読み直すこともできます。");
+					CommonDialog.Inst().SetText(string.Empty, TEXTDefine.STORY_EXP_NEXT_FINISH);
 				}
 				m_mainFunc = waitFinishDialogBegin;
 				return;
@@ -939,7 +938,7 @@ namespace MilaLia
 
 			m_titleTextMesh = new NATextMesh();
 			m_titleTextMesh.SetPositionToNAMesh(m_layout.GetMesh(23), NATextMesh.AnchorType.LEFT_UP, true);
-			m_titleTextMesh.Align(0);
+			m_titleTextMesh.Align((int)NATextMesh.AlignType.LEFT);
 			m_titleTextMesh.FontSize(17f);
 			m_titleTextMesh.Draw(story.storyList[m_storyID].title);
 
@@ -947,7 +946,7 @@ namespace MilaLia
 			m_layout.GetButton(20).TextDraw(user.silver.ToString());
 
 			m_msg[0] = new NAMsgTag();
-			m_msg[0].Size(9.6f);
+			m_msg[0].Size(COMMDefine.STORY_EXP_MAIN);
 
 			m_msg[0].Spacing(30);
 
@@ -956,7 +955,7 @@ namespace MilaLia
 
 
 			m_msg[1] = new NAMsgTag();
-			m_msg[1].Size(9.6f);
+			m_msg[1].Size(COMMDefine.STORY_EXP_SUB);
 			m_msg[1].Spacing(27);
 			m_msg[1].SetMessage(story.storyList[m_storyID].caption);
 			m_msg[1].Pos(new Vector3(120, 470, 0));
@@ -973,7 +972,6 @@ namespace MilaLia
 			m_isPurchaseOnlyNoVoice = false;
 
 			m_startButton.Visible(false);
-			m_continueButton.Visible(false);
 			m_continueButton.Visible(false);
 			m_voisceParchaseButton.Visible(false);
 			m_noVoisceParchaseButton.Visible(false);
@@ -1067,12 +1065,12 @@ namespace MilaLia
                     break;
                 }
             }
-			// With no save there is nothing to continue, so the continue button is given
-			// ButtonType 2 and the finished marker is hidden.
+			// With no save there is nothing to continue, so the continue button is greyed (NG)
+			// and the finished marker is hidden.
 			if(m_isNothingSaveFile)
 			{
 				m_continueButton.SetValid(true);
-				m_continueButton.ButtonType(2);
+				m_continueButton.ButtonType((int)NAButton.emButtonType.NG);
 				m_endButton.Visible(false);
             }
 		}
@@ -1116,25 +1114,25 @@ namespace MilaLia
 
 					m_layout.GetMesh(26).Visible(true);
 					StringBuilder sb = new StringBuilder();
-					sb.Append("前編の状態：");
+					sb.Append(TEXTDefine.STORY_EXP_UNOPENED01);
 					sb.Append(m_prevNo.ToString());
-					sb.Append("話 パート");
+					sb.Append(TEXTDefine.STORY_EXP_UNOPENED02);
 					sb.Append(m_prevPart.ToString());
 					m_unopenTextMesh1 = new NATextMesh();
 					m_unopenTextMesh1.SetPositionToNAMesh(m_layout.GetMesh(27), NATextMesh.AnchorType.LEFT_UP, true);
-					m_unopenTextMesh1.Align(0);
+					m_unopenTextMesh1.Align((int)NATextMesh.AlignType.LEFT);
 					m_unopenTextMesh1.FontSize(14f);
 					m_unopenTextMesh1.Draw(sb.ToString());
 					m_unopenTextMesh2 = new NATextMesh();
 					m_unopenTextMesh2.SetPositionToNAMesh(m_layout.GetMesh(28), NATextMesh.AnchorType.LEFT_UP, true);
-					m_unopenTextMesh2.Align(0);
+					m_unopenTextMesh2.Align((int)NATextMesh.AlignType.LEFT);
 					m_unopenTextMesh2.FontSize(11f);
 					m_unopenTextMesh2.Draw("「" + m_prevTitle + "」");
 					m_unopenTextMesh3 = new NATextMesh();
 					m_unopenTextMesh3.SetPositionToNAMesh(m_layout.GetMesh(29), NATextMesh.AnchorType.LEFT_UP, true);
-					m_unopenTextMesh3.Align(0);
+					m_unopenTextMesh3.Align((int)NATextMesh.AlignType.LEFT);
 					m_unopenTextMesh3.FontSize(11f);
-					m_unopenTextMesh3.Draw("を読み終わると、読めるようになります。");
+					m_unopenTextMesh3.Draw(TEXTDefine.STORY_EXP_UNOPENED03);
 				}
 				else if (story.list.Count == 0)
 				{
@@ -1142,9 +1140,9 @@ namespace MilaLia
 					m_continueButton.Visible(true);
 					m_endButton.Visible(false);
 					m_startButton.SetValid(true);
-					m_startButton.ButtonType(2);
+					m_startButton.ButtonType((int)NAButton.emButtonType.NG);
 					m_continueButton.SetValid(true);
-					m_continueButton.ButtonType(2);
+					m_continueButton.ButtonType((int)NAButton.emButtonType.NG);
 					m_voisceParchaseButton.Visible(false);
 					m_noVoisceParchaseButton.Visible(false);
 					m_ticketButton.Visible(false);
@@ -1152,11 +1150,11 @@ namespace MilaLia
                 else if (story.list.Count == 1)
                 {
                     StringBuilder sb = new StringBuilder();
-                    // With a single sale option, type 0 shows it as the unvoiced edition in the
-                    // right-hand slot. Any other type shows it as the voiced edition in the
-                    // left-hand slot. m_isPurchaseOnlyNoVoice then makes checkPurchase use index
-                    // 0.
-                    if ((int)m_Type == 0)
+                    // With a single sale option, a story not bought (None) shows it as the
+                    // unvoiced edition in the right-hand slot. Any other type shows it as the
+                    // voiced edition in the left-hand slot. m_isPurchaseOnlyNoVoice then makes
+                    // checkPurchase use index 0.
+                    if (m_Type == COMMDefine.StoryPurchase.None)
                     {
                         bool bSpecialPrice = false;
 						if (story.list[0].price != story.list[0].listprice)
@@ -1181,7 +1179,7 @@ namespace MilaLia
                             sb.Append(System.Environment.NewLine);
                         }
 
-                        sb.Append("ボイス無しシナリオ");
+                        sb.Append(TEXTDefine.PARCHASE_NOVOICE);
                         sb.Append(System.Environment.NewLine);
 						// The displayed price is the lower of listprice and price. For example, a
 						// listprice of 300 and a price of 200 gives "特別価格200". A special-price
@@ -1195,17 +1193,17 @@ namespace MilaLia
 						string price = m_rightPrice.ToString();
 						if (bSpecialPrice)
 						{
-							price = "特別価格" + price;
+							price = TEXTDefine.LIMIT_PRICE + price;
 						}
 
 						sb.Append(price);
-                        sb.Append("Ｇ");
+                        sb.Append(TEXTDefine.CURRENCY_UNIT);
 						if (m_centerLabelTextMesh == null)
 						{
 							m_centerLabelTextMesh = new NATextMesh();
 							m_centerLabelTextMesh.SetPositionToNAMesh(m_layout.GetMesh(18), NATextMesh.AnchorType.CENTER_MID, false);
 						}
-						m_centerLabelTextMesh.Align(1);
+						m_centerLabelTextMesh.Align((int)NATextMesh.AlignType.CENTER);
 						m_centerLabelTextMesh.Pos(new Vector2(92f, 32f));
 						m_centerLabelTextMesh.Visible(true);
 						m_centerLabelTextMesh.Draw(sb.ToString());
@@ -1237,7 +1235,7 @@ namespace MilaLia
                             sb.Append(System.Environment.NewLine);
                         }
 
-                        sb.Append("ボイス有りシナリオ");
+                        sb.Append(TEXTDefine.PARCHASE_VOICE);
                         sb.Append(System.Environment.NewLine);
 						m_leftPrice = story.list[0].listprice;
 						if (story.list[0].price < story.list[0].listprice)
@@ -1248,17 +1246,17 @@ namespace MilaLia
 						string price = m_leftPrice.ToString();
 						if (bSpecialPrice)
 						{
-							price = "特別価格" + price;
+							price = TEXTDefine.LIMIT_PRICE + price;
 						}
 
 						sb.Append(price);
-                        sb.Append("Ｇ");
+                        sb.Append(TEXTDefine.CURRENCY_UNIT);
 						if (m_leftLabelTextMesh == null)
 						{
 							m_leftLabelTextMesh = new NATextMesh();
 							m_leftLabelTextMesh.SetPositionToNAMesh(m_layout.GetMesh(17), NATextMesh.AnchorType.CENTER_MID, false);
 						}
-						m_leftLabelTextMesh.Align(1);
+						m_leftLabelTextMesh.Align((int)NATextMesh.AlignType.CENTER);
 						m_leftLabelTextMesh.Pos(new Vector2(92f, 32f));
 						m_leftLabelTextMesh.Visible(true);
 						m_leftLabelTextMesh.Draw(sb.ToString());
@@ -1294,7 +1292,7 @@ namespace MilaLia
                         sb.Append(System.Environment.NewLine);
                     }
 
-                    sb.Append("ボイス有りシナリオ");
+                    sb.Append(TEXTDefine.PARCHASE_VOICE);
                     sb.Append(System.Environment.NewLine);
 					m_leftPrice = story.list[0].listprice;
 					if (story.list[0].price < story.list[0].listprice)
@@ -1305,17 +1303,17 @@ namespace MilaLia
 					string price = m_leftPrice.ToString();
 					if (bSpecialPrice)
 					{
-						price = "特別価格" + price;
+						price = TEXTDefine.LIMIT_PRICE + price;
 					}
 
 					sb.Append(price);
-                    sb.Append("Ｇ");
+                    sb.Append(TEXTDefine.CURRENCY_UNIT);
 					if (m_leftLabelTextMesh == null)
 					{
 						m_leftLabelTextMesh = new NATextMesh();
 						m_leftLabelTextMesh.SetPositionToNAMesh(m_layout.GetMesh(17), NATextMesh.AnchorType.CENTER_MID, false);
 					}
-					m_leftLabelTextMesh.Align(1);
+					m_leftLabelTextMesh.Align((int)NATextMesh.AlignType.CENTER);
 					m_leftLabelTextMesh.Pos(new Vector2(92f, 32f));
 					m_leftLabelTextMesh.Visible(true);
 					m_leftLabelTextMesh.Draw(sb.ToString());
@@ -1350,7 +1348,7 @@ namespace MilaLia
                             sb.Append(System.Environment.NewLine);
                         }
 
-                        sb.Append("ボイス無しシナリオ");
+                        sb.Append(TEXTDefine.PARCHASE_NOVOICE);
                         sb.Append(System.Environment.NewLine);
 						m_rightPrice = story.list[1].listprice;
 						if (story.list[1].price < story.list[1].listprice)
@@ -1361,18 +1359,18 @@ namespace MilaLia
 						price = m_rightPrice.ToString();
 						if (bSpecialPrice)
 						{
-							price = "特別価格" + price;
+							price = TEXTDefine.LIMIT_PRICE + price;
 						}
 
 						sb.Append(price);
-                        sb.Append("Ｇ");
+                        sb.Append(TEXTDefine.CURRENCY_UNIT);
                     }
 					if (m_centerLabelTextMesh == null)
 					{
 						m_centerLabelTextMesh = new NATextMesh();
 						m_centerLabelTextMesh.SetPositionToNAMesh(m_layout.GetMesh(18), NATextMesh.AnchorType.CENTER_MID, false);
 					}
-					m_centerLabelTextMesh.Align(1);
+					m_centerLabelTextMesh.Align((int)NATextMesh.AlignType.CENTER);
 					m_centerLabelTextMesh.Pos(new Vector2(92f, 32f));
 					m_centerLabelTextMesh.Visible(true);
 					m_centerLabelTextMesh.Draw(sb.ToString());
@@ -1398,7 +1396,7 @@ namespace MilaLia
 						}
 						else
 						{
-							int No = (byte)(m_label == 3 ? 6 : 1);
+							int No = m_label == 3 ? 6 : 1;
 							int Part = 1;
 							if (!m_isNothingSaveFile)
 							{
@@ -1412,24 +1410,24 @@ namespace MilaLia
 							m_rightLabelTextMesh = new NATextMesh();
 							m_rightLabelTextMesh.SetPositionToNAMesh(m_layout.GetMesh(19), NATextMesh.AnchorType.CENTER_MID, false);
 						}
-						m_rightLabelTextMesh.Align(1);
+						m_rightLabelTextMesh.Align((int)NATextMesh.AlignType.CENTER);
 						m_rightLabelTextMesh.Pos(new Vector2(92f, 32f));
 						m_rightLabelTextMesh.Visible(true);
 						m_rightLabelTextMesh.Draw(sb.ToString());
 						m_rightLabelTextMesh.FontSize(8f);
                         m_layout.GetMesh(19).Visible(true);
 
-						// With no tickets the ticket button gets ButtonType 2. Otherwise
-						// SetValid(false) and ButtonType 0 are applied.
+						// With no tickets the ticket button is greyed (NG). Otherwise
+						// SetValid(false) and the BUTTON look are applied.
 						if (ticketNum == 0)
 						{
 							m_ticketButton.SetValid(true);
-							m_ticketButton.ButtonType(2);
+							m_ticketButton.ButtonType((int)NAButton.emButtonType.NG);
 						}
 						else
 						{
 							m_ticketButton.SetValid(false);
-							m_ticketButton.ButtonType(0);
+							m_ticketButton.ButtonType((int)NAButton.emButtonType.BUTTON);
 						}
     				}
 
@@ -1446,23 +1444,23 @@ namespace MilaLia
 			{
 				case COMMDefine.StoryType.MainVolume:
 					{
-						return "本編";
+						return TEXTDefine.MAIN_VOLUME;
 					}
 				case COMMDefine.StoryType.Epilogue:
 					{
-						return "エピローグ";
+						return TEXTDefine.EPILOGUE;
 					}
 				case COMMDefine.StoryType.Sequel:
 					{
-						return "続編";
+						return TEXTDefine.SEQUEL;
 					}
 				case COMMDefine.StoryType.Extra:
 					{
-						return "番外編";
+						return TEXTDefine.EXTRA;
 					}
 				default:
 					{
-						return "本編";
+						return TEXTDefine.MAIN_VOLUME;
 					}
 			}
 		}
@@ -1495,7 +1493,7 @@ namespace MilaLia
 			{
 				index = 0;
 			}
-			DataBase.Inst().StoryBuy().Command(m_storyID, (int)story.list[index].saletype);
+			DataBase.Inst().StoryBuy().Command(m_storyID, story.list[index].saletype);
 			DataBase.Inst().Access(DataBase.Type.StoryBuy);
 			m_mainFunc = waitcommunicate;
 		}
@@ -1515,17 +1513,17 @@ namespace MilaLia
 
                     StoryInfo story = DataBase.Inst().StoryInfo().StoryInfo(m_storyID);
 					// A possessiontype of -1 from the server means no change. A ticket purchase
-					// always counts as type 1. When the story is still not owned with type 1, the
+					// always counts as TicketOn. When the story is still not owned as TicketOn, the
 					// sale list is rebuilt from the single option the server returned; it is left
 					// empty if selltype or price is -1.
 					story.possessiontype = param.possessiontype != -1 ? param.possessiontype : story.possessiontype;
 
 					if(m_isUseTicket)
 					{
-						story.possessiontype = 1;
+						story.possessiontype = (int)COMMDefine.StoryPurchase.TicketOn;
 					}
 
-					if(story.possessiontype != 1)
+					if(story.possessiontype != (int)COMMDefine.StoryPurchase.TicketOn)
 					{
 
 						for (int i = 0; i < story.list.Count; ++i)
@@ -1586,7 +1584,7 @@ namespace MilaLia
 				else
 				{
 					CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Large);
-					CommonDialog.Inst().SetText("エラー", "通信に失敗しました。");
+					CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_TITLE, TEXTDefine.DB_ERROR_CONNECT);
 					m_mainFunc = errorDialogWait;
 				}
 				// Cleared on both success and failure, so a later normal purchase does not start
@@ -1723,15 +1721,15 @@ namespace MilaLia
 			bool bNeedDownload = false;
 
 			StoryInfo info = DataBase.Inst().StoryInfo().StoryInfo(m_storyID);
-			// Possession type 1 is a ticket read and 2 is unvoiced; any other value plays with
-			// voice. Only type 3 also checks for the voice folder below. The voice setting is also
+			// TicketOn is a ticket read and VoiceOff is unvoiced; any other value plays with
+			// voice. Only VoiceOn also checks for the voice folder below. The voice setting is also
 			// written to the save.
-			if (info.possessiontype == 1)
+			if (info.possessiontype == (int)COMMDefine.StoryPurchase.TicketOn)
 			{
 				GameState.GetScriptPlayData().ticketType = true;
 				GameState.GetScriptPlayData().voiceType = false;
 			}
-			else if (info.possessiontype == 2)
+			else if (info.possessiontype == (int)COMMDefine.StoryPurchase.VoiceOff)
 			{
 				GameState.GetScriptPlayData().ticketType = false;
 				GameState.GetScriptPlayData().voiceType = false;
@@ -1745,7 +1743,7 @@ namespace MilaLia
 
 			// A new read starts at chapter 1 part 1, or chapter 6 for a second half. Chapter 11
 			// also restores the saved branch and state.
-			int No = (byte)(m_label == 3 ? 6 : 1);
+			int No = m_label == 3 ? 6 : 1;
 			int Part = 1;
 			if (isContinue)
 			{
@@ -1788,7 +1786,7 @@ namespace MilaLia
 			}
 
 			// ボイスありの場合はボイスフォルダの有無を確認
-			if (info.possessiontype == 3)
+			if (info.possessiontype == (int)COMMDefine.StoryPurchase.VoiceOn)
 			{
 				string voicePath = "sound/voice/" + COMMDefine.ScriptChara[charID] + "/";
 				voicePath = voicePath + COMMDefine.ScriptKind[cateID] + COMMDefine.ScriptVoiceFolder[m_label];
