@@ -225,8 +225,8 @@ namespace MilaLia
             // ストーリー種類テキストスプライト生成
             m_titleMesh = new NATextMesh();
             m_titleMesh.SetPositionToNAMesh(m_layout.GetMesh(32), NATextMesh.AnchorType.LEFT_UP, true);
-            m_titleMesh.Align(0);
-            m_titleMesh.FontSize(18);
+            m_titleMesh.Align((int)NATextMesh.AlignType.LEFT);
+            m_titleMesh.FontSize(COMMDefine.SCENE_TITLE);
             m_titleMesh.Draw(getStoryTypeText());
 
             // 調べたストーリー情報をシーン変えてもわかるようにディクショナリーに入れて置く
@@ -248,8 +248,8 @@ namespace MilaLia
                 // The icon name must end in two digits; the pressed-state texture is that number
                 // plus one, e.g. an icon ending "04" pairs with "05". A name shorter than two
                 // characters or with a non-numeric ending throws here.
-                int charaCount = int.Parse(charaNum.Substring(charaNum.Length - 2, 2)) + 1;
-                charaNum = string.Format("{0:D2}", charaCount);
+                int pressedNo = int.Parse(charaNum.Substring(charaNum.Length - 2, 2)) + 1;
+                charaNum = string.Format("{0:D2}", pressedNo);
 
                 string iconfpath = m_storyLists[storySeq].icon;
                 // Two textures per story are queued, normal then pressed, so story n's normal
@@ -257,8 +257,8 @@ namespace MilaLia
                 m_charaIconsFileMng.Add("Texture/" + iconfpath);
                 m_charaIconCount++;
 
-                string defailBtnfpath = m_storyLists[storySeq].icon.Substring(0, m_storyLists[storySeq].icon.Length - 2);
-                m_charaIconsFileMng.Add("Texture/" + defailBtnfpath + charaNum);
+                string iconBasePath = m_storyLists[storySeq].icon.Substring(0, m_storyLists[storySeq].icon.Length - 2);
+                m_charaIconsFileMng.Add("Texture/" + iconBasePath + charaNum);
                 m_charaIconCount++;
 
                 storySeq++;
@@ -383,18 +383,18 @@ namespace MilaLia
         }
 
         // テクスチャ浮読み込んだら、ボタンにセット
-        private void setButtonTexture( int startIndex )
+        private void setButtonTexture( int page )
         {
             for (int j = 0; j < m_buttons.Count; j++)
             {
                 // ボタンの種類だけループして、まだテクスチャがあるなら変える
-                if (m_charaIconCount / 2 > j + startIndex * BUTTON_COUNT)
+                if (m_charaIconCount / 2 > j + page * BUTTON_COUNT)
                 {
                     // 通常
-                    m_charaIconsFileMng.SetSelect(j * 2 + startIndex*12);
+                    m_charaIconsFileMng.SetSelect(j * 2 + page * BUTTON_COUNT * 2);
                     m_buttons[j].ChangeMaterial(m_charaIconsFileMng.GetMaterial());
                     // クリック時
-                    m_charaIconsFileMng.SetSelect(j * 2 + 1 + startIndex * 12);
+                    m_charaIconsFileMng.SetSelect(j * 2 + 1 + page * BUTTON_COUNT * 2);
                     m_buttons[j].SetChangeMesh(m_charaIconsFileMng.GetMaterial());
                 }
 
@@ -460,12 +460,12 @@ namespace MilaLia
                     break;
                 // Story buttons 5..10 map to slots 0..5, so the chapter index is slot + page*6,
                 // the same as in OnButton.
-                case 5: changeScene(0 + m_currentPage*6); break; 
-                case 6: changeScene(1 + m_currentPage*6); break;
-                case 7: changeScene(2 + m_currentPage*6); break;
-                case 8: changeScene(3 + m_currentPage*6); break;
-                case 9: changeScene(4 + m_currentPage*6); break;
-                case 10: changeScene(5 + m_currentPage*6); break;
+                case 5: changeScene(0 + m_currentPage*BUTTON_COUNT); break; 
+                case 6: changeScene(1 + m_currentPage*BUTTON_COUNT); break;
+                case 7: changeScene(2 + m_currentPage*BUTTON_COUNT); break;
+                case 8: changeScene(3 + m_currentPage*BUTTON_COUNT); break;
+                case 9: changeScene(4 + m_currentPage*BUTTON_COUNT); break;
+                case 10: changeScene(5 + m_currentPage*BUTTON_COUNT); break;
             }
             m_mainFunc = null;
         }
@@ -493,12 +493,12 @@ namespace MilaLia
                 // クリックされたボタンからどのストーリー番号か決定
                 switch (m_id)
                 {
-                    case 5: storyNumber = 0 + m_currentPage * 6; break;
-                    case 6: storyNumber = 1 + m_currentPage * 6; break;
-                    case 7: storyNumber = 2 + m_currentPage * 6; break;
-                    case 8: storyNumber = 3 + m_currentPage * 6; break;
-                    case 9: storyNumber = 4 + m_currentPage * 6; break;
-                    case 10: storyNumber = 5 + m_currentPage * 6; break;
+                    case 5: storyNumber = 0 + m_currentPage * BUTTON_COUNT; break;
+                    case 6: storyNumber = 1 + m_currentPage * BUTTON_COUNT; break;
+                    case 7: storyNumber = 2 + m_currentPage * BUTTON_COUNT; break;
+                    case 8: storyNumber = 3 + m_currentPage * BUTTON_COUNT; break;
+                    case 9: storyNumber = 4 + m_currentPage * BUTTON_COUNT; break;
+                    case 10: storyNumber = 5 + m_currentPage * BUTTON_COUNT; break;
                 }
                 // もし押したボタンのidが5以上、10以下なら（戻るとかページ送りボタンがクリックされたわけじゃないなら）
                 if (m_id >= 5 && m_id <= 10)
@@ -572,7 +572,7 @@ namespace MilaLia
                 {
                     // エラーダイアログを表示する
                     CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Large);
-                    CommonDialog.Inst().SetText("エラー", string.Empty);
+                    CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_TITLE, string.Empty);
                     m_mainFunc = ErrorDialogProc;
                 }
             }
@@ -993,11 +993,11 @@ namespace MilaLia
         {
             switch (m_Type)
             {
-                case COMMDefine.StoryType.MainVolume: return "本編～恋のはじまり～";
-                case COMMDefine.StoryType.Epilogue: return "エピローグ～あの恋の結末～";
-                case COMMDefine.StoryType.Sequel: return "続編～あの恋の先は～";
-                case COMMDefine.StoryType.Extra: return "番外編～あやかし達の日常～";
-                default: return "本編";
+                case COMMDefine.StoryType.MainVolume: return TEXTDefine.STORY_SELECT_MAIN_VOLUME;
+                case COMMDefine.StoryType.Epilogue: return TEXTDefine.STORY_SELECT_EPILOGUE;
+                case COMMDefine.StoryType.Sequel: return TEXTDefine.STORY_SELECT_SEQUEL;
+                case COMMDefine.StoryType.Extra: return TEXTDefine.STORY_SELECT_EXTRA;
+                default: return TEXTDefine.MAIN_VOLUME;
             }
         }
     }

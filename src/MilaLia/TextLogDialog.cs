@@ -45,14 +45,14 @@ namespace MilaLia
             m_title = new NATextMesh();
             m_title.SetPositionToNAMesh(m_layout.GetMesh(3),
                 NATextMesh.AnchorType.CENTER_MID, true);
-            m_title.Draw("ログ");
+            m_title.Draw(TEXTDefine.LOG_TITLE);
             m_title.Parent(m_parent);
 
             //* 表示用テキスト */
             for (int i = 0; i < m_text.Length; i++)
             {
                 m_text[i] = new NATextMesh();
-                m_text[i].Align(0);
+                m_text[i].Align((int)NATextMesh.AlignType.LEFT);
                 m_text[i].ColorNo(0);
                 if (i == 0)
                 {
@@ -105,7 +105,7 @@ namespace MilaLia
             }
             //* ********************************* *//
 
-            m_layout.GetButton(2).TextDraw("とじる");
+            m_layout.GetButton(2).TextDraw(TEXTDefine.CLOSE);
             m_layout.GetButton(2).TextColor(1);
 
             m_parent.transform.position = new Vector3(0, 0, 5.0f);
