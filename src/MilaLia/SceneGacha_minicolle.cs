@@ -73,13 +73,6 @@ namespace MilaLia
             m_buttons = new List<NAButton>();
             m_buttonDatas = new Dictionary<int, string>();
             m_completeIcons = new List<NAMesh>();
-            m_buttonsID = new int[] { 
-            12, 14, 16
-        };
-
-            m_completeIconsID = new int[] {
-            11, 13, 15
-        };
         }
         //カード有り
         private static readonly UnityEngine.Rect BUTTON_M_OFF_RECT = new UnityEngine.Rect(001, 001, 430, 110);
@@ -191,15 +184,10 @@ namespace MilaLia
             // If no free-draw time is saved, the free draw stays available.
             if (!string.IsNullOrEmpty(NARenderer.NAFileSave.Inst().GachaTime()))
             {
-                bool conv = true;
                 System.DateTime lastPurchaseTime;
                 // If the saved time cannot be parsed, the free draw also stays available, because
                 // m_isFreeGachaAvailable is already true.
-                if (!System.DateTime.TryParse(NARenderer.NAFileSave.Inst().GachaTime(), out lastPurchaseTime))
-                {
-                    conv = false;
-                }
-                if (conv)
+                if (System.DateTime.TryParse(NARenderer.NAFileSave.Inst().GachaTime(), out lastPurchaseTime))
                 {
                     int hour = lastPurchaseTime.Hour;
                     // The free draw resets at 04:00 local time. A last draw before 04:00 waits
@@ -434,8 +422,7 @@ namespace MilaLia
                 case 32:
                 case 33:
                 case 34:
-                    // Casting m_id to int here only repeats the type it already has.
-                    ChangeChapter((int)m_id);
+                    ChangeChapter(m_id);
                     break;
 
                 default:
@@ -458,26 +445,26 @@ namespace MilaLia
             List<StoryMst> stories = DataBase.Inst().Master().Story();
             StoryMst story = null;
             StoryMst StorySampe = null;
-            short storyId = 0;
-            // Type 5 and type 6 matches share one counter, so the scan stops after two matches in
+            short matchCount = 0;
+            // Mini and Sample matches share one counter, so the scan stops after two matches in
             // total. story and StorySampe keep the last match of their type, and either can still
             // be null when the scan ends.
             for (int j = 0; j < stories.Count; j++)
             {
-                if (stories[j].storytype == 5)
+                if (stories[j].storytype == (int)COMMDefine.StoryType.Mini)
                 {
                     story = stories[j];
-                    storyId++;
-                    if (storyId == (short)2)
+                    matchCount++;
+                    if (matchCount == 2)
                     {
                         break;
                     }
                 }
-                if (stories[j].storytype == 6)
+                if (stories[j].storytype == (int)COMMDefine.StoryType.Sample)
                 {
                     StorySampe = stories[j];
-                    storyId++;
-                    if (storyId == (short)2)
+                    matchCount++;
+                    if (matchCount == 2)
                     {
                         break;
                     }
@@ -494,7 +481,7 @@ namespace MilaLia
 
             if( i == 34)
             {
-                // The sample chapter is the type-6 story whose character id, taken from the first
+                // The sample chapter is the Sample story whose character id, taken from the first
                 // three characters of its script name, matches the first collection entry. If none
                 // matches, storyID stays empty and script keeps the owned script name.
                 script = story.storyList[collection[0].storyid].scriptfile;
@@ -511,7 +498,7 @@ namespace MilaLia
                     
                 }
                 storyType = COMMDefine.StoryType.Sample;
-                GameState.ScriptFileID(storyID, (byte)charinfo, (byte)(int)storyType, 0, 1, 0);
+                GameState.ScriptFileID(storyID, (byte)charinfo, (byte)storyType, 0, 1, 0);
             }
             else
             {
@@ -519,7 +506,7 @@ namespace MilaLia
                 charinfo = NARenderer.NAUtil.GetScriptCharaID(script.Substring(0, 3));
                 // The chapter number passed on is 1-based, so collection index 0 plays as chapter
                 // 1.
-                GameState.ScriptFileID(collection[i].storyid, (byte)charinfo, (byte)(int)storyType, (byte)(i + 1), 1, 0);
+                GameState.ScriptFileID(collection[i].storyid, (byte)charinfo, (byte)storyType, (byte)(i + 1), 1, 0);
                 storyID = collection[i].storyid;
             }
 
@@ -530,17 +517,11 @@ namespace MilaLia
 
             //スクリプトがダウンロードされているか調べる
             NAFileMng file = new NAFileMng();
-            bool flg = false;
 
             // If the script is not present locally, play starts through the download scene, which
             // does not show a purchase dialog.
-            if (!file.CheckFile("script/" + COMMDefine.ScriptChara[charinfo] + "/MIN/" + script, 5))
-            {
-                flg = true;
-            }
-
             //ダウンロードしていない場合は、購入ダイアログの出ないダウンロードシーンから入る
-            if (flg)
+            if (!file.CheckFile("script/" + COMMDefine.ScriptChara[charinfo] + "/MIN/" + script, 5))
             {
                 m_scene.ChangeScene(new SceneStoryDownLoad(m_scene, storyType, COMMDefine.StoryPurchase.VoiceOn, storyID, m_gachaInfo, false));
                 // The file manager is released on both paths after the scene change has been
@@ -561,7 +542,7 @@ namespace MilaLia
             for (int i = 0; i < itemList.Count; i++)
             {
                 // Any non-story item only refreshes the cached user item count.
-                if (itemList[i].itemtype != 0)
+                if (itemList[i].itemtype != (int)COMMDefine.ItemType.Story)
                 {
                     UIUtil.UpdateUserItemCache(itemList[i].itemtype, itemList[i].itemid);
                 }
@@ -571,12 +552,12 @@ namespace MilaLia
                     List<Collectlist> collection = gachaInfos[m_buttonDatas[m_currentPage]].collectlist;
                     for (int j = 0; j < collection.Count; j++)
                     {
-                        // Story items (item type 0) mark the matching chapter of the current page
+                        // Story items mark the matching chapter of the current page
                         // as owned. possst 2 keeps setMiniButtonAndBannar from drawing it as a
                         // message-type button.
                         if (collection[j].storyid.Equals(itemList[i].itemid))
                         {
-                            collection[j].possst = (byte)2;
+                            collection[j].possst = 2;
                             break;
                         }
                     }
@@ -609,7 +590,7 @@ namespace MilaLia
                 else
                 {
                     CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Large);
-                    CommonDialog.Inst().SetText("エラー", DataBase.Inst().ErrorMsg());
+                    CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_TITLE, DataBase.Inst().ErrorMsg());
                     m_mainFunc = new CommonFunc(errorDialogWait);
                 }
             }
@@ -633,7 +614,7 @@ namespace MilaLia
         {
             CommonDialog.Inst().Proc();
             DialogBase.emResult res = CommonDialog.Inst().Result;
-            if (res != global::NARenderer.DialogBase.emResult.None)
+            if (res != DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -645,8 +626,8 @@ namespace MilaLia
 
         private void setViewData()
         {
-            Dictionary< string , GachaMst > gachaInfos = DataBase.Inst().Master().Gacha();
-            GachaMst nowPageInfo = gachaInfos[m_gachaInfo.id];
+            Dictionary< string , GachaMst > gachaMstData = DataBase.Inst().Master().Gacha();
+            GachaMst nowPageInfo = gachaMstData[m_gachaInfo.id];
 
             //ミニコレの部分
             setTitleText(nowPageInfo.name);
@@ -861,13 +842,13 @@ namespace MilaLia
         /// <summary>
         /// ボタンのデータを設定
         /// </summary>
-        /// <param name="startIndex"></param>
-        private void setButtonData( int startIndex )
+        /// <param name="page"></param>
+        private void setButtonData( int page )
         {
             Dictionary<string, GachaInfo> gachaInfos = DataBase.Inst().GachaInfo().GachaInfo();
             int displayCount = 0;
             int comCount = 0;
-            string key = m_buttonDatas[startIndex];
+            string key = m_buttonDatas[page];
             // The loop covers the three purchase buttons. Entries beyond the page's list stay
             // hidden.
             for (int i = 0; i < m_buttons.Count; i++)
@@ -903,19 +884,19 @@ namespace MilaLia
                 {
                     m_buttons[i].Visible(false);
                 }
-                Dictionary<string, GachaMst> gachaInfo = DataBase.Inst().Master().Gacha();
+                Dictionary<string, GachaMst> gachaMstData = DataBase.Inst().Master().Gacha();
                 // The completion image is chosen from m_gachaInfo, not from the page key used
                 // above.
-                GachaMst gacha = gachaInfo[m_gachaInfo.id];
-                int rowId = System.Int32.Parse(gacha.imagepass);
+                GachaMst gacha = gachaMstData[m_gachaInfo.id];
+                int cellNo = int.Parse(gacha.imagepass);
                 // imagepass is parsed as a cell number in a sheet two cells wide, with cells
                 // 430x340 plus a 1px gap. For example, cell 3 gives column 1 and row 1, so x = 431
                 // and y = 341. Cell 0 gives 0 and 0, which is nudged to 1 and 1 below. A
                 // non-numeric imagepass throws here.
-                int column = (int)(rowId / 2);
-                int rowIndex = rowId - (column * 2);
+                int row = cellNo / COLUMN_MAX;
+                int column = cellNo - (row * COLUMN_MAX);
 
-                int coordinateX = rowIndex * (COMP_REXT_X + 1);
+                int coordinateX = column * (COMP_REXT_X + 1);
 
                 // The first row and column start at 1, not 0, to match the 1px offset the other
                 // cells carry.
@@ -924,7 +905,7 @@ namespace MilaLia
                     coordinateX += 1;
                 }
 
-                int coordinateY = column * (COMP_REXT_Y + 1);
+                int coordinateY = row * (COMP_REXT_Y + 1);
 
                 if (coordinateY == 0)
                 {
@@ -966,12 +947,12 @@ namespace MilaLia
             UIUtil.SetPageText(m_pageTextMesh, m_currentPage, m_pageNum);
         }
 
-        private Color getMiniButtonTextColor(int index)
+        private Color getMiniButtonTextColor(int buttonId)
         {
             
             // Each chapter button id 25 to 32 has a fixed text colour. Any other id, including 33,
             // uses the default.
-            switch (index)
+            switch (buttonId)
             {
                 case 25:
                     return new Color(0.0f, 0.39607844f, 0.59607846f);
@@ -1001,11 +982,11 @@ namespace MilaLia
             // The page index selects a cell in a banner sheet two cells wide, with a 376x184
             // stride and a 1px offset. For example, page 3 gives column 1 and row 1, so x = 377
             // and y = 185.
-            int column = (int)(m_currentPage / 2);
-            int rowIndex = m_currentPage - (column * 2);
+            int row = m_currentPage / COLUMN_MAX;
+            int column = m_currentPage - (row * COLUMN_MAX);
             
-            int coordinateX = rowIndex * TEXTURE_RECT_X + TEXTURE_OFFSET;
-            int coordinateY = column * TEXTURE_RECT_Y + TEXTURE_OFFSET;
+            int coordinateX = column * TEXTURE_RECT_X + TEXTURE_OFFSET;
+            int coordinateY = row * TEXTURE_RECT_Y + TEXTURE_OFFSET;
             
             banner_left_uv.Set(coordinateX, coordinateY, banner_left_uv.width, banner_left_uv.height);
 
@@ -1122,7 +1103,7 @@ namespace MilaLia
         {
             m_purchaseDialog.Proc();
             DialogBase.emResult res = m_purchaseDialog.Result;
-            if (res != global::NARenderer.DialogBase.emResult.None)
+            if (res != DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -1142,8 +1123,8 @@ namespace MilaLia
         protected void updateView()
         {
             UserInfo userInfo = DataBase.Inst().User().User();
-            Dictionary<string, GachaMst> gachaInfos = DataBase.Inst().Master().Gacha();
-            GachaMst gachaData = gachaInfos[m_buttonDatas[m_currentPage]];
+            Dictionary<string, GachaMst> gachaMstData = DataBase.Inst().Master().Gacha();
+            GachaMst gachaData = gachaMstData[m_buttonDatas[m_currentPage]];
             Dictionary<string, GachaInfo> gachaList = DataBase.Inst().GachaInfo().GachaInfo();
             m_getNumTextMesh.Draw(
                 gachaList[m_buttonDatas[m_currentPage]].posscnt.ToString() + " / " + gachaData.allcnt.ToString());
@@ -1191,7 +1172,7 @@ namespace MilaLia
             else if (m_bannerButton.Type == BannerButton.enPhaseType.Error)
             {
                 CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Large);
-                CommonDialog.Inst().SetText("エラー", DataBase.Inst().ErrorMsg());
+                CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_TITLE, DataBase.Inst().ErrorMsg());
                 m_mainFunc = new CommonFunc(errorDialogWait);
             }
         }
@@ -1217,7 +1198,7 @@ namespace MilaLia
                 if (!m_isFreeGachaAvailable)
                 {
                     CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Small);
-                    CommonDialog.Inst().SetText("1日1回しか購入できません。");
+                    CommonDialog.Inst().SetText(TEXTDefine.GACHA_ONE_DAY_ONLY);
                     m_mainFunc = new CommonFunc(wiatFreeGachaErrorDialog);
                     return;
                 }
@@ -1269,7 +1250,7 @@ namespace MilaLia
                 else
                 {
                     CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Small);
-                    CommonDialog.Inst().SetText("ポイントが足りません");
+                    CommonDialog.Inst().SetText(TEXTDefine.SHORT_POINT);
                     m_mainFunc = new CommonFunc(wiatPointErrorDialog);
                 }
             }
@@ -1279,7 +1260,7 @@ namespace MilaLia
         {
             CommonDialog.Inst().Proc();
             DialogBase.emResult res = CommonDialog.Inst().Result;
-            if (res != global::NARenderer.DialogBase.emResult.None)
+            if (res != DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -1293,7 +1274,7 @@ namespace MilaLia
         {
             CommonDialog.Inst().Proc();
             DialogBase.emResult res = CommonDialog.Inst().Result;
-            if (res != global::NARenderer.DialogBase.emResult.None)
+            if (res != DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -1307,7 +1288,7 @@ namespace MilaLia
         {
             CommonDialog.Inst().Proc();
             DialogBase.emResult res = CommonDialog.Inst().Result;
-            if (res != global::NARenderer.DialogBase.emResult.None)
+            if (res != DialogBase.emResult.None)
             {
                 if (res == DialogBase.emResult.Yes)
                 {
@@ -1341,27 +1322,27 @@ namespace MilaLia
             switch (saleType)
             {
                 case (int)COMMDefine.GachaSaleType.Free:
-                    text = "1日1回無料";
+                    text = TEXTDefine.GACHA_FREE_BUTTON_CAPTION;
                     break;
                 case (int)COMMDefine.GachaSaleType.Ticket:
-                    text = "無料券1枚";
+                    text = TEXTDefine.GACHA_TICKET_BUTTON_CAPTION;
                     break;
-                // Cases 2 to 4 read the price of list entries 0 to 2 directly, so the list must
+                // The G cases read the price of list entries 0 to 2 directly, so the list must
                 // hold that many entries.
-                case 2:
-                    text = string.Format("{0}Ｇ", m_gachaInfo.list[0].price.ToString());
+                case (int)COMMDefine.GachaSaleType.OneTime:
+                    text = string.Format(TEXTDefine.GACHA_ONETIME_BUTTON_CAPTION, m_gachaInfo.list[0].price.ToString());
                     break;
-                case 3:
-                    text = string.Format("{0}Ｇ", m_gachaInfo.list[1].price.ToString());
+                case (int)COMMDefine.GachaSaleType.TenTime:
+                    text = string.Format(TEXTDefine.GACHA_TENTIME_BUTTON_CAPTION, m_gachaInfo.list[1].price.ToString());
                     break;
-                case 4:
-                    text = string.Format("{0}Ｇ", m_gachaInfo.list[2].price.ToString());
+                case (int)COMMDefine.GachaSaleType.ThirtyFiveTime:
+                    text = string.Format(TEXTDefine.GACHA_THIRTYFIVETIME_BUTTON_CAPTION, m_gachaInfo.list[2].price.ToString());
                     break;
                 case (int)COMMDefine.GachaSaleType.PointOneTime:
-                    text = string.Format("{0}ポイント", m_gachaInfo.list[0].price.ToString());
+                    text = string.Format(TEXTDefine.GACHA_POINTONETIME_BUTTON_CAPTION, m_gachaInfo.list[0].price.ToString());
                     break;
                 case (int)COMMDefine.GachaSaleType.PointTenTime:
-                    text = string.Format("{0}ポイント", m_gachaInfo.list[1].price.ToString());
+                    text = string.Format(TEXTDefine.GACHA_POINTTENTIME_BUTTON_CAPTION, m_gachaInfo.list[1].price.ToString());
                     break;
             }
             return text;
@@ -1377,12 +1358,12 @@ namespace MilaLia
                     {
                         // The title from the title mesh is inserted with a line break after it, so
                         // the dialog shows the title on its own line.
-                        text = string.Format("無料で\n{0}を1回購入します", m_titleTextMesh.text + System.Environment.NewLine);
+                        text = string.Format(TEXTDefine.GACHA_BUY_FREE, m_titleTextMesh.text + System.Environment.NewLine);
                         break;
                     }
                 case (int)COMMDefine.GachaSaleType.Ticket:
                     {
-                        text = string.Format("ボイコレ無料券を1枚消費して\n{0}を1回購入します", m_titleTextMesh.text + System.Environment.NewLine);
+                        text = string.Format(TEXTDefine.GACHA_BUY_TICKET, m_titleTextMesh.text + System.Environment.NewLine);
                         break;
                     }
 
@@ -1390,13 +1371,13 @@ namespace MilaLia
                     {
                         
                         num = m_gachaInfo.list[0].cnt.ToString();
-                        text = string.Format("{0}Gを消費して\n{1}を{2}回購入します", m_gachaInfo.list[0].price.ToString(),m_titleTextMesh.text + System.Environment.NewLine,num);
+                        text = string.Format(TEXTDefine.GACHA_BUY_GIN, m_gachaInfo.list[0].price.ToString(),m_titleTextMesh.text + System.Environment.NewLine,num);
                         break;
                     }
                 case (int)COMMDefine.GachaSaleType.TenTime:
                     {
                         num = m_gachaInfo.list[1].cnt.ToString();
-                        text = string.Format("{0}Gを消費して\n{1}を{2}回購入します", m_gachaInfo.list[1].price.ToString(), m_titleTextMesh.text + System.Environment.NewLine,num);
+                        text = string.Format(TEXTDefine.GACHA_BUY_GIN, m_gachaInfo.list[1].price.ToString(), m_titleTextMesh.text + System.Environment.NewLine,num);
                         break;
                     }
                 case (int)COMMDefine.GachaSaleType.ThirtyFiveTime:
@@ -1404,7 +1385,7 @@ namespace MilaLia
                         num = m_gachaInfo.list[2].cnt.ToString();
                         // For the set type, num is read but the message says "all" instead of a
                         // count.
-                        text = string.Format("{0}Gを消費して\n{1}を全て購入します", m_gachaInfo.list[2].price.ToString(),m_titleTextMesh.text + System.Environment.NewLine);
+                        text = string.Format(TEXTDefine.GACHA_BUY_GIN_ALL, m_gachaInfo.list[2].price.ToString(),m_titleTextMesh.text + System.Environment.NewLine);
                         break;
                     }
             }
