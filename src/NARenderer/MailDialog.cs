@@ -53,7 +53,7 @@ namespace NARenderer
 		}
 		public MailDialog()
 		{
-			m_parent.name = typeof(MailDialog).Name + "_parent";
+			m_parent.name = typeof(MailDialog).Name + TEXTDefine.PARENT_STR;
 		}
 		public override void Load(byte count)
 		{
@@ -92,7 +92,7 @@ namespace NARenderer
 			}
 			base.Init();
 			m_layout.SetParent(m_parent, 5f);
-			m_layout.GetButton(2).TextDraw("とじる");
+			m_layout.GetButton(2).TextDraw(TEXTDefine.CLOSE);
 			m_layout.GetButton(2).TextColor(1);
 			
 			SetEntryText();
@@ -102,39 +102,39 @@ namespace NARenderer
 			if( m_titleTextMesh == null)
 			{
 				m_titleTextMesh = new NATextMesh();
-				m_titleTextMesh.Anchor(0);
+				m_titleTextMesh.Anchor((int)NATextMesh.AnchorType.LEFT_UP);
 				m_titleTextMesh.SetPositionToNAMesh(m_layout.GetMesh(4), NATextMesh.AnchorType.LEFT_MID, true);
-				m_titleTextMesh.FontSize(15);
+				m_titleTextMesh.FontSize(COMMDefine.DIALOG_TITLE_SIZE);
 			}
-			m_titleTextMesh.FontSize(15);
-			m_titleTextMesh.Draw("メールアドレス登録案内");
+			m_titleTextMesh.FontSize(COMMDefine.DIALOG_TITLE_SIZE);
+			m_titleTextMesh.Draw(TEXTDefine.MAIL_TITLE);
 
 			if( m_textTextMesh == null)
 			{
 				m_textTextMesh = new NATextMesh();
-				m_textTextMesh.Anchor(0);
+				m_textTextMesh.Anchor((int)NATextMesh.AnchorType.LEFT_UP);
 				m_textTextMesh.SetPositionToNAMesh(m_layout.GetMesh(5), NATextMesh.AnchorType.LEFT_MID, true);
 				m_textTextMesh.FontSize(13.5f);
 			}
-			m_textTextMesh.Draw("メールアドレスを登録すると、ストーリーと連動して\n彼からメールが届きます。");
+			m_textTextMesh.Draw(TEXTDefine.MAIL_TEXT_STR);
 
 			if( m_addressTextMesh == null)
 			{
 				m_addressTextMesh = new NATextMesh();
-				m_addressTextMesh.Anchor(0);
+				m_addressTextMesh.Anchor((int)NATextMesh.AnchorType.LEFT_UP);
 				m_addressTextMesh.SetPositionToNAMesh(m_layout.GetMesh(6), NATextMesh.AnchorType.LEFT_MID, true);
 				m_addressTextMesh.FontSize(12f);
 			}
-			m_addressTextMesh.Draw("あなたのメールアドレス");
+			m_addressTextMesh.Draw(TEXTDefine.MAIL_ADDRESS_STR);
 
 			if( m_magazineTextMesh == null)
 			{
 				m_magazineTextMesh = new NATextMesh();
-				m_magazineTextMesh.Anchor(0);
+				m_magazineTextMesh.Anchor((int)NATextMesh.AnchorType.LEFT_UP);
 				m_magazineTextMesh.SetPositionToNAMesh(m_layout.GetMesh(7), NATextMesh.AnchorType.LEFT_MID, true);
 				m_magazineTextMesh.FontSize(9.3f);
 			}
-			m_magazineTextMesh.Draw("メールマガジン配信を希望します。");
+			m_magazineTextMesh.Draw(TEXTDefine.MAIL_MAGAZINE_STR);
             string   print_str = m_mail_address;
 			if(print_str.Length > MAIL_STR_MAX)
 			{
@@ -259,10 +259,10 @@ namespace NARenderer
 		/// </summary>
 		private bool isOneByteChar( string str )
 		{
-			byte[] byte_len_str = System.Text.Encoding.UTF8.GetBytes(str);
+			byte[] bytes = System.Text.Encoding.UTF8.GetBytes(str);
 			
 			//文字数と文字列の長さが一致する場合は１バイト文字
-			if( byte_len_str.Length == str.Length ) return true;
+			if( bytes.Length == str.Length ) return true;
 
 			return false;
 		}
@@ -281,7 +281,7 @@ namespace NARenderer
 				if(m_keyboard.text.Length >= MAIL_SEND_MAX)
 				{
 					CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Small);
-					CommonDialog.Inst().SetText("入力されたメールアドレスは\n送信できません。");
+					CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_MAIL);
 					m_proc_type = ProcType.CommonDialog;
 					return;
 				}
@@ -290,7 +290,7 @@ namespace NARenderer
 				byte[] byteMessage = System.Text.Encoding.UTF8.GetBytes(m_keyboard.text);
 				if (NAUtil.Is_PrintStr (byteMessage)) {
 					CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Small);
-					CommonDialog.Inst().SetText("無効な文字列が含まれています。");
+					CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_STR);
 					m_proc_type = ProcType.CommonDialog;
 					return;
 				}
@@ -298,7 +298,7 @@ namespace NARenderer
 				// 全角文字が含まれているかチェック
 				if (!isOneByteChar (m_keyboard.text)) {
 					CommonDialog.Inst().Open (CommonDialog.emType.OK, CommonDialog.emSize.Small);
-					CommonDialog.Inst().SetText("無効な文字列が含まれています。");
+					CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_STR);
 					m_proc_type = ProcType.CommonDialog;
 					return;
 				}
@@ -337,7 +337,7 @@ namespace NARenderer
 					string str = string.Empty;
 					if( m_is_entry == true )
 					{
-						str = "メールアドレスの登録を解除しました。";
+						str = TEXTDefine.MAIL_CANCEL_DIALOG_STR;
 						m_is_entry = false;
 					}else
 					{
@@ -356,11 +356,11 @@ namespace NARenderer
 					string error = DataBase.Inst().Error();
 					string error_msg = DataBase.Inst().ErrorMsg();
 					// This server error text gets the same message as invalid local input.
-					if(error == "無効なURL")
+					if(error == TEXTDefine.INVALIDITY_STR)
 					{
-						error_msg = "無効な文字列が含まれています。";
+						error_msg = TEXTDefine.DB_ERROR_STR;
 					}
-					CommonDialog.Inst().SetText("エラー",error_msg);
+					CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_TITLE,error_msg);
 					// Marks the failure so CoomonDialogWait restores the displayed address after
 					// the message is dismissed.
 					m_db_error = true;
@@ -372,7 +372,7 @@ namespace NARenderer
 		{
 			base.OnButton(button);
 			m_id = button.GetVarInt();
-			if((m_id == 2))
+			if(m_id == 2)
 			{
 				CommonSE.Inst().Play(CommonSE.SE_TYPE.SE005);
 			}else
@@ -433,7 +433,7 @@ namespace NARenderer
 					}else
 					{
 						CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Small);
-						CommonDialog.Inst().SetText("入力フォームにメールアドレスを\n入力してから登録してください。");
+						CommonDialog.Inst().SetText(TEXTDefine.MAIL_ERROR_DIALOG_STR);
 						m_proc_type = ProcType.CommonDialog;
 					}
 					break;
@@ -473,16 +473,16 @@ namespace NARenderer
 			string text = string.Empty;
 			if(m_is_entry == true)
 			{
-				text = "メールアドレス\n登録解除";
+				text = TEXTDefine.MAIL_CANCEL_STR;
 			}else
 			{
 				m_layout.GetButton(8).TextClear();
 				m_layout.GetMesh(11).Visible(false);
-				text = "メールアドレス\n送信";
+				text = TEXTDefine.MAIL_ENTRY_STR;
 			}
 			m_layout.GetButton(3).TextDraw(text);
 			m_layout.GetButton(3).TextColor(1);
-			m_layout.GetButton(3).TextAlign(1);
+			m_layout.GetButton(3).TextAlign((int)NAMesh.TextAlign.CENTER);
 		}
 		/// <summary>
 		/// Restores the address shown to the cached registered one after a failed request. Null and

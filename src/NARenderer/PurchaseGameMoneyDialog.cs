@@ -61,7 +61,7 @@ namespace NARenderer
 			m_moneyTextBoxs = new List<NAMesh> ();
 			m_moneyTextMeshs = new List<NATextMesh> ();
 			m_moneyTextBoxsID = new int[]{17,18,19,20,21};
-			m_parent.name = typeof(PurchaseGameMoneyDialog).Name + "_parent";
+			m_parent.name = typeof(PurchaseGameMoneyDialog).Name + TEXTDefine.PARENT_STR;
 			m_scene = scene;
 		}
 
@@ -94,30 +94,30 @@ namespace NARenderer
 			
 			m_titleTextMesh = new NATextMesh();
 			m_titleTextMesh.SetPositionToNAMesh(m_layout.GetMesh(6), NATextMesh.AnchorType.CENTER_MID, true);
-			m_titleTextMesh.FontSize(15f);
-			m_titleTextMesh.Draw("Ｇ購入");
+			m_titleTextMesh.FontSize(COMMDefine.DIALOG_TITLE_SIZE);
+			m_titleTextMesh.Draw(TEXTDefine.BUY_SILVER_TITLE);
 
 			m_explanationTextMesh = new NATextMesh();
 			m_explanationTextMesh.SetPositionToNAMesh(m_layout.GetMesh(27), NATextMesh.AnchorType.CENTER_MID, true);
-			m_explanationTextMesh.Align(1);
-			m_explanationTextMesh.FontSize(12f);
-			m_explanationTextMesh.Draw("購入したいＧを選んでください。");
+			m_explanationTextMesh.Align((int)NATextMesh.AlignType.CENTER);
+			m_explanationTextMesh.FontSize(COMMDefine.BUY_SILVER);
+			m_explanationTextMesh.Draw(TEXTDefine.BUY_SILVER_TEXT);
 
 			UserInfo info = DataBase.Inst().User().User();
 			NAButton button = m_layout.GetButton(1);
 			button.TextDraw(info.silver.ToString());
 			button.TextColor(1);
-			button.ButtonType(2);
+			button.ButtonType((int)NAButton.emButtonType.NG);
 			button.SetValid(true);
 
-			m_layout.GetButton(3).TextDraw("とじる");
+			m_layout.GetButton(3).TextDraw(TEXTDefine.CLOSE);
             m_layout.GetButton(3).TextColor(1);
 			
-			m_layout.GetButton(4).TextDraw("特定商取引法\nの表記");
+			m_layout.GetButton(4).TextDraw(TEXTDefine.BUY_SILVER_SUPPORT);
             m_layout.GetButton(4).TextColor(1);
 			m_layout.GetButton(4).TextFontSize(8);
 			
-			m_layout.GetButton(5).TextDraw("資金決済法\nに基づく表示");
+			m_layout.GetButton(5).TextDraw(TEXTDefine.BUY_MOENY_SUPPORT);
             m_layout.GetButton(5).TextColor(1);
 			m_layout.GetButton(5).TextFontSize(8);
             
@@ -129,13 +129,13 @@ namespace NARenderer
 				m_moneyTextBoxs.Add(m_layout.GetMesh(m_moneyTextBoxsID[i]));
 				m_moneyTextBoxs[i].Visible(false);
 				
-				NATextMesh mText = new NATextMesh();
-				mText.SetPositionToNAMesh(m_moneyTextBoxs[i], NATextMesh.AnchorType.CENTER_MID, true);
+				NATextMesh moneyText = new NATextMesh();
+				moneyText.SetPositionToNAMesh(m_moneyTextBoxs[i], NATextMesh.AnchorType.CENTER_MID, true);
 				// Shows the default prices until server prices replace them.
-				mText.Draw("¥"+m_priceList[i].ToString());
-				mText.Parent(m_parent);
+				moneyText.Draw("¥"+m_priceList[i].ToString());
+				moneyText.Parent(m_parent);
 				
-				m_moneyTextMeshs.Add(mText);
+				m_moneyTextMeshs.Add(moneyText);
 			}
 
 			// Init leaves the dialog hidden. It appears only after price validation succeeds.
@@ -300,12 +300,12 @@ namespace NARenderer
 
 			if(m_type == emType.Shortage)
 			{
-				m_explanationTextMesh.Align(1);
-				m_explanationTextMesh.Draw("Ｇが不足しています。購入してください。\n（未成年者の方は、購入前に保護者の許可を得てください。）");
+				m_explanationTextMesh.Align((int)NATextMesh.AlignType.CENTER);
+				m_explanationTextMesh.Draw(TEXTDefine.ERROR_GIN);
 			}
 			else
 			{
-				m_explanationTextMesh.Draw("購入したいＧを選んでください。");
+				m_explanationTextMesh.Draw(TEXTDefine.BUY_SILVER_TEXT);
 			}
 
             NAHsp.AlertView();
@@ -351,11 +351,11 @@ namespace NARenderer
 					// An error code of -1 shows a generic communication failure instead of the
 					// server's message.
 					if ( DataBase.Inst().ErrorCode() == -1 ) {
-						errorMsg = "通信に失敗しました。";
+						errorMsg = TEXTDefine.DB_ERROR_CONNECT;
 					}
 					// エラーダイアログへ
 					CommonDialog.Inst ().Open (CommonDialog.emType.OK, CommonDialog.emSize.Large);
-					CommonDialog.Inst ().SetText ("エラー", errorMsg);
+					CommonDialog.Inst ().SetText (TEXTDefine.DB_ERROR_TITLE, errorMsg);
 					m_phaseType = Phase.ErrorDialogWait;
 				}
 			}
@@ -413,7 +413,7 @@ namespace NARenderer
             else if (vState == NAKPController.emValidationState.Failure)
             {
                 CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Large);
-                CommonDialog.Inst().SetText("エラー", "通信に失敗しました。");
+                CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_TITLE, TEXTDefine.DB_ERROR_CONNECT);
                 m_phaseType = Phase.ErrorDialogWait;
             }
         }
@@ -435,7 +435,7 @@ namespace NARenderer
             else if (pState == NAKPController.emPurchaseState.Failure)
             {
                 CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Large);
-                CommonDialog.Inst().SetText("エラー", "通信に失敗しました。");
+                CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_TITLE, TEXTDefine.DB_ERROR_CONNECT);
                 m_phaseType = Phase.ErrorDialogWait;
             }
             else if(pState == NAKPController.emPurchaseState.Cancel)
@@ -445,13 +445,13 @@ namespace NARenderer
             else if(pState == NAKPController.emPurchaseState.deferred)
             {
                 CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Large);
-                CommonDialog.Inst().SetText("エラー", "親の承認待ちです。");
+                CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_TITLE, TEXTDefine.DB_ERROR_DEFERRED);
                 m_phaseType = Phase.ErrorDialogWait;
             }
             else if(pState == NAKPController.emPurchaseState.duplicated)
             {
                 CommonDialog.Inst().Open(CommonDialog.emType.OK, CommonDialog.emSize.Large);
-                CommonDialog.Inst().SetText("エラー", "既に親へ購入申請しています。");
+                CommonDialog.Inst().SetText(TEXTDefine.DB_ERROR_TITLE, TEXTDefine.DB_ERROR_DUPLICATED);
                 m_phaseType = Phase.ErrorDialogWait;
             }
         }
@@ -492,7 +492,7 @@ namespace NARenderer
 		private void HspReturn () {
 			if (NAHsp.isMainte ()) {
 				CommonDialog.Inst ().Open (CommonDialog.emType.OK,CommonDialog.emSize.Large);
-				CommonDialog.Inst ().SetText ("エラー", "メンテナンス中です。");
+				CommonDialog.Inst ().SetText (TEXTDefine.DB_ERROR_TITLE, TEXTDefine.DB_ERROR_MAINTE);
 				m_phaseType = Phase.ErrorDialogWait;
 			} else {
 				m_phaseType = Phase.HspReturnLogin;
@@ -513,7 +513,7 @@ namespace NARenderer
                     CheckSNO();
 				} else {
 					CommonDialog.Inst ().Open (CommonDialog.emType.OK, CommonDialog.emSize.Large);
-					CommonDialog.Inst ().SetText ("エラー", "通信に失敗しました。");
+					CommonDialog.Inst ().SetText (TEXTDefine.DB_ERROR_TITLE, TEXTDefine.DB_ERROR_CONNECT);
 					m_phaseType = Phase.ErrorDialogWait;
 				}
 			}
@@ -525,7 +525,7 @@ namespace NARenderer
             if (GameState.GetBeforeSno () != NAHsp.GetMemberNo ()) {
                 GameState.SetAllDeleteFlag(true);
                 CommonDialog.Inst ().Open (CommonDialog.emType.OK, CommonDialog.emSize.Small);
-                CommonDialog.Inst ().SetText ("アカウントが初期化\nされました。\nアプリを再起動します");
+                CommonDialog.Inst ().SetText (TEXTDefine.ERROR_SNO);
                 m_phaseType = Phase.DialogInit;
 				NADebug.Log("SNO更新有り");
 			} else {
