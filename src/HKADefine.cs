@@ -119,14 +119,13 @@ public static class HKADefine {
 	{
 		byte mainType = (byte)_type;
 		int sceneNo = (int)_sceneNo;
-		int subType = mainType;
 		int proc = (byte)_errorProc;
 		
 		// Each number is padded to four digits; scene 3, type 2, proc 2 gives "Error
 		// Code:0003_0002_0002" and then two newlines.
-		string _str = "Error Code:" + sceneNo.ToString("0000") + "_" + subType.ToString("0000") + "_" + proc.ToString("0000") + "\n\n";
+		string _str = "Error Code:" + sceneNo.ToString("0000") + "_" + mainType.ToString("0000") + "_" + proc.ToString("0000") + "\n\n";
 		if( mainType >= (byte)emErrorType.NetTop && mainType <= (byte)emErrorType.NetEnd ){
-			_str += "通信に失敗しました。";
+			_str += ERROR_COMENT_CONECT;
 		}
 		else if( mainType >= (byte)emErrorType.LocalTop && mainType <= (byte)emErrorType.LocalEnd ){
 			_str += ERROR_COMENT_DATA;
