@@ -80,11 +80,10 @@ public class CGPExample : MonoBehaviour
 		GUILayout.BeginVertical ("Box");
 		selectedShapeType = HSPGUI.SelectionGrid (selectedShapeType, shapeTypes, 1, GUILayout.Width (Screen.width / 2));
 		if (HSPGUI.Button ("Get promotion ")) {
-			// The grid index is used as the enum value, so index 1 maps to BANNER.
-			HSPCGP.HSPShapeType hspShapeType = (HSPCGP.HSPShapeType)selectedShapeType;
+			// The grid index is used as the shape type's value, so index 1 is BANNER.
 			// Before Check promotion has succeeded there is no state: the message stays and the switch
 			// shows nothing. It throws if the returned map has no entry for the chosen shape.
-			HSPCGP.HSPPromotionState hspPromotionState = (HSPCGP.HSPPromotionState)(currentPromotionStateDic != null ? currentPromotionStateDic [(int)hspShapeType] : -1);		
+			HSPCGP.HSPPromotionState hspPromotionState = (HSPCGP.HSPPromotionState)(currentPromotionStateDic != null ? currentPromotionStateDic [selectedShapeType] : -1);		
 			textString = currentPromotionStateDic != null ? string.Empty : "CheckPromotion must be called.";
 
 			switch (hspPromotionState) {

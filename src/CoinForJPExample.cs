@@ -156,8 +156,8 @@ public class CoinForJPExample : MonoBehaviour
 		GUILayout.EndVertical ();
 		
 		GUILayout.BeginVertical ();		
-		Rect rectCGPForJP = GUILayoutUtility.GetRect (Screen.width / 2, Screen.height);		
-		GUI.TextArea (rectCGPForJP, textString);
+		Rect rectCoinForJP = GUILayoutUtility.GetRect (Screen.width / 2, Screen.height);		
+		GUI.TextArea (rectCoinForJP, textString);
 		GUILayout.EndVertical ();
 		GUILayout.EndHorizontal ();
 		

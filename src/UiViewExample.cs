@@ -56,7 +56,7 @@ public class UiViewExample : MonoBehaviour {
             default:
                 viewName = "supports.cscenter";
                 break;
-            };
+            }
             
             // The view name is a URI key used by the UI factory; it has to match a name the SDK
             // knows.
@@ -73,23 +73,19 @@ public class UiViewExample : MonoBehaviour {
         GUILayout.EndVertical ();
         
         GUILayout.BeginVertical ("Box");
-        // Edited through a local copy because a field cannot be passed by ref to the helper here,
-        // then written back so the text survives between frames.
-        string url = webViewUrl;
-        HSPGUI.LabelAndTextField ("URL", ref url);
-        webViewUrl = url;
+        HSPGUI.LabelAndTextField ("URL", ref webViewUrl);
         if (HSPGUI.Button ("Launch web view")) {
-            if (!string.IsNullOrEmpty (url)) {
+            if (!string.IsNullOrEmpty (webViewUrl)) {
                 HSPUiUri uri     = HSPUiFactory.GetUiUri ("webview");
                 // Parameter names "_title" and "weburl" are the keys the webview URI reads; a
                 // misspelled key is not caught.
                 uri.SetParameter ("_title", "HSP web view");
-                uri.SetParameter ("weburl", url);
+                uri.SetParameter ("weburl", webViewUrl);
                 
                 bool isSuccess  = HSPUiLauncher.GetInstance ().Launch (uri);
                 
                 if (isSuccess) {
-                    textString = string.Format ("Web view is launched.\n URL : {0}", url);
+                    textString = string.Format ("Web view is launched.\n URL : {0}", webViewUrl);
                 } else {
                     textString = "Failed to launch web view.";
                 }

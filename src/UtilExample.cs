@@ -24,7 +24,7 @@ public class UtilExample : MonoBehaviour {
 		// button does.
 		if(Input.GetKeyDown(KeyCode.Escape))
 		{
-			(GameObject.Find ("HSPExample").GetComponent<HSPExample>() as HSPExample).enabled = true;
+			GameObject.Find ("HSPExample").GetComponent<HSPExample>().enabled = true;
 			enabled = false;
 		}
 	}
@@ -54,7 +54,7 @@ public class UtilExample : MonoBehaviour {
 				
 				if(HSPGUI.Button("Back to main"))
 				{
-					(GameObject.Find ("HSPExample").GetComponent<HSPExample>() as HSPExample).enabled = true;
+					GameObject.Find ("HSPExample").GetComponent<HSPExample>().enabled = true;
 					enabled = false;
 				}
 				
@@ -77,14 +77,14 @@ public class UtilExample : MonoBehaviour {
 					HSPGUI.LabelAndTextField("Push notification on/off(Y/N)", ref pushNoti);
 					if(HSPGUI.Button("Set push\n notification"))
 					{
-						bool idOn = true;
+						bool isOn = true;
 						// Only an exact "N" turns push off; any other input, including lowercase
 						// or empty, turns it on.
 						if (pushNoti == "N")
-							idOn = false;
+							isOn = false;
 						// The result arrives later through the callback, which writes it to the
 						// shared text.
-						HSPMessage.SetPushNotification(idOn, new CallbackSetPushNotification());
+						HSPMessage.SetPushNotification(isOn, new CallbackSetPushNotification());
 					}
 				}
 				GUILayout.EndVertical();
