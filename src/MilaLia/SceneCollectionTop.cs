@@ -34,7 +34,7 @@ namespace MilaLia
             if (m_lines.Count == 0) m_lines.Add("まだありません");
             m_pageNum = (m_lines.Count + LINE_COUNT - 1) / LINE_COUNT;
             if (m_currentPage >= m_pageNum) m_currentPage = m_pageNum - 1;
-            TextOn(2, COMMDefine.SCENE_TITLE).Draw("コレクション");
+            TextOn(2, COMMDefine.SCENE_TITLE).Draw(TEXTDefine.COLLECTIO_TOP_TITLE);
             for (int i = 0; i < LINE_COUNT; i++)
             {
                 m_texts[i] = TextOn(LINE_TOP + i, 12f);

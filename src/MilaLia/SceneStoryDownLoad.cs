@@ -31,7 +31,7 @@ namespace MilaLia
             TextOn((int)layOut_download.txtarea_title, COMMDefine.DIALOG_TITLE_SIZE).Draw("ダウンロード");
             TextOn((int)layOut_download.txtarea_dl, 12f).Draw("ストーリーのデータをダウンロードします。");
             m_sizeText = TextOn((int)layOut_download.txtarea_mame, 10f);
-            m_layout.GetButton((int)layOut_download.btn_ok).TextDraw("ＯＫ");
+            m_layout.GetButton((int)layOut_download.btn_ok).TextDraw(TEXTDefine.OK);
             setBar(0f);
         }
 

@@ -83,7 +83,7 @@ namespace NARenderer
 				NADebug.Log("DataBase " + type + ": " + e.Message);
 				m_errorCode = -1;
 				m_error = "通信エラー";
-				m_errorMsg = "通信に失敗しました。";
+				m_errorMsg = TEXTDefine.DB_ERROR_CONNECT;
 				m_done = true;
 				return;
 			}

@@ -11,7 +11,7 @@ namespace NARenderer
 
 		public RewardDialog(ref MilaLia.SceneMng scene)
 		{
-			m_parent.name = typeof(RewardDialog).Name + "_parent";
+			m_parent.name = typeof(RewardDialog).Name + TEXTDefine.PARENT_STR;
 		}
 
 		public override void Load(byte count)
