@@ -552,9 +552,9 @@ namespace MilaLia
                     List<Collectlist> collection = gachaInfos[m_buttonDatas[m_currentPage]].collectlist;
                     for (int j = 0; j < collection.Count; j++)
                     {
-                        // Story items mark the matching chapter of the current page
-                        // as owned. possst 2 keeps setMiniButtonAndBannar from drawing it as a
-                        // message-type button.
+                        // Story items mark the matching chapter of the current page as owned.
+                        // possst 2 keeps setMiniButtonAndBannar from drawing it as a message-type
+                        // button.
                         if (collection[j].storyid.Equals(itemList[i].itemid))
                         {
                             collection[j].possst = 2;
